@@ -1,0 +1,80 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+using DG.Tweening;
+using SimpleJSON;
+
+public class ChatMsgUI : ChatUIBase
+{
+	private Transform grid;
+
+	private Transform chatItem;
+
+	private Transform Btn_back;
+
+	private int chatIndex = 0;
+
+	private void Awake()
+	{
+		grid = base.transform.Find("scrollRect/grid");
+		chatItem = base.transform.Find("chatItem");
+		Btn_back = base.transform.Find("Btn_back");
+	}
+
+	protected override void InitUI()
+	{
+	}
+
+	protected override void OnAddListener()
+	{
+		UpdateUI();
+		Btn_back.GetOrAdd<uEventListener>().PointerClicked += OnBtn_back;
+		ChatMode.OnWorldMessageNotifyEvent += OnReciveWorldMsg;
+	}
+
+	protected override void OnRemoveListener()
+	{
+		Btn_back.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_back;
+		ChatMode.OnWorldMessageNotifyEvent -= OnReciveWorldMsg;
+	}
+
+	private void OnBtn_back(PointerEventData obj)
+	{
+		this.transform.SetActive(false);
+	}
+
+	void UpdateUI()
+	{
+		int count = 0;
+		// Replays messages not yet shown; chatIndex counts only the System/Room text messages
+		// actually added, so nontext entries in the list can shift which ones get replayed.
+		for (int i = chatIndex; i < ChatMode.roomChatInfoList.Count; i++)
+		{
+			count++;
+			OnReciveWorldMsg(ChatMode.roomChatInfoList[i]);
+		}
+	}
+
+	private void OnReciveWorldMsg(ChatInformation obj)
+	{
+		Debug.Log("OnReciveWorldMsg");
+		if (obj.chatExpand.chatChannel == ChatChannel.System || obj.chatExpand.chatChannel == ChatChannel.Room)
+		{
+			if (obj.messageType == ChatMessageType.Text)
+			{
+				chatIndex++;
+				CreateChatTextItem(grid, chatItem, obj);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Resets the replay position together with the items so the next UpdateUI rebuilds from the
+	/// start.
+	/// </summary>
+	public void CleanMsg()
+	{
+		chatIndex = 0;
+		grid.DestroyChildren();
+	}
+}

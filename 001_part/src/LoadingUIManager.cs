@@ -1,0 +1,111 @@
+using UnityEngine;
+
+public class LoadingUIManager : MonoBehaviour
+{
+    private static GameObject curUI;
+
+    /// <summary>
+    /// Two separate overlays: curUI is the full or panel overlay, curChidlUI a small spinner placed
+    /// over a chosen element.
+    /// </summary>
+    private static GameObject curChidlUI;
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+    public static void showLoading()
+    {
+        showLoading(string.Empty);
+    }
+
+    public static void showLoading(string info)
+    {
+        if (curUI == null)
+        {
+            GameObject originalLoadingPrefab = Resources.Load<GameObject>("prefabs/LoadingUI");
+            curUI = Instantiate(originalLoadingPrefab) as GameObject;
+            DontDestroyOnLoad(curUI);
+        }
+        curUI.SetActive(true);
+    }
+
+    public static void ShowLoadingChild(Transform info)
+    {
+        // curUI is shared with showLoading, so whichever method creates it first decides which
+        // prefab is used for both.
+        if (curUI == null)
+        {
+            GameObject originalLoadingPrefab = Resources.Load<GameObject>("prefabs/LoadingUIChild");
+            curUI = Instantiate(originalLoadingPrefab) as GameObject;
+            DontDestroyOnLoad(curUI);
+        }
+        // Reparents the shared overlay into the target and stretches it to that rect's size.
+        curUI.transform.SetParent(info);
+        curUI.SetActive(true);
+        RectTransform rectTransform = info.transform.GetComponent<RectTransform>();
+        curUI.transform.localScale = new Vector3(1, 1, 1);
+        curUI.transform.localPosition = new Vector3(0, 0, 0);
+        float width = rectTransform.rect.width;
+        float height = rectTransform.rect.height;
+        curUI.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
+    }
+
+    public static void ShowLoadingChild2(Transform info)
+    {
+        if (curChidlUI == null)
+        {
+            GameObject originalLoadingPrefab = Resources.Load<GameObject>("prefabs/LoadingUIChild");
+            curChidlUI = Instantiate(originalLoadingPrefab) as GameObject;
+            DontDestroyOnLoad(curChidlUI);
+        }
+        curChidlUI.transform.SetParent(GameManager.Instance.GUIManager.GetTopUIObj().transform);
+        curChidlUI.transform.localScale = new Vector3(1f, 1f, 1f);
+        curChidlUI.transform.position = info.position;
+        // Offsets 200 units up and 50 toward the camera from the target, in the top UI's local
+        // space.
+        curChidlUI.transform.localPosition += new Vector3(0f, 200f, -50f);
+        curChidlUI.SetActive(true);
+    }
+
+    public static void CloseChildLoading()
+    {
+        if ((bool)curChidlUI)
+        {
+            curChidlUI.SetActive(false);
+        }
+    }
+
+    public static void closeLoading(bool success)
+    {
+        closeLoading(success, null);
+    }
+
+    /// <summary>
+    /// Hides the overlay, and on failure alerts with faildString, or with a generic network-failure
+    /// message when it is null.
+    /// </summary>
+    public static void closeLoading(bool success, string faildString)
+    {
+        if ((bool)curUI)
+        {
+            curUI.SetActive(false);
+        }
+        if (!success)
+        {
+            if (faildString == null)
+            {
+                MessageBox.Alert(L10N.Localize("网络请求失败"));
+            }
+            else
+            {
+                MessageBox.Alert(faildString);
+            }
+        }
+    }
+}

@@ -1,0 +1,81 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class VoiceItem : MonoBehaviour
+{
+	private ChatUIBase chatPanel;
+
+	public void SetChatVoiceItemData(Transform item, ChatInformation chatInfo, ChatUIBase _chatPanel)
+	{
+		chatPanel = _chatPanel;
+		item.Find("Img_laba").SetActive((chatInfo.chatExpand.chatChannel == ChatChannel.WorldTrumpet) ? true : false);
+		Transform transform = item.Find("chatItemVoice");
+		transform.SetActive(true);
+		item.Find("chatItemText").SetActive(false);
+		string text = chatPanel.ChatVoicePrefix(chatInfo);
+		transform.Find("Lbl_prefix").SetText(text);
+		transform.Find("Lbl_prefix/VoiceButton/Text").SetText(chatInfo.voiceDuration + "''");
+		transform.Find("hongdian").SetActive(!chatInfo.isRead);
+		uEventListener orAdd = transform.Find("Lbl_prefix/VoiceButton").GetOrAdd<uEventListener>();
+		orAdd.parameter = chatInfo;
+		// Reset clears earlier handlers, so reusing a pooled item never stacks PlayVoice handlers.
+		orAdd.Reset().PointerClicked += PlayVoice;
+		item.GetComponent<LayoutElement>().preferredHeight = transform.GetComponent<RectTransform>().sizeDelta.y;
+	}
+
+	private void PlayVoice(PointerEventData data)
+	{
+		ChatInformation chatInfo = (ChatInformation)data.pointerPress.GetComponent<uEventListener>().parameter;
+		GameObject pointerPress = data.pointerPress;
+		Transform StaticYuyin = pointerPress.transform.Find("StaticYuyin").SetActive(false);
+		Transform AnimatorYuyin = pointerPress.transform.Find("AnimatorYuyin").SetActive(true);
+		Transform transform = pointerPress.transform.Find("hongdian");
+		// All game audio is muted during voice playback and restored in DelayOpenVolume only if
+		// playback succeeds.
+		AudioListener.volume = 0f;
+		Debug.Log("chatInfo.voiceDuration:" + chatInfo.voiceDuration);
+		// The red dot marks an unheard message; read state is set in both the channel list and the
+		// shared all list, since the two hold separate lookups.
+		if (transform.gameObject.activeSelf)
+		{
+			List<ChatInformation> chatListByChatChannel = chatPanel.GetChatListByChatChannel(chatInfo.chatExpand.chatChannel);
+			ChatInformation chatInformation = chatListByChatChannel.Find((ChatInformation info) => info.msgID == chatInfo.msgID);
+			if (chatInformation != null)
+			{
+				chatInformation.isRead = true;
+			}
+			chatInformation = ChatMode.allChatInfoList.Find((ChatInformation info) => info.msgID == chatInfo.msgID);
+			if (chatInformation != null)
+			{
+				chatInformation.isRead = true;
+			}
+			transform.SetActive(false);
+		}
+		ChatMode.currentMode.PlayAudio(chatInfo, delegate(bool success)
+		{
+			if (success)
+			{
+				StartCoroutine(DelayOpenVolume(0f, StaticYuyin, AnimatorYuyin));
+			}
+		});
+	}
+
+	private IEnumerator DelayOpenVolume(float time, Transform StaticYuyin, Transform AnimatorYuyin)
+	{
+		yield return new WaitForSeconds(time);
+		// The bool checks skip the icons if the item was destroyed while the audio played.
+		if ((bool)StaticYuyin)
+		{
+			StaticYuyin.SetActive(true);
+		}
+		if ((bool)AnimatorYuyin)
+		{
+			AnimatorYuyin.transform.SetActive(false);
+		}
+		AudioListener.volume = 1f;
+		ChatMode.currentMode.FinishPlayAudio();
+	}
+}
