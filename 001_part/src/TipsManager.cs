@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using protocol.v2;
-using protogame;
 
 /// <summary>
 /// Red-dot badge base; subclasses pick the message type or replace the count source.

@@ -1,6 +1,7 @@
 using SimpleJSON;
 using System;
 using UnityEngine;
+using protocol.v2;
 
 /// <summary>
 /// Lobby-side game mode: reacts to backend notifications for invites, rejoining, rank changes and

@@ -7,10 +7,18 @@ namespace protocol.v2
     [ProtoContract] public class AlertNotify { }
     [ProtoContract] public enum AlertType { None = 0 }
     [ProtoContract] public class ApplyFriendAnswer { }
-    [ProtoContract] public class ApplyFriendInfo { }
+    [ProtoContract]
+    public class ApplyFriendInfo
+    {
+        [ProtoMember(1)] public long uid;
+        [ProtoMember(2)] public string name;
+        [ProtoMember(3)] public EquipInfo equips;
+        [ProtoMember(4)] public int vipLevel;
+        [ProtoMember(5)] public int seasonScore;
+    }
     [ProtoContract] public class ApplyFriendRequst { }
     [ProtoContract] public enum ApplyFriendType { None = 0 }
-    [ProtoContract] public enum AttribType { None = 0 }
+    [ProtoContract] public enum AttribType { None = 0, seasonScore = 1 }
     [ProtoContract]
     public class BaseRoomInfo
     {
@@ -52,6 +60,7 @@ namespace protocol.v2
     public class EnterRoomAnswer
     {
         [ProtoMember(1)] public int state;
+        [ProtoMember(2)] public RoomInfo room;
     }
     [ProtoContract] public class EnterRoomNotify { }
     [ProtoContract]
@@ -73,7 +82,15 @@ namespace protocol.v2
     [ProtoContract] public enum FriendAttribType { None = 0 }
     [ProtoContract] public class FriendAttriChangeNotify { }
     [ProtoContract] public class FriendExecRequest { }
-    [ProtoContract] public class FriendInfo { }
+    [ProtoContract]
+    public class FriendInfo
+    {
+        [ProtoMember(1)] public long uid;
+        [ProtoMember(2)] public string name;
+        [ProtoMember(3)] public EquipInfo equips;
+        [ProtoMember(4)] public int vipLevel;
+        [ProtoMember(5)] public int seasonScore;
+    }
     [ProtoContract] public class GameBaseReportInfo { }
     [ProtoContract] public class GameReportInfo { }
     [ProtoContract] public class GameRondaData { }
@@ -170,12 +187,14 @@ namespace protocol.v2
         [ProtoMember(8)] public int rechargeNum;
         [ProtoMember(9)] public int seasonScore;
         [ProtoMember(10)] public int lastRoomId;
+        [ProtoMember(11)] public long uid;
     }
     [ProtoContract]
     public class LoginAnswer
     {
         [ProtoMember(1)] public bool isSuccess;
         [ProtoMember(2)] public WorldInfoProto worldInfo;
+        [ProtoMember(3)] public string refreshToken;
     }
     [ProtoContract]
     public class LoginRequest
@@ -196,7 +215,11 @@ namespace protocol.v2
     [ProtoContract] public class MatchingSuccessNotify { }
     [ProtoContract] public enum MoldType { None = 0, Six_Novice = 1, Nine_Novice = 2, Twelve_Standard = 3, Twelve_Superior = 4 }
     [ProtoContract] public enum MsgType { None = 0, ACTIVITY = 1 }
-    [ProtoContract] public class NewApplyFreindInfoNotify { }
+    [ProtoContract]
+    public class NewApplyFreindInfoNotify
+    {
+        [ProtoMember(1)] public ApplyFriendInfo info;
+    }
     [ProtoContract] public class NewFreindInfoNotify { }
     [ProtoContract]
     public class NewMsgTypeCountNotify
@@ -277,7 +300,13 @@ namespace protocol.v2
     [ProtoContract] public class PlayerInBackgroundRequest { }
     [ProtoContract] public class PlayerLoseItemAnswer { }
     [ProtoContract] public class PlayerLoseItemRequest { }
-    [ProtoContract] public class PlayerModifyAttribAnswer { }
+    /// <summary>The server's notice that one of the player's attributes changed; value is the new one.</summary>
+    [ProtoContract]
+    public class PlayerModifyAttribAnswer
+    {
+        [ProtoMember(1)] public AttribType type;
+        [ProtoMember(2)] public int value;
+    }
     [ProtoContract] public class PlayerModifyNameAnswer { }
     [ProtoContract] public class PlayerModifyNameRequest { }
     [ProtoContract] public class PlayerPersonalDetailsAnswer { }
@@ -329,7 +358,14 @@ namespace protocol.v2
     [ProtoContract] public class RankRoleInfo { }
     [ProtoContract] public class ReadMailAnswer { }
     [ProtoContract] public class ReadMailRequest { }
-    [ProtoContract] public class RealItemInfo { }
+    [ProtoContract]
+    public class RealItemInfo
+    {
+        [ProtoMember(1)] public string id;
+        [ProtoMember(2)] public string code;
+        [ProtoMember(3)] public int count;
+        [ProtoMember(4)] public long validityTime;
+    }
     [ProtoContract] public class RecordIdentityAnswer { }
     [ProtoContract] public class RecordIdentityRequest { }
     [ProtoContract] public enum RecycleType { None = 0, ok = 1 }
@@ -382,7 +418,11 @@ namespace protocol.v2
     [ProtoContract] public class SystemTimeNotify { }
     [ProtoContract] public class TypeOfRankRoleInfo { }
     [ProtoContract] public class UidGroupSid { }
-    [ProtoContract] public class UpdateConfigNotify { }
+    [ProtoContract]
+    public class UpdateConfigNotify
+    {
+        [ProtoMember(1)] public string version;
+    }
     [ProtoContract] public class UpdateGPSPost { }
     [ProtoContract] public class UpdateRepositoryNotify { }
     [ProtoContract] public class UpdateRoomsByIdsAnswer { }
@@ -394,7 +434,19 @@ namespace protocol.v2
     [ProtoContract] public class VoteNotify { }
     [ProtoContract] public class WelcomeNotify { }
     [ProtoContract] public class WillEndGameNotify { }
-    [ProtoContract] public class WorldInfoProto { }
+    /// <summary>The logged-in player's world: serverTime in ms since 1970 UTC, quests as id/Quest.State pairs.</summary>
+    [ProtoContract]
+    public class WorldInfoProto
+    {
+        [ProtoMember(1)] public LocalPlayerInfo player;
+        [ProtoMember(2)] public List<RealItemInfo> items = new List<RealItemInfo>();
+        [ProtoMember(3)] public List<FriendInfo> friends = new List<FriendInfo>();
+        [ProtoMember(4)] public List<ApplyFriendInfo> applyFriends = new List<ApplyFriendInfo>();
+        [ProtoMember(5)] public string clientSetting;
+        [ProtoMember(6)] public List<NewMsgTypeCountNotify> msgCounts = new List<NewMsgTypeCountNotify>();
+        [ProtoMember(7)] public long serverTime;
+        [ProtoMember(8)] public List<IntIntME> quests = new List<IntIntME>();
+    }
     [ProtoContract] public class WorldLoginAnswer { }
     [ProtoContract] public class WorldLoginRequest { }
     [ProtoContract] public class WorldLogoutNotify { }

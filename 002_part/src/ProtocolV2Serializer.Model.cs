@@ -38,10 +38,25 @@ public sealed partial class ProtocolV2Serializer
         return model;
     }
 
-    protected override int GetKeyImpl(Type key)
+    /// <summary>The type's key in the table (the field number it travels under), or -1.</summary>
+    public static int KeyOf(Type type)
     {
         int index;
-        return key != null && knownTypes.TryGetValue(key, out index) ? index : -1;
+        return type != null && knownTypes.TryGetValue(type, out index) ? index : -1;
+    }
+
+    /// <summary>The type that a key names, or null.</summary>
+    public static Type TypeOf(int key)
+    {
+        foreach (var pair in knownTypes)
+            if (pair.Value == key)
+                return pair.Key;
+        return null;
+    }
+
+    protected override int GetKeyImpl(Type key)
+    {
+        return KeyOf(key);
     }
 
     protected override void Serialize(int key, object value, ProtoWriter dest)

@@ -1,0 +1,6 @@
+/// <summary>Where the player is: WorldMode.gameState.</summary>
+public enum GameState
+{
+    InTheHall,
+    InTheRoom,
+}

@@ -1,0 +1,86 @@
+using protocol.v2;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The hall: the scrolling background, the player's dressed character and the badges. It opens
+/// the room that an enter-room answer lets the player into, and on first showing rejoins the
+/// last room (WorldMode.AutoEnterRoom).
+/// </summary>
+public class MainUI : UIBase
+{
+    private Transform Lbl_name;
+    private Transform Comp_character;
+    private MoldType lastMoldType;
+
+    /// <summary>moldType: the mode whose screen to open again over the hall (None: none).</summary>
+    public static void ShowUI(MoldType moldType)
+    {
+        GameManager.Instance.GUIManager.LoadUI<MainUI>("MainUI", ui => ui.lastMoldType = moldType);
+    }
+
+    void Awake()
+    {
+        Lbl_name = transform.Find("Lbl_name");
+        Comp_character = transform.Find("Comp_character");
+        // The background scrolls its grid sideways (ScrollMainBackground follows it).
+        Transform background = transform.Find("Comp_background");
+        ScrollRect scrollRect = background.GetComponent<ScrollRect>();
+        scrollRect.content = background.Find("grid").GetComponent<RectTransform>();
+        scrollRect.vertical = false;
+    }
+
+    protected override void InitUI()
+    {
+        LocalPlayerInfo player = DataPool.Instance.localPlayer;
+        Lbl_name.SetText(player.name);
+        CustomizableCharacter character = CustomizableCharacter.CreateEquips(Comp_character);
+        character.gender = player.sex;
+        character.ChangeDress(player.equips);
+
+        WorldMode worldMode = GameMode.currentMode.GetWorldMode();
+        if (lastMoldType != MoldType.None)
+        {
+            worldMode.LoadLastUI(lastMoldType);
+        }
+        if (!worldMode.autoEnterRoom)
+        {
+            worldMode.AutoEnterRoom();
+        }
+    }
+
+    protected override void OnAddListener()
+    {
+        GameBackend.enterRoomAnswerEvent += OnEnterRoomAnswerEvent;
+    }
+
+    protected override void OnRemoveListener()
+    {
+        GameBackend.enterRoomAnswerEvent -= OnEnterRoomAnswerEvent;
+    }
+
+    private void OnEnterRoomAnswerEvent(EnterRoomAnswer answer)
+    {
+        switch (answer.state)
+        {
+            case 0:
+                RoomUI.ShowUI(answer.room);
+                break;
+            case 1:
+                MessageBox.Prompt(L10N.Localize("房间不存在"));
+                break;
+            case 2:
+                MessageBox.Prompt(L10N.Localize("房间已满"));
+                break;
+            case 3:
+                MessageBox.Prompt(L10N.Localize("邀请码错误"));
+                break;
+            case 6:
+                MessageBox.Prompt(L10N.Localize("正在匹配中，无法进入房间"));
+                break;
+            default:
+                MessageBox.Prompt(L10N.Localize("进入房间失败"));
+                break;
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shorthands on Transform and GameObject used throughout the screens.
+/// </summary>
+public static class UnityExtensions
+{
+    public static Transform SetActive(this Transform transform, bool active)
+    {
+        transform.gameObject.SetActive(active);
+        return transform;
+    }
+
+    public static void SetText(this Transform transform, string text)
+    {
+        transform.GetComponent<Text>().text = text;
+    }
+
+    public static string GetText(this Transform transform)
+    {
+        return transform.GetComponent<Text>().text;
+    }
+
+    public static T GetOrAdd<T>(this GameObject go) where T : Component
+    {
+        T component = go.GetComponent<T>();
+        return component != null ? component : go.AddComponent<T>();
+    }
+
+    public static T GetOrAdd<T>(this Component self) where T : Component
+    {
+        return self.gameObject.GetOrAdd<T>();
+    }
+
+    /// <summary>
+    /// A copy of prefab under parent, keeping the prefab's active state.
+    /// </summary>
+    public static Transform AddChild(this Transform parent, GameObject prefab)
+    {
+        GameObject go = Object.Instantiate(prefab);
+        go.transform.SetParent(parent, false);
+        return go.transform;
+    }
+
+    /// <summary>
+    /// Children go at the end of the frame, as Object.Destroy does.
+    /// </summary>
+    public static void DestroyChildren(this Transform transform)
+    {
+        for (int i = transform.childCount - 1; i >= 0; i--)
+        {
+            Object.Destroy(transform.GetChild(i).gameObject);
+        }
+    }
+
+    /// <summary>
+    /// Greys out (or restores) every image and text under the object.
+    /// </summary>
+    public static void SetGray(this Transform transform, bool gray)
+    {
+        foreach (Graphic graphic in transform.GetComponentsInChildren<Graphic>(true))
+        {
+            graphic.color = gray ? Color.gray : Color.white;
+        }
+    }
+}

@@ -1,0 +1,307 @@
+// Stands in for the game's server: answers the client's requests from the state in data.json, sends its notices.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.Json;
+using System.Threading;
+using ProtoBuf;
+using protocol.v2;
+
+namespace GameServer
+{
+    public class Server
+    {
+        // EnterRoomAnswer.state
+        public const int EnterOk = 0;
+        public const int EnterNotFound = 1;
+        public const int EnterFull = 2;
+        public const int EnterWrongCode = 3;
+        public const int EnterMatching = 6;
+
+        /// <summary>data.json beside the program (copied to every output that references it).</summary>
+        public static string DefaultDataFile { get { return Path.Combine(AppContext.BaseDirectory, "data.json"); } }
+
+        /// <summary>One line per event (the console prints them); null for silence.</summary>
+        public Action<string> Log;
+        public int Port { get; private set; }
+
+        private class Session
+        {
+            public TcpClient client;
+            public Stream stream;
+            public bool loggedIn;
+        }
+
+        private static readonly ProtocolV2Serializer serializer = new ProtocolV2Serializer();
+        private readonly object gate = new object();
+        private readonly Data data;
+        private readonly PlayerData player;
+        private readonly HashSet<string> refreshTokens = new HashSet<string>();
+        /// <summary>The tokens issued so far, one a line beside the data file, so they outlive a restart.</summary>
+        private readonly string tokensFile;
+        private readonly List<Session> sessions = new List<Session>();
+        private TcpListener listener;
+
+        public Server(string dataFile)
+        {
+            data = JsonSerializer.Deserialize<Data>(File.ReadAllText(dataFile), new JsonSerializerOptions { IncludeFields = true });
+            player = Other(data.player);
+            tokensFile = dataFile + ".tokens";
+            if (File.Exists(tokensFile))
+                refreshTokens.UnionWith(File.ReadAllLines(tokensFile));
+        }
+
+        /// <summary>Listens on 127.0.0.1:port (0 = a free port, see Port).</summary>
+        public void Start(int port)
+        {
+            listener = new TcpListener(IPAddress.Loopback, port);
+            listener.Start();
+            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            new Thread(Accept) { IsBackground = true }.Start();
+        }
+
+        public void Stop()
+        {
+            listener.Stop();
+            lock (gate)
+            {
+                foreach (Session s in sessions)
+                    s.client.Close();
+                sessions.Clear();
+            }
+        }
+
+        // Console notices: each goes to every logged-in client.
+
+        public void Invite(long fromUid, int roomId, string code)
+        {
+            Notify(new InviteFriendToRoomNotify { fromUid = fromUid, roomId = roomId, inviteCode = code });
+        }
+
+        public void SetDanScore(int score)
+        {
+            lock (gate) player.seasonScore = score;
+            Notify(new PlayerModifyAttribAnswer { type = AttribType.seasonScore, value = score });
+        }
+
+        public void UpdateConfig(string version)
+        {
+            Notify(new UpdateConfigNotify { version = version });
+        }
+
+        public void SetMsgCount(MsgType type, int count)
+        {
+            lock (gate) player.msgCounts[type.ToString()] = count;
+            Notify(new NewMsgTypeCountNotify { type = type, count = count });
+        }
+
+        /// <summary>Another player (by uid from the data) asks to be the player's friend.</summary>
+        public bool ApplyFriend(long uid)
+        {
+            PlayerData other;
+            lock (gate)
+            {
+                other = Other(uid);
+                if (other == null || other == player || player.applyFriends.Contains(uid) || player.friends.Contains(uid))
+                    return false;
+                player.applyFriends.Add(uid);
+            }
+            Notify(new NewApplyFreindInfoNotify { info = ApplyInfo(other) });
+            return true;
+        }
+
+        private void Accept()
+        {
+            try
+            {
+                while (true)
+                {
+                    var s = new Session { client = listener.AcceptTcpClient() };
+                    s.client.NoDelay = true;
+                    s.stream = s.client.GetStream();
+                    lock (gate) sessions.Add(s);
+                    new Thread(() => Serve(s)) { IsBackground = true }.Start();
+                }
+            }
+            catch (SocketException) { }
+            catch (ObjectDisposedException) { }
+            catch (InvalidOperationException) { }
+        }
+
+        private void Serve(Session s)
+        {
+            try
+            {
+                object msg;
+                while ((msg = serializer.DeserializeWithLengthPrefix(s.stream, null, null, PrefixStyle.Base128, 0, ProtocolV2Serializer.TypeOf)) != null)
+                {
+                    object answer;
+                    lock (gate) answer = Handle(s, msg);
+                    if (answer != null)
+                    {
+                        Write("> " + answer.GetType().Name);
+                        Send(s, answer);
+                    }
+                }
+            }
+            catch (IOException) { }
+            catch (ObjectDisposedException) { }
+            lock (gate) sessions.Remove(s);
+            s.client.Close();
+            Write("client left");
+        }
+
+        private object Handle(Session s, object msg)
+        {
+            Write("< " + msg.GetType().Name);
+            if (msg is LoginRequest login)
+                return Login(s, login);
+            if (!s.loggedIn)
+                return null;
+            switch (msg)
+            {
+                case WorldLogoutRequest _:
+                    s.loggedIn = false;
+                    return new WorldLogoutNotify();
+                case ClientSettingSaveRequest save:
+                    player.clientSetting = save.setting;
+                    return new ClientSettingSaveAnswer();
+                case GetLastRoomRequest _:
+                    RoomData last = data.rooms.Find(r => r.roomId == player.lastRoomId);
+                    return new GetLastRoomAnswer { room = last == null ? null : RoomProto(last).baseInfo };
+                case EnterRoomRequest enter:
+                    return EnterRoom(enter);
+            }
+            return null;
+        }
+
+        /// <summary>para is "code=WECHATCODE&amp;refreshToken=TOKEN": a code, or a token that this server issued.</summary>
+        private LoginAnswer Login(Session s, LoginRequest request)
+        {
+            string code = "", token = "";
+            foreach (string pair in (request.para ?? "").Split('&'))
+            {
+                int eq = pair.IndexOf('=');
+                if (eq < 0) continue;
+                string key = pair.Substring(0, eq), value = pair.Substring(eq + 1);
+                if (key == "code") code = value;
+                else if (key == "refreshToken") token = value;
+            }
+            if (code == "" && !refreshTokens.Contains(token))
+            {
+                s.loggedIn = false;
+                Write("login refused");
+                return new LoginAnswer { isSuccess = false };
+            }
+            s.loggedIn = true;
+            string newToken = Guid.NewGuid().ToString("N");
+            refreshTokens.Add(newToken);
+            File.AppendAllText(tokensFile, newToken + "\n");
+            Write("login by " + (code != "" ? "code" : "refresh token"));
+            return new LoginAnswer { isSuccess = true, refreshToken = newToken, worldInfo = WorldInfo() };
+        }
+
+        private EnterRoomAnswer EnterRoom(EnterRoomRequest request)
+        {
+            RoomData room = data.rooms.Find(r => r.roomId == request.roomId);
+            if (room == null)
+                return new EnterRoomAnswer { state = EnterNotFound };
+            if (!string.IsNullOrEmpty(room.password) && room.password != request.inviteCode)
+                return new EnterRoomAnswer { state = EnterWrongCode };
+            if (!room.seats.Exists(seat => seat.uid == player.uid))
+            {
+                if (room.seats.Count >= room.capacity)
+                    return new EnterRoomAnswer { state = EnterFull };
+                foreach (RoomData r in data.rooms)
+                    r.seats.RemoveAll(seat => seat.uid == player.uid);
+                room.seats.Add(new SeatData { uid = player.uid });
+            }
+            player.lastRoomId = room.roomId;
+            return new EnterRoomAnswer { state = EnterOk, room = RoomProto(room) };
+        }
+
+        private WorldInfoProto WorldInfo()
+        {
+            var info = new WorldInfoProto
+            {
+                player = new LocalPlayerInfo
+                {
+                    uid = player.uid, name = player.name, sex = player.sex, equips = Equips(player),
+                    money = player.money, gold = player.gold, wallet = player.wallet, vipLevel = player.vipLevel,
+                    rechargeNum = player.rechargeNum, seasonScore = player.seasonScore, lastRoomId = player.lastRoomId,
+                },
+                clientSetting = player.clientSetting,
+                serverTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
+            };
+            foreach (ItemData item in player.items)
+                info.items.Add(new RealItemInfo { id = item.id, code = item.code, count = item.count, validityTime = item.validityTime });
+            foreach (long uid in player.friends)
+            {
+                PlayerData f = Other(uid);
+                info.friends.Add(new FriendInfo { uid = f.uid, name = f.name, equips = Equips(f), vipLevel = f.vipLevel, seasonScore = f.seasonScore });
+            }
+            foreach (long uid in player.applyFriends)
+                info.applyFriends.Add(ApplyInfo(Other(uid)));
+            foreach (var pair in player.msgCounts)
+                info.msgCounts.Add(new NewMsgTypeCountNotify { type = Enum.Parse<MsgType>(pair.Key), count = pair.Value });
+            foreach (QuestData q in player.quests)
+                info.quests.Add(new IntIntME { key = q.id, value = q.state });
+            return info;
+        }
+
+        private PlayerData Other(long uid)
+        {
+            return data.players.Find(p => p.uid == uid);
+        }
+
+        private static ApplyFriendInfo ApplyInfo(PlayerData p)
+        {
+            return new ApplyFriendInfo { uid = p.uid, name = p.name, equips = Equips(p), vipLevel = p.vipLevel, seasonScore = p.seasonScore };
+        }
+
+        private static EquipInfo Equips(PlayerData p)
+        {
+            var equips = new EquipInfo();
+            foreach (var pair in p.equips)
+                equips.equipMap.Add(new IntStrME { key = pair.Key, value = pair.Value });
+            return equips;
+        }
+
+        /// <summary>Seats are uid/state pairs (state 1: dead in the running match).</summary>
+        private static RoomInfo RoomProto(RoomData room)
+        {
+            var info = new BaseRoomInfo { roomId = room.roomId, process = room.process };
+            foreach (SeatData seat in room.seats)
+                info.sit.Add(new IntIntME { key = (int)seat.uid, value = seat.state });
+            return new RoomInfo { baseInfo = info };
+        }
+
+        private void Notify(object msg)
+        {
+            List<Session> targets;
+            lock (gate) targets = sessions.FindAll(s => s.loggedIn);
+            Write("> " + msg.GetType().Name + " to " + targets.Count + " logged-in client(s)");
+            foreach (Session s in targets)
+                Send(s, msg);
+        }
+
+        private void Send(Session s, object msg)
+        {
+            try
+            {
+                lock (s)
+                    serializer.SerializeWithLengthPrefix(s.stream, msg, msg.GetType(), PrefixStyle.Base128, ProtocolV2Serializer.KeyOf(msg.GetType()));
+            }
+            catch (IOException) { }
+            catch (ObjectDisposedException) { }
+        }
+
+        private void Write(string line)
+        {
+            Action<string> log = Log;
+            if (log != null) log(line);
+        }
+    }
+}

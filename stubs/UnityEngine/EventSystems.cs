@@ -1,0 +1,118 @@
+// Stand-in for UnityEngine.EventSystems: event data, handler interfaces, EventSystem, ExecuteEvents, UIBehaviour.
+using System;
+using System.Linq;
+
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler { }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
+
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Awake() { }
+        protected virtual void OnEnable() { }
+        protected virtual void Start() { }
+        protected virtual void OnDisable() { }
+        protected virtual void OnDestroy() { }
+        public virtual bool IsActive() => isActiveAndEnabled;
+    }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+        public bool used { get; private set; }
+        public void Use() => used = true;
+        public void Reset() => used = false;
+    }
+
+    public struct RaycastResult
+    {
+        public GameObject gameObject;
+        public bool isValid => gameObject != null;
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton { Left, Right, Middle }
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public GameObject pointerEnter { get; set; }
+        public GameObject pointerPress { get; set; }
+        public GameObject rawPointerPress { get; set; }
+        public GameObject pointerDrag { get; set; }
+        public RaycastResult pointerCurrentRaycast { get; set; }
+        public RaycastResult pointerPressRaycast { get; set; }
+        public bool eligibleForClick { get; set; }
+        public bool dragging { get; set; }
+        public bool useDragThreshold { get; set; } = true;
+        public int pointerId { get; set; } = -1;
+        public int clickCount { get; set; }
+        public float clickTime { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 delta { get; set; }
+        public Vector2 pressPosition { get; set; }
+        public Vector2 scrollDelta { get; set; }
+        public InputButton button { get; set; }
+        public bool IsPointerMoving() => delta.sqrMagnitude > 0f;
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        static EventSystem cur;
+        // One is always there, as the scene's EventSystem object would be.
+        public static EventSystem current { get => cur ??= new EventSystem(); set => cur = value; }
+        public GameObject currentSelectedGameObject { get; private set; }
+        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
+        // The only pointer is the host's clicks, which always land on UI.
+        public bool IsPointerOverGameObject() => World.inClick || Input.GetMouseButtonUp(0);
+        public bool IsPointerOverGameObject(int pointerId) => IsPointerOverGameObject();
+        protected override void OnEnable() => cur = this;
+        protected override void OnDisable() { if (cur == this) cur = null; }
+    }
+
+    public static class ExecuteEvents
+    {
+        public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
+        public static T ValidateEventData<T>(BaseEventData data) where T : class => data as T;
+        static PointerEventData P(BaseEventData d) => ValidateEventData<PointerEventData>(d);
+        public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick(P(d));
+        public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, d) => h.OnPointerDown(P(d));
+        public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, d) => h.OnPointerUp(P(d));
+        public static EventFunction<IBeginDragHandler> beginDragHandler { get; } = (h, d) => h.OnBeginDrag(P(d));
+        public static EventFunction<IDragHandler> dragHandler { get; } = (h, d) => h.OnDrag(P(d));
+        public static EventFunction<IEndDragHandler> endDragHandler { get; } = (h, d) => h.OnEndDrag(P(d));
+        public static EventFunction<IScrollHandler> scrollHandler { get; } = (h, d) => h.OnScroll(P(d));
+
+        static T[] Handlers<T>(GameObject go) where T : IEventSystemHandler =>
+            go.GetComponents<T>().Where(h => !(h is Behaviour b) || b.isActiveAndEnabled).ToArray();
+        // Every active handler on target, in component order; a handler's exception is logged, not thrown.
+        public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+        {
+            if (target == null) return false;
+            var hs = Handlers<T>(target);
+            foreach (var h in hs)
+            {
+                try { functor(h, eventData); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
+            return hs.Length > 0;
+        }
+        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
+        {
+            var h = GetEventHandler<T>(root);
+            if (h != null) Execute(h, eventData, callbackFunction);
+            return h;
+        }
+        public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler => go != null && Handlers<T>(go).Length > 0;
+        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
+        {
+            for (var t = root?.transform; t != null; t = t.parent) if (CanHandleEvent<T>(t.gameObject)) return t.gameObject;
+            return null;
+        }
+    }
+}

@@ -1,0 +1,82 @@
+// The tests' host: a fresh world, persistent folder and in-process server stand-in per test; boots the game as start/ does.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class GameFixture : IDisposable
+{
+    static readonly string resUrl = GameConfig.PlatformResURL;
+    public readonly string DataPath = NewDir();
+    GameServer.Server server;
+
+    // Frames run on the test's thread and block it; on a small machine the pool's few threads would leave
+    // the WWW reads waiting.
+    static GameFixture() { System.Threading.ThreadPool.SetMinThreads(16, 16); }
+    public GameFixture()
+    {
+        GameConfig.PlatformResURL = resUrl;
+        Reset();
+    }
+
+    public static string NewDir()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    // Empties the world, keeping this test's persistent folder (a restart of the game).
+    public void Reset()
+    {
+        GameBackend.Close();
+        UpdateAssetBundleUI.loginFinsh = null;
+        Application.persistentDataPath = DataPath;
+        Host.Reset();
+    }
+
+    // The boot's start; the server stand-in starts with the first (only games that start talk to it).
+    public void Start()
+    {
+        if (server == null)
+        {
+            server = new GameServer.Server(GameServer.Server.DefaultDataFile);
+            server.Start(0);
+            GameConfig.ServerPort = server.Port;
+        }
+        new GameObject("Canvas").AddComponent<Canvas>();
+        new GameObject("GameManager").AddComponent<GameManager>();
+    }
+
+    public static bool ConfigsLoaded => GameManager.Instance != null && GameManager.Instance.ConfigManager.Assets != null;
+
+    // Start, confirm the download that a fresh folder asks for, and run until the configs are loaded.
+    public ConfigManager Boot()
+    {
+        Start();
+        Assert.True(RunUntil(() => Find("Canvas/MessageBox/Btn_OK") != null));
+        Assert.True(Click("Canvas/MessageBox/Btn_OK"));
+        Assert.True(RunUntil(() => ConfigsLoaded));
+        return GameManager.Instance.ConfigManager;
+    }
+
+    public bool RunUntil(Func<bool> done, float seconds = 10) => Host.RunUntil(done, seconds);
+    public GameObject Find(string path) => Host.Find(path);
+    public bool Click(string path) => Host.Click(path);
+    public string Text(string path) => Find(path)?.GetComponent<Text>()?.text;
+    public string Cached(string relativePath) => Path.Combine(DataPath, "WebAssets", relativePath);
+
+    public void Dispose()
+    {
+        Reset();
+        if (server != null)
+        {
+            server.Stop();
+        }
+        GameConfig.PlatformResURL = resUrl;
+        try { Directory.Delete(DataPath, true); } catch (IOException) { }
+    }
+}
