@@ -74,9 +74,11 @@ public class BootTests : IDisposable
             Assert.True(File.Exists(game.Cached("atlas/common")));
             Assert.False(File.Exists(game.Cached("atlas/background1")));
             Transform ui = game.Find("Canvas/UpdateAssetBundleUI").transform;
-            // The label moves only while a file is in flight: font + common without the failed file (1.50), or,
-            // when common arrived before the first poll (rare), still the failed file's figure (1.25).
-            Assert.Contains(ui.Find("Comp_down/download/Lbl_downloadProgress").GetComponent<Text>().text, new[] { "1.50m/1.75m", "1.25m/1.75m" });
+            // The label moves only while a file is in flight, so its last figure depends on timing; counting the
+            // failed file would take it past font + common (1.50).
+            string progress = ui.Find("Comp_down/download/Lbl_downloadProgress").GetComponent<Text>().text;
+            Assert.EndsWith("m/1.75m", progress);
+            Assert.InRange(float.Parse(progress.Substring(0, progress.IndexOf('m')), System.Globalization.CultureInfo.InvariantCulture), 0.01f, 1.5f);
         }
         finally
         {

@@ -1,6 +1,9 @@
 // The tests' host: a fresh world, persistent folder and in-process server stand-in per test; boots the game as start/ does.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -12,6 +15,10 @@ public sealed class GameFixture : IDisposable
     static readonly string resUrl = GameConfig.PlatformResURL;
     public readonly string DataPath = NewDir();
     GameServer.Server server;
+    string dataFile = GameServer.Server.DefaultDataFile;
+    public GameServer.Server Server => server;
+    readonly List<string> serverLog = new List<string>();
+    public string[] ServerLog() { lock (serverLog) return serverLog.ToArray(); }
 
     // Frames run on the test's thread and block it; on a small machine the pool's few threads would leave
     // the WWW reads waiting.
@@ -29,9 +36,21 @@ public sealed class GameFixture : IDisposable
         return dir;
     }
 
-    // Empties the world, keeping this test's persistent folder (a restart of the game).
+    // The server stand-in's data for this test: a copy of data.json in the test's folder, changed by edit (before Start).
+    public void EditData(Action<JsonNode> edit)
+    {
+        JsonNode data = JsonNode.Parse(File.ReadAllText(GameServer.Server.DefaultDataFile));
+        edit(data);
+        dataFile = Path.Combine(DataPath, "server.json");
+        File.WriteAllText(dataFile, data.ToJsonString());
+    }
+
+    // Empties the world, keeping this test's persistent folder (a restart of the game: the process's
+    // singletons, the platform and the player's data, go too).
     public void Reset()
     {
+        foreach (var (type, field) in new[] { (typeof(PlatformManager), "current"), (typeof(DataPool), "instance") })
+            type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         GameBackend.Close();
         UpdateAssetBundleUI.loginFinsh = null;
         Application.persistentDataPath = DataPath;
@@ -43,7 +62,8 @@ public sealed class GameFixture : IDisposable
     {
         if (server == null)
         {
-            server = new GameServer.Server(GameServer.Server.DefaultDataFile);
+            server = new GameServer.Server(dataFile);
+            server.Log = line => { lock (serverLog) serverLog.Add(line); };
             server.Start(0);
             GameConfig.ServerPort = server.Port;
         }
@@ -61,6 +81,14 @@ public sealed class GameFixture : IDisposable
         Assert.True(Click("Canvas/MessageBox/Btn_OK"));
         Assert.True(RunUntil(() => ConfigsLoaded));
         return GameManager.Instance.ConfigManager;
+    }
+
+    // Boot, then run until the hall shows and has started.
+    public void Login()
+    {
+        Boot();
+        Assert.True(RunUntil(() => Find("Canvas/MainUI") != null));
+        Host.Frame();
     }
 
     public bool RunUntil(Func<bool> done, float seconds = 10) => Host.RunUntil(done, seconds);

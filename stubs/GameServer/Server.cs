@@ -296,6 +296,7 @@ namespace GameServer
             }
             catch (IOException) { }
             catch (ObjectDisposedException) { }
+            catch (ArgumentException) { } // the stream was closed (Stop)
         }
 
         private void Write(string line)
