@@ -31,34 +31,15 @@ namespace UnityEngine.EventSystems
         public void Reset() => used = false;
     }
 
-    public struct RaycastResult
-    {
-        public GameObject gameObject;
-        public bool isValid => gameObject != null;
-    }
-
     public class PointerEventData : BaseEventData
     {
         public enum InputButton { Left, Right, Middle }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
-        public GameObject rawPointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
-        public RaycastResult pointerCurrentRaycast { get; set; }
-        public RaycastResult pointerPressRaycast { get; set; }
-        public bool eligibleForClick { get; set; }
-        public bool dragging { get; set; }
-        public bool useDragThreshold { get; set; } = true;
-        public int pointerId { get; set; } = -1;
-        public int clickCount { get; set; }
-        public float clickTime { get; set; }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
         public Vector2 scrollDelta { get; set; }
         public InputButton button { get; set; }
-        public bool IsPointerMoving() => delta.sqrMagnitude > 0f;
     }
 
     public class EventSystem : UIBehaviour

@@ -88,9 +88,7 @@ namespace UnityEngine
             var target = ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
             var ev = new PointerEventData(EventSystem.current)
             {
-                position = pos, pressPosition = pos, clickCount = 1, eligibleForClick = true, clickTime = Time.unscaledTime,
-                pointerEnter = go, rawPointerPress = go, pointerPress = target ?? go,
-                pointerCurrentRaycast = new RaycastResult { gameObject = go }, pointerPressRaycast = new RaycastResult { gameObject = go },
+                position = pos, pointerPress = target ?? go,
             };
             World.inClick = true;
             try

@@ -81,7 +81,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; } = FrameLength;
         public static float unscaledDeltaTime { get; private set; } = FrameLength;
         public static float time => (float)now;
-        public static float unscaledTime => (float)unscaled;
         public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
