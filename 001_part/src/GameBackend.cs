@@ -87,6 +87,7 @@ public static class GameBackend
         }
         catch (IOException) { }
         catch (ObjectDisposedException) { }
+        catch (ArgumentException) { } // the stream was closed
         lock (received)
         {
             received.Enqueue(new Lost { stream = s });

@@ -148,6 +148,7 @@ namespace GameServer
             }
             catch (IOException) { }
             catch (ObjectDisposedException) { }
+            catch (ArgumentException) { } // the stream was closed
             lock (gate) sessions.Remove(s);
             s.client.Close();
             Write("client left");
