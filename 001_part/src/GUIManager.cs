@@ -96,9 +96,8 @@ public class GUIManager : MonoBehaviour
             Debug.LogError("no view prefabs/" + name);
             return null;
         }
-        GameObject go = Instantiate(prefab);
+        GameObject go = StaticFuntion.CreatePrefab(prefab, parent);
         go.name = name;
-        go.transform.SetParent(parent, false);
         go.transform.SetAsLastSibling();
         return go.GetOrAdd<T>();
     }

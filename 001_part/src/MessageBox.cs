@@ -62,9 +62,8 @@ public class MessageBox : UIBase
 
     private static MessageBox Create(string name, string content)
     {
-        GameObject go = Instantiate(Resources.Load<GameObject>("prefabs/MessageBox"));
+        GameObject go = StaticFuntion.CreatePrefab(Resources.Load<GameObject>("prefabs/MessageBox"), GameObject.Find("Canvas").transform);
         go.name = name;
-        go.transform.SetParent(GameObject.Find("Canvas").transform, false);
         go.transform.SetAsLastSibling();
         MessageBox box = go.GetOrAdd<MessageBox>();
         box.Lbl_Content.SetText(content);

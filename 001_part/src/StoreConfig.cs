@@ -56,7 +56,7 @@ public class StoreConfig {
         data.code = n["code"].Value;
         data.name = n["name"].Value;
         data.storeType = n["storeType"].AsInt;
-        data.buyCon = n["buyCon"] == null ? null : n["buyCon"];
+        data.buyCon = SystemSettingConfig.NodeOrNull(n["buyCon"]);
         data.openBuy = n["openBuy"].AsBool;
         data.hot = n["hot"].AsInt;
         data.moneyType = (CurrencyType)n["moneyType"].AsInt;

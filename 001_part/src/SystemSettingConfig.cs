@@ -62,7 +62,7 @@ public class SystemSettingConfig {
         return list;
     }
 
-    static JSONNode NodeOrNull(JSONNode n) {
+    internal static JSONNode NodeOrNull(JSONNode n) {
         return n == null ? null : n;
     }
 

@@ -38,9 +38,7 @@ public static class UnityExtensions
     /// </summary>
     public static Transform AddChild(this Transform parent, GameObject prefab)
     {
-        GameObject go = Object.Instantiate(prefab);
-        go.transform.SetParent(parent, false);
-        return go.transform;
+        return StaticFuntion.CreatePrefab(prefab, parent).transform;
     }
 
     /// <summary>
