@@ -44,8 +44,8 @@ namespace SimpleJSON
     public abstract class JSONNode : IEnumerable<JSONNode>
     {
         public virtual JSONNode this[string key] { get { return new JSONLazyCreator(); } set { } }
-        public virtual JSONNode this[int index] { get { return new JSONLazyCreator(); } set { } }
-        public virtual string Value { get { return ""; } set { } }
+        public virtual JSONNode this[int index] { get { return new JSONLazyCreator(); } }
+        public virtual string Value { get { return ""; } }
         public virtual int Count { get { return 0; } }
         public virtual void Add(string key, JSONNode item) { }
         public void Add(JSONNode item) { Add(null, item); }
@@ -53,10 +53,8 @@ namespace SimpleJSON
         public double AsDouble { get { double d; return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? d : 0; } }
         public float AsFloat { get { float f; return float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out f) ? f : 0; } }
         public int AsInt { get { int i; return int.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out i) ? i : (int)AsDouble; } }
-        public long AsLong { get { long l; return long.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out l) ? l : (long)AsDouble; } }
         public bool AsBool { get { bool b; return bool.TryParse(Value, out b) ? b : AsDouble != 0; } }
         public JSONArray AsArray { get { return this as JSONArray; } }
-        public JSONClass AsObject { get { return this as JSONClass; } }
 
         public virtual IEnumerator<JSONNode> GetEnumerator() { yield break; }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
@@ -66,7 +64,6 @@ namespace SimpleJSON
         internal virtual void Write(StringBuilder sb) { sb.Append(ToString()); }
 
         public static implicit operator JSONNode(string s) { return s == null ? null : new JSONData(s); }
-        public static implicit operator JSONNode(int i) { return new JSONData(i.ToString(CultureInfo.InvariantCulture), true); }
         public static implicit operator string(JSONNode n) { return n is null ? null : n.Value; }
 
         // A missing key (placeholder) equals null; against a string, number or single value the values are compared.
@@ -95,7 +92,7 @@ namespace SimpleJSON
         public JSONData(string value) { this.value = value; }
         internal JSONData(string value, bool raw) { this.value = value; this.raw = raw; }
 
-        public override string Value { get { return value; } set { this.value = value; raw = false; } }
+        public override string Value { get { return value; } }
         internal override void Write(StringBuilder sb)
         {
             if (raw) sb.Append(value);
@@ -116,11 +113,6 @@ namespace SimpleJSON
         public override JSONNode this[int index]
         {
             get { return index >= 0 && index < list.Count ? list[index] : new JSONLazyCreator(); }
-            set
-            {
-                if (index >= 0 && index < list.Count) list[index] = value ?? new JSONLazyCreator();
-                else Add(value);
-            }
         }
         public override int Count { get { return list.Count; } }
         public override void Add(string key, JSONNode item) { list.Add(item ?? new JSONLazyCreator()); }

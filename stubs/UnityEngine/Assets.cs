@@ -14,10 +14,8 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this("") { }
         public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { data = bytes; }
-        public byte[] bytes => data;
         public string text
         {
             get
@@ -26,7 +24,6 @@ namespace UnityEngine
                 return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
             }
         }
-        public override string ToString() => text;
     }
 
     public class Texture : Object
@@ -39,7 +36,6 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
         // Takes the size from a PNG header; other images keep the current size.
         public bool LoadImage(byte[] data)
         {
@@ -50,23 +46,17 @@ namespace UnityEngine
             }
             return true;
         }
-        public void Apply() { }
     }
 
+    // What Load<Sprite> gives for an image: named after it.
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-            new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
-        internal static Sprite Of(Texture2D t) => Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
+        internal static Sprite Of(Texture2D t) => new Sprite { name = t.name };
     }
 
     public class AudioClip : Object
     {
-        public float length { get; internal set; }
+        public float length { get; }
     }
 
     public class Font : Object { }
@@ -84,9 +74,7 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
-        public Shader shader { get; set; }
-        public Material(Shader shader) { this.shader = shader; name = shader?.name ?? ""; }
-        public Material(Material source) { shader = source.shader; name = source.name; props = new Dictionary<string, object>(source.props); }
+        public Material(Shader shader) { name = shader?.name ?? ""; }
         T Get<T>(string key, T def) => props.TryGetValue(key, out var v) && v is T t ? t : def;
         public void SetFloat(string name, float value) => props[name] = value;
         public float GetFloat(string name) => Get(name, 0f);
@@ -102,7 +90,6 @@ namespace UnityEngine
         static readonly string[] Sounds = { ".mp3", ".ogg", ".wav" };
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path) => Load(path, typeof(Object));
         // From Host.AssetsPath/Resources; the path has no extension.
         public static Object Load(string path, Type type)
         {
@@ -241,9 +228,6 @@ namespace UnityEngine
         readonly List<Object> assets = new List<Object>();
         readonly Dictionary<Object, Sprite> sprites = new Dictionary<Object, Sprite>();
 
-        public static AssetBundle LoadFromFile(string path) =>
-            File.Exists(path) ? LoadFromMemory(File.ReadAllBytes(path), Path.GetFileName(path)) : null;
-        public static AssetBundle LoadFromMemory(byte[] binary) => LoadFromMemory(binary, "");
         internal static AssetBundle LoadFromMemory(byte[] binary, string name)
         {
             if (binary == null) return null;
@@ -285,28 +269,14 @@ namespace UnityEngine
                 return s;
             }
         }
-        IEnumerable<Object> OfType(Type type) =>
-            type == typeof(Sprite) ? Live.OfType<Texture2D>().Select(SpriteOf) : Live.Where(type.IsInstanceOfType);
 
-        public bool Contains(string name) => Live.Any(a => string.Equals(a.name, name, StringComparison.OrdinalIgnoreCase));
         public Object[] LoadAllAssets() => Live.ToArray();
-        public T[] LoadAllAssets<T>() where T : Object => OfType(typeof(T)).Cast<T>().ToArray();
-        public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
         public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
         public Object LoadAsset(string name, Type type)
         {
             var hit = Live.FirstOrDefault(a => string.Equals(a.name, name, StringComparison.OrdinalIgnoreCase)
                 && (type.IsInstanceOfType(a) || (type == typeof(Sprite) && a is Texture2D)));
             return hit != null && type == typeof(Sprite) && hit is Texture2D ? SpriteOf(hit) : hit;
-        }
-        public void Unload(bool unloadAllLoadedObjects)
-        {
-            if (unloadAllLoadedObjects)
-            {
-                foreach (var a in assets) World.DestroyNow(a);
-                lock (sprites) foreach (var s in sprites.Values) s.destroyed = true;
-            }
-            destroyed = true;
         }
     }
 
@@ -317,7 +287,6 @@ namespace UnityEngine
         volatile bool done;
         byte[] data;
         AssetBundle bundle;
-        Texture2D tex;
         public string url { get; }
         public string error { get; private set; }
         public bool isDone => done;
@@ -346,14 +315,6 @@ namespace UnityEngine
         }
         public byte[] bytes => done ? data ?? Array.Empty<byte>() : Array.Empty<byte>();
         public string text => Encoding.UTF8.GetString(bytes);
-        public Texture2D texture
-        {
-            get
-            {
-                if (tex == null) { tex = new Texture2D(2, 2); tex.LoadImage(bytes); }
-                return tex;
-            }
-        }
         public AssetBundle assetBundle
         {
             get

@@ -6,12 +6,6 @@ namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler { }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
 
     public abstract class UIBehaviour : MonoBehaviour
     {
@@ -26,19 +20,14 @@ namespace UnityEngine.EventSystems
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-        public bool used { get; private set; }
-        public void Use() => used = true;
-        public void Reset() => used = false;
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left, Right, Middle }
+        public enum InputButton { Left }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public GameObject pointerPress { get; set; }
-        public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 scrollDelta { get; set; }
         public InputButton button { get; set; }
     }
 
@@ -47,11 +36,6 @@ namespace UnityEngine.EventSystems
         static EventSystem cur;
         // One is always there, as the scene's EventSystem object would be.
         public static EventSystem current { get => cur ??= new EventSystem(); set => cur = value; }
-        public GameObject currentSelectedGameObject { get; private set; }
-        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
-        // The only pointer is the host's clicks, which always land on UI.
-        public bool IsPointerOverGameObject() => World.inClick || Input.GetMouseButtonUp(0);
-        public bool IsPointerOverGameObject(int pointerId) => IsPointerOverGameObject();
         protected override void OnEnable() => cur = this;
         protected override void OnDisable() { if (cur == this) cur = null; }
     }
@@ -62,12 +46,6 @@ namespace UnityEngine.EventSystems
         public static T ValidateEventData<T>(BaseEventData data) where T : class => data as T;
         static PointerEventData P(BaseEventData d) => ValidateEventData<PointerEventData>(d);
         public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick(P(d));
-        public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, d) => h.OnPointerDown(P(d));
-        public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, d) => h.OnPointerUp(P(d));
-        public static EventFunction<IBeginDragHandler> beginDragHandler { get; } = (h, d) => h.OnBeginDrag(P(d));
-        public static EventFunction<IDragHandler> dragHandler { get; } = (h, d) => h.OnDrag(P(d));
-        public static EventFunction<IEndDragHandler> endDragHandler { get; } = (h, d) => h.OnEndDrag(P(d));
-        public static EventFunction<IScrollHandler> scrollHandler { get; } = (h, d) => h.OnScroll(P(d));
 
         static T[] Handlers<T>(GameObject go) where T : IEventSystemHandler =>
             go.GetComponents<T>().Where(h => !(h is Behaviour b) || b.isActiveAndEnabled).ToArray();
@@ -82,12 +60,6 @@ namespace UnityEngine.EventSystems
                 catch (Exception e) { Debug.LogException(e); }
             }
             return hs.Length > 0;
-        }
-        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
-        {
-            var h = GetEventHandler<T>(root);
-            if (h != null) Execute(h, eventData, callbackFunction);
-            return h;
         }
         public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler => go != null && Handlers<T>(go).Length > 0;
         public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler

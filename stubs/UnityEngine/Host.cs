@@ -28,7 +28,6 @@ namespace UnityEngine
                         return assetsPath = Path.Combine(d.FullName, "Assets");
                 return null;
             }
-            set => assetsPath = value;
         }
         public static event Action Tick;
         public static bool QuitRequested { get; internal set; }
@@ -79,22 +78,19 @@ namespace UnityEngine
         }
 
         public static bool Click(string path) => Click(Find(path));
-        // Pointer down, up and click as the event system sends them, to the nearest handlers up from go.
+        // A click as the event system sends it, to the nearest click handlers up from go.
         public static bool Click(GameObject go)
         {
             if (go == null || !go.activeInHierarchy) return false;
-            Vector2 pos = go.transform.position;
-            Input.Click(pos);
+            Input.Click();
             var target = ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
             var ev = new PointerEventData(EventSystem.current)
             {
-                position = pos, pointerPress = target ?? go,
+                pointerPress = target ?? go,
             };
             World.inClick = true;
             try
             {
-                ExecuteEvents.ExecuteHierarchy(go, ev, ExecuteEvents.pointerDownHandler);
-                ExecuteEvents.ExecuteHierarchy(go, ev, ExecuteEvents.pointerUpHandler);
                 if (target != null) ExecuteEvents.Execute(target, ev, ExecuteEvents.pointerClickHandler);
             }
             finally { World.inClick = false; }
@@ -144,7 +140,7 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> routines = new List<Coroutine>();
         internal static readonly List<(Object obj, double due)> doomed = new List<(Object, double)>();
-        internal static bool inFrame, endPhase, inClick;
+        internal static bool inClick;
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
         // Objects made during a click belong to the frame that handles the click, so they first update the frame after.
@@ -269,9 +265,9 @@ namespace UnityEngine
             else o.destroyed = true;
         }
 
-        internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator e, string invoke)
+        internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator e)
         {
-            var c = new Coroutine { owner = owner, e = e, invoke = invoke };
+            var c = new Coroutine { owner = owner, e = e };
             routines.Add(c);
             Step(c);
             return c;
@@ -289,13 +285,12 @@ namespace UnityEngine
             c.wait = y;
             c.resumeFrame = Time.frameCount + 1;
             if (y is WaitForSeconds w) c.until = Time.time + w.seconds - 1e-6;
-            else if (y is WaitForEndOfFrame) c.resumeFrame = inFrame && !endPhase ? Time.frameCount : Time.frameCount + 1;
-            else if (y is IEnumerator sub && !(y is CustomYieldInstruction)) c.wait = StartRoutine(c.owner, sub, null);
+            else if (y is IEnumerator sub && !(y is CustomYieldInstruction)) c.wait = StartRoutine(c.owner, sub);
         }
 
         static bool Ready(Coroutine c)
         {
-            if (c.done || Time.frameCount < c.resumeFrame || (c.wait is WaitForEndOfFrame) != endPhase) return false;
+            if (c.done || Time.frameCount < c.resumeFrame) return false;
             switch (c.wait)
             {
                 case WaitForSeconds _: return Time.time >= c.until;
@@ -323,7 +318,6 @@ namespace UnityEngine
         {
             Time.Advance();
             Input.BeginFrame();
-            inFrame = true;
             try
             {
                 foreach (var b in behaviours.ToArray())
@@ -336,8 +330,6 @@ namespace UnityEngine
                 RunRoutines();
                 foreach (var b in behaviours.ToArray()) if (b.started && Runs(b)) Send(b, "LateUpdate");
                 try { Host.RaiseTick(); } catch (Exception ex) { Debug.LogException(ex); }
-                endPhase = true;
-                RunRoutines();
                 var due = doomed.Where(d => d.due <= Time.time + 1e-6).ToList();
                 doomed.RemoveAll(d => d.due <= Time.time + 1e-6);
                 foreach (var d in due) DestroyNow(d.obj);
@@ -347,7 +339,6 @@ namespace UnityEngine
             }
             finally
             {
-                inFrame = endPhase = false;
                 Input.EndFrame();
             }
         }
@@ -360,7 +351,7 @@ namespace UnityEngine
         static readonly object Skip = new object();
         static readonly Assembly Engine = typeof(Object).Assembly;
 
-        internal static Object Clone(Object original, Transform parent, bool worldStays)
+        internal static Object Clone(Object original, Transform parent)
         {
             if (original is null || original.destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
             var src = original as GameObject ?? (original as Component)?.gameObject;
@@ -376,22 +367,20 @@ namespace UnityEngine
             foreach (var kv in map.ToArray())
                 if (kv.Key is Component c && !(c is Transform)) CopyFields(c, kv.Value, map);
             go.name = src.name + "(Clone)";
-            var world = src.transform.position;
             go.inScene = true;
             if (parent == null) World.roots.Add(go.transform);
             else { go.transform.parentT = parent; parent.children.Add(go.transform); }
-            if (worldStays && parent != null) go.transform.position = world;
             if (go.activeInHierarchy) World.ActivityChanged(go, true);
             return map[original];
         }
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(src.name, false) { tag = src.tag, layer = src.layer };
+            var go = new GameObject(src.name, false);
             go.active = src.active;
             Transform s = src.transform, t = go.transform;
             t.anchored = s.anchored; t.size = s.size; t.piv = s.piv; t.aMin = s.aMin; t.aMax = s.aMax;
-            t.z = s.z; t.scale = s.scale; t.rot = s.rot;
+            t.z = s.z; t.scale = s.scale;
             map[src] = go;
             map[s] = t;
             foreach (var c in src.comps)

@@ -24,19 +24,8 @@ namespace UnityEngine
         public override string ToString() => $"{name} ({GetType().FullName})";
         internal Object CloneMemberwise() => (Object)MemberwiseClone();
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            (T)Cloner.Clone(original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            Instantiate(original, position, rotation, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            var c = (T)Cloner.Clone(original, parent, false);
-            var t = (c as GameObject)?.transform ?? (c as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return c;
-        }
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent);
         // Takes effect at the end of the frame (or after t seconds of game time).
         public static void Destroy(Object obj, float t = 0f) => World.DestroyLater(obj, t);
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false)
@@ -57,15 +46,8 @@ namespace UnityEngine
         internal readonly List<Component> comps = new List<Component>();
         internal readonly RectTransform tr;
         internal bool active = true, inScene, dying, keep;
-        public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool scene)
         {
             this.name = name;
@@ -75,7 +57,6 @@ namespace UnityEngine
             if (scene) World.roots.Add(tr);
         }
 
-        public GameObject gameObject => this;
         public Transform transform => tr;
         public bool activeSelf => active;
         // Active flags up to the root, whether or not the root is in the scene (used by lookups).
@@ -99,7 +80,6 @@ namespace UnityEngine
             active = value;
             if (was != activeInHierarchy) World.ActivityChanged(this, !was);
         }
-        public bool CompareTag(string t) => tag == t;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
@@ -117,7 +97,6 @@ namespace UnityEngine
             foreach (var c in comps) if (c is T t && !c.destroyed) return t;
             return default;
         }
-        public Component GetComponent(Type type) => comps.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
         public T[] GetComponents<T>() => comps.Where(c => !c.destroyed).OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -131,12 +110,6 @@ namespace UnityEngine
             }
             Walk(this);
             return list.ToArray();
-        }
-        public T GetComponentInParent<T>(bool includeInactive = false)
-        {
-            for (Transform t = tr; t != null; t = t.parentT)
-                if (includeInactive || t.go.ActiveChain) { var c = t.go.GetComponent<T>(); if (c != null) return c; }
-            return default;
         }
 
         // Active objects only. "a/b" matches an object named b under one named a; "/a" starts at a root.
@@ -167,14 +140,9 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go?.tr;
         public override string name { get => go?.name; set { if (go != null) go.name = value; } }
-        public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>(bool includeInactive = false) => go.GetComponentInParent<T>(includeInactive);
     }
 
     // Every Transform is a RectTransform; the rect state lives here, RectTransform exposes it.
@@ -186,7 +154,6 @@ namespace UnityEngine
             aMin = new Vector2(0.5f, 0.5f), aMax = new Vector2(0.5f, 0.5f);
         internal float z;
         internal Vector3 scale = Vector3.one;
-        internal Quaternion rot = Quaternion.identity;
 
         internal Transform() { }
         internal Vector2 Size => parentT == null ? size : Vector2.Scale(parentT.Size, aMax - aMin) + size;
@@ -202,7 +169,7 @@ namespace UnityEngine
             }
         }
 
-        public Transform parent { get => parentT; set => SetParent(value, true); }
+        public Transform parent => parentT;
         public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
         public int childCount => children.Count;
         public Transform GetChild(int index)
@@ -229,7 +196,7 @@ namespace UnityEngine
         {
             if (ReferenceEquals(p, parentT)) return;
             if (p != null && p.IsChildOf(this)) { Debug.LogError("Cannot parent a Transform under its own child."); return; }
-            Vector3 wp = position, ws = lossyScale; Quaternion wr = rotation;
+            Vector3 wp = position, ws = lossyScale;
             bool was = go.activeInHierarchy, scene = root.go.inScene;
             Siblings?.Remove(this);
             parentT = p;
@@ -239,7 +206,6 @@ namespace UnityEngine
             {
                 var ps = p == null ? Vector3.one : p.lossyScale;
                 scale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
-                rotation = wr;
                 position = wp;
             }
             bool now = go.activeInHierarchy;
@@ -255,7 +221,6 @@ namespace UnityEngine
             s.Remove(this);
             s.Insert(Math.Clamp(index, 0, s.Count), this);
         }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         public Vector3 localPosition
@@ -265,25 +230,17 @@ namespace UnityEngine
         }
         public Vector3 position
         {
-            get => parentT == null ? localPosition : parentT.position + parentT.rotation * Vector3.Scale(parentT.lossyScale, localPosition);
+            get => parentT == null ? localPosition : parentT.position + Vector3.Scale(parentT.lossyScale, localPosition);
             set
             {
                 if (parentT == null) { localPosition = value; return; }
                 var s = parentT.lossyScale;
-                var l = Quaternion.Inverse(parentT.rotation) * (value - parentT.position);
+                var l = value - parentT.position;
                 localPosition = new Vector3(Div(l.x, s.x), Div(l.y, s.y), Div(l.z, s.z));
             }
         }
         public Vector3 localScale { get => scale; set => scale = value; }
         public Vector3 lossyScale => parentT == null ? scale : Vector3.Scale(parentT.lossyScale, scale);
-        public Quaternion localRotation { get => rot; set => rot = value; }
-        public Quaternion rotation
-        {
-            get => parentT == null ? rot : parentT.rotation * rot;
-            set => rot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
-        }
-        public Vector3 localEulerAngles { get => rot.eulerAngles; set => rot = Quaternion.Euler(value); }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
     }
 
     public sealed class RectTransform : Transform
@@ -294,26 +251,8 @@ namespace UnityEngine
         public Vector2 anchorMin { get => aMin; set => aMin = value; }
         public Vector2 anchorMax { get => aMax; set => aMax = value; }
         public Rect rect => LocalRect;
-        public Vector2 offsetMin
-        {
-            get => anchored - Vector2.Scale(size, piv);
-            set
-            {
-                var d = value - offsetMin;
-                size -= d;
-                anchored += Vector2.Scale(d, Vector2.one - piv);
-            }
-        }
-        public Vector2 offsetMax
-        {
-            get => anchored + Vector2.Scale(size, Vector2.one - piv);
-            set
-            {
-                var d = value - offsetMax;
-                size += d;
-                anchored += Vector2.Scale(d, piv);
-            }
-        }
+        public Vector2 offsetMin => anchored - Vector2.Scale(size, piv);
+        public Vector2 offsetMax => anchored + Vector2.Scale(size, Vector2.one - piv);
     }
 
     public class Behaviour : Component
@@ -344,29 +283,8 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the the game object '{name}' is inactive!");
                 return null;
             }
-            return World.StartRoutine(this, routine, null);
+            return World.StartRoutine(this, routine);
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in World.routines) if (c.owner == this && c.e == routine) c.done = true; }
-        public void StopAllCoroutines() { foreach (var c in World.routines) if (c.owner == this && c.invoke == null) c.done = true; }
-
-        public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            if (go != null && go.activeInHierarchy) World.StartRoutine(this, Invoker(methodName, time, repeatRate), methodName);
-        }
-        IEnumerator Invoker(string m, float time, float rate)
-        {
-            yield return new WaitForSeconds(time);
-            while (true)
-            {
-                World.Send(this, m);
-                if (rate <= 0) yield break;
-                yield return new WaitForSeconds(rate);
-            }
-        }
-        public void CancelInvoke() { foreach (var c in World.routines) if (c.owner == this && c.invoke != null) c.done = true; }
-        public void CancelInvoke(string methodName) { foreach (var c in World.routines) if (c.owner == this && c.invoke == methodName) c.done = true; }
     }
 
     public class UnityException : Exception { public UnityException(string message) : base(message) { } }
@@ -377,7 +295,6 @@ namespace UnityEngine
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -385,16 +302,9 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public virtual void Reset() { }
     }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get; internal set; } = true;
-        public float progress => isDone ? 1f : 0f;
+        public bool isDone { get; } = true;
     }
     public sealed class Coroutine : YieldInstruction
     {
@@ -404,6 +314,5 @@ namespace UnityEngine
         internal object wait;
         internal int resumeFrame;
         internal double until;
-        internal string invoke;
     }
 }

@@ -7,11 +7,9 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
-        public bool isLoaded => true;
     }
 
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public static class SceneManager
     {
@@ -19,9 +17,7 @@ namespace UnityEngine.SceneManagement
         static LoadSceneMode? pending;
         // Raised at the end of the frame that loaded the scene; the host rebuilds the scene's own objects here.
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static Scene GetActiveScene() => active;
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Load(new Scene { name = sceneName }, mode);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => Load(new Scene { name = sceneBuildIndex.ToString(), buildIndex = sceneBuildIndex }, mode);
         // The scene holds no objects of its own here, so loading it leaves the kept roots (at the end of the frame).
         static void Load(Scene scene, LoadSceneMode mode)
         {

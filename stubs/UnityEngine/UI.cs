@@ -1,7 +1,5 @@
-// Stand-in for UnityEngine.UI: graphics, selectables (Button, Toggle, InputField, Slider), ScrollRect, layout properties.
+// Stand-in for UnityEngine.UI: graphics, selectables (Button, InputField, Slider), ScrollRect, LayoutElement.
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -17,9 +15,9 @@ namespace UnityEngine.UI
         // Never null: the shared default material when none is set, as in Unity.
         public virtual Material material { get => m_Material ?? defaultGraphicMaterial; set => m_Material = value; }
         public bool raycastTarget { get; set; } = true;
-        public float crossFadeAlpha { get; private set; } = 1f; // the alpha that CrossFadeAlpha last asked for
         public RectTransform rectTransform => (RectTransform)transform;
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => crossFadeAlpha = alpha;
+        // Nothing is drawn, so there is no alpha to fade.
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
         public virtual void SetNativeSize() { }
     }
 
@@ -29,134 +27,28 @@ namespace UnityEngine.UI
     {
         [SerializeField] string m_Text = "";
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
-        public Font font { get; set; }
-        public int fontSize { get; set; } = 14;
-        public TextAnchor alignment { get; set; }
     }
 
-    public class Image : MaskableGraphic
-    {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        float m_FillAmount = 1f;
-        public Sprite sprite { get; set; }
-        public Type type { get; set; }
-        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
-        public override void SetNativeSize()
-        {
-            if (sprite != null) rectTransform.sizeDelta = sprite.rect.size;
-        }
-    }
+    public class Image : MaskableGraphic { }
 
     public class RawImage : MaskableGraphic
     {
         public Texture texture { get; set; }
-        public Rect uvRect { get; set; } = new Rect(0, 0, 1, 1);
         public override void SetNativeSize()
         {
-            if (texture != null) rectTransform.sizeDelta = new Vector2(texture.width * uvRect.width, texture.height * uvRect.height);
+            if (texture != null) rectTransform.sizeDelta = new Vector2(texture.width, texture.height);
         }
-    }
-
-    public abstract class BaseMeshEffect : UIBehaviour { }
-    public class Shadow : BaseMeshEffect
-    {
-        public Color effectColor { get; set; } = new Color(0, 0, 0, 0.5f);
-        public Vector2 effectDistance { get; set; } = new Vector2(1, -1);
-        public bool useGraphicAlpha { get; set; } = true;
-    }
-    public class Outline : Shadow { }
-
-    public class Mask : UIBehaviour
-    {
-        public bool showMaskGraphic { get; set; } = true;
     }
 
     public class Selectable : UIBehaviour
     {
-        public bool interactable { get; set; } = true;
-        // False when this or a CanvasGroup above it says no.
-        public virtual bool IsInteractable()
-        {
-            if (!interactable) return false;
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var g = t.GetComponent<CanvasGroup>();
-                if (g != null && g.enabled) { if (!g.interactable) return false; if (g.ignoreParentGroups) break; }
-            }
-            return true;
-        }
+        public bool interactable { get; } = true;
     }
 
+    // A click handler, so a click lands on it; no code listens to its onClick, so the click ends here.
     public class Button : Selectable, IPointerClickHandler
     {
-        public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || !IsInteractable()) return;
-            onClick.Invoke();
-        }
-    }
-
-    public class Toggle : Selectable, IPointerClickHandler
-    {
-        public class ToggleEvent : UnityEvent<bool> { }
-        [SerializeField] bool m_IsOn;
-        ToggleGroup m_Group;
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-        public ToggleGroup group
-        {
-            get => m_Group;
-            set
-            {
-                m_Group?.UnregisterToggle(this);
-                m_Group = value;
-                m_Group?.RegisterToggle(this);
-                if (m_Group != null && m_IsOn && IsActive()) m_Group.NotifyToggleOn(this);
-            }
-        }
-        public bool isOn { get => m_IsOn; set => Set(value, true); }
-        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
-        void Set(bool value, bool send)
-        {
-            if (m_IsOn == value) return;
-            m_IsOn = value;
-            if (m_Group != null && m_Group.isActiveAndEnabled && IsActive() && (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff)))
-            {
-                m_IsOn = true;
-                m_Group.NotifyToggleOn(this, send);
-            }
-            if (send) onValueChanged.Invoke(m_IsOn);
-        }
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || !IsInteractable()) return;
-            isOn = !isOn;
-        }
-        protected override void OnEnable() { if (m_Group != null) group = m_Group; }
-        protected override void OnDestroy() => m_Group?.UnregisterToggle(this);
-    }
-
-    public class ToggleGroup : UIBehaviour
-    {
-        [NonSerialized] readonly List<Toggle> toggles = new List<Toggle>();
-        public bool allowSwitchOff { get; set; }
-        internal void RegisterToggle(Toggle t) { if (!toggles.Contains(t)) toggles.Add(t); }
-        internal void UnregisterToggle(Toggle t) => toggles.Remove(t);
-        internal void NotifyToggleOn(Toggle on, bool send = true)
-        {
-            foreach (var t in toggles.ToArray())
-                if (t != on) { if (send) t.isOn = false; else t.SetIsOnWithoutNotify(false); }
-        }
-        public bool AnyTogglesOn() => toggles.Any(t => t.isOn);
-        public IEnumerable<Toggle> ActiveToggles() => toggles.Where(t => t.isOn);
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool old = allowSwitchOff;
-            allowSwitchOff = true;
-            foreach (var t in toggles.ToArray()) { if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); }
-            allowSwitchOff = old;
-        }
+        public virtual void OnPointerClick(PointerEventData eventData) { }
     }
 
     public class InputField : Selectable
@@ -164,10 +56,8 @@ namespace UnityEngine.UI
         public class OnChangeEvent : UnityEvent<string> { }
         public class SubmitEvent : UnityEvent<string> { }
         [SerializeField] string m_Text = "";
-        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
-        public int characterLimit { get; set; }
-        public Text textComponent { get; set; }
+        public OnChangeEvent onValueChanged { get; } = new OnChangeEvent();
+        public SubmitEvent onEndEdit { get; } = new SubmitEvent();
         // Setting it from code fires onValueChanged when it changes, as in Unity.
         public string text
         {
@@ -178,56 +68,32 @@ namespace UnityEngine.UI
         bool Store(string value)
         {
             value ??= "";
-            if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
             if (value == m_Text) return false;
             m_Text = value;
-            if (textComponent != null) textComponent.text = value;
             return true;
         }
     }
 
     public class Slider : Selectable
     {
-        public class SliderEvent : UnityEvent<float> { }
         [SerializeField] float m_Value, m_Min, m_Max = 1f;
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public bool wholeNumbers { get; set; }
-        public float minValue { get => m_Min; set { m_Min = value; Set(m_Value, true); } }
-        public float maxValue { get => m_Max; set { m_Max = value; Set(m_Value, true); } }
-        public float value { get => m_Value; set => Set(value, true); }
-        public float normalizedValue
-        {
-            get => Mathf.Approximately(m_Min, m_Max) ? 0 : Mathf.Clamp01((m_Value - m_Min) / (m_Max - m_Min));
-            set => this.value = m_Min + (m_Max - m_Min) * value;
-        }
-        public void SetValueWithoutNotify(float v) => Set(v, false);
-        void Set(float v, bool send)
-        {
-            v = Mathf.Clamp(v, Math.Min(m_Min, m_Max), Math.Max(m_Min, m_Max));
-            if (wholeNumbers) v = Mathf.Round(v);
-            if (v == m_Value) return;
-            m_Value = v;
-            if (send) onValueChanged.Invoke(v);
-        }
+        public float minValue { get => m_Min; set { m_Min = value; Set(m_Value); } }
+        public float maxValue { get => m_Max; set { m_Max = value; Set(m_Value); } }
+        public float value { get => m_Value; set => Set(value); }
+        void Set(float v) => m_Value = Mathf.Clamp(v, Math.Min(m_Min, m_Max), Math.Max(m_Min, m_Max));
     }
 
-    // Drags move the content; after a drag it glides on its velocity and, unless Unrestricted, is pulled back inside the viewport.
-    public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
+    // Drags move the content; after a drag it glides on its velocity and is pulled back inside the scroll rect.
+    public class ScrollRect : UIBehaviour
     {
-        public enum MovementType { Unrestricted, Elastic, Clamped }
         public class ScrollRectEvent : UnityEvent<Vector2> { }
+        const float decelerationRate = 0.135f;
         bool dragging;
         public RectTransform content { get; set; }
-        public RectTransform viewport { get; set; }
-        public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
-        public MovementType movementType { get; set; } = MovementType.Elastic;
-        public bool inertia { get; set; } = true;
-        public float decelerationRate { get; set; } = 0.135f;
-        public float scrollSensitivity { get; set; } = 1f;
         public Vector2 velocity { get; set; }
-        public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
-        RectTransform View => viewport != null ? viewport : (RectTransform)transform;
+        public ScrollRectEvent onValueChanged { get; } = new ScrollRectEvent();
+        RectTransform View => (RectTransform)transform;
 
         // Content and view bounds in world space (scale ignored); content smaller than the view grows to it around its pivot.
         void Bounds(out Vector2 cMin, out Vector2 cMax, out Vector2 vMin, out Vector2 vMax)
@@ -249,25 +115,11 @@ namespace UnityEngine.UI
             if (cs <= vs) return v0 > c0 ? 1 : 0;
             return (v0 - c0) / (cs - vs);
         }
-        void SetNormalized(float value, int axis)
-        {
-            if (content == null) return;
-            Bounds(out var cMin, out var cMax, out var vMin, out var vMax);
-            float cs = axis == 0 ? cMax.x - cMin.x : cMax.y - cMin.y, vs = axis == 0 ? vMax.x - vMin.x : vMax.y - vMin.y;
-            float c0 = axis == 0 ? cMin.x : cMin.y, v0 = axis == 0 ? vMin.x : vMin.y;
-            float d = v0 - value * (cs - vs) - c0;
-            if (Math.Abs(d) > 0.01f) Move(axis == 0 ? new Vector2(d, 0) : new Vector2(0, d));
-        }
-        public float horizontalNormalizedPosition { get => GetNormalized(0); set => SetNormalized(value, 0); }
-        public float verticalNormalizedPosition { get => GetNormalized(1); set => SetNormalized(value, 1); }
-        public Vector2 normalizedPosition
-        {
-            get => new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition);
-            set { horizontalNormalizedPosition = value.x; verticalNormalizedPosition = value.y; }
-        }
+        public float horizontalNormalizedPosition => GetNormalized(0);
+        public float verticalNormalizedPosition => GetNormalized(1);
+        public Vector2 normalizedPosition => new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition);
         protected virtual void SetContentAnchoredPosition(Vector2 position)
         {
-            if (!horizontal) position.x = content.anchoredPosition.x;
             if (!vertical) position.y = content.anchoredPosition.y;
             if (position == content.anchoredPosition) return;
             content.anchoredPosition = position;
@@ -276,10 +128,10 @@ namespace UnityEngine.UI
         void Move(Vector2 d) => SetContentAnchoredPosition(content.anchoredPosition + d);
         Vector2 Offset()
         {
-            if (movementType == MovementType.Unrestricted || content == null) return Vector2.zero;
+            if (content == null) return Vector2.zero;
             Bounds(out var cMin, out var cMax, out var vMin, out var vMax);
             var o = Vector2.zero;
-            if (horizontal) o.x = cMin.x > vMin.x ? vMin.x - cMin.x : cMax.x < vMax.x ? vMax.x - cMax.x : 0;
+            o.x = cMin.x > vMin.x ? vMin.x - cMin.x : cMax.x < vMax.x ? vMax.x - cMax.x : 0;
             if (vertical) o.y = cMin.y > vMin.y ? vMin.y - cMin.y : cMax.y < vMax.y ? vMax.y - cMax.y : 0;
             return o;
         }
@@ -287,7 +139,7 @@ namespace UnityEngine.UI
         {
             if (content == null || dragging) return;
             float dt = Time.unscaledDeltaTime;
-            if (inertia && velocity.sqrMagnitude > 1f)
+            if (velocity.sqrMagnitude > 1f)
             {
                 Move(velocity * dt);
                 velocity *= Mathf.Pow(decelerationRate, dt);
@@ -296,7 +148,6 @@ namespace UnityEngine.UI
             var o = Offset();
             if (o.sqrMagnitude > 0.0001f) { Move(o); velocity = Vector2.zero; }
         }
-        public virtual void StopMovement() => velocity = Vector2.zero;
         public virtual void OnBeginDrag(PointerEventData eventData)
         {
             if (eventData.button != PointerEventData.InputButton.Left || !IsActive()) return;
@@ -313,51 +164,10 @@ namespace UnityEngine.UI
         {
             if (eventData.button == PointerEventData.InputButton.Left) dragging = false;
         }
-        public virtual void OnScroll(PointerEventData data)
-        {
-            if (content != null && IsActive()) Move(data.scrollDelta * scrollSensitivity);
-        }
     }
 
     public class LayoutElement : UIBehaviour
     {
-        public bool ignoreLayout { get; set; }
-        public float minWidth { get; set; } = -1;
-        public float minHeight { get; set; } = -1;
-        public float preferredWidth { get; set; } = -1;
         public float preferredHeight { get; set; } = -1;
-        public float flexibleWidth { get; set; } = -1;
-        public float flexibleHeight { get; set; } = -1;
-    }
-
-    // Layout components keep their settings only; children are not arranged.
-    public abstract class LayoutGroup : UIBehaviour
-    {
-        public RectOffset padding { get; set; } = new RectOffset();
-        public TextAnchor childAlignment { get; set; }
-    }
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
-    {
-        public float spacing { get; set; }
-        public bool childForceExpandWidth { get; set; } = true;
-        public bool childForceExpandHeight { get; set; } = true;
-        public bool childControlWidth { get; set; } = true;
-        public bool childControlHeight { get; set; } = true;
-    }
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class GridLayoutGroup : LayoutGroup
-    {
-        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
-        public Vector2 cellSize { get; set; } = new Vector2(100, 100);
-        public Vector2 spacing { get; set; }
-        public Constraint constraint { get; set; }
-        public int constraintCount { get; set; } = 2;
-    }
-    public class ContentSizeFitter : UIBehaviour
-    {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
-        public FitMode horizontalFit { get; set; }
-        public FitMode verticalFit { get; set; }
     }
 }
