@@ -80,17 +80,7 @@ public class DataPool
         }
 
         ConfigManager configs = GameManager.Instance != null ? GameManager.Instance.ConfigManager : null;
-        myItems.Clear();
-        foreach (RealItemInfo item in info.items)
-        {
-            myItems.Add(new Item
-            {
-                ID = item.id,
-                Info = configs != null ? configs.ItemConfig.GetItemInfo(item.code) : null,
-                Count = item.count,
-                validityTime = item.validityTime,
-            });
-        }
+        SetItems(info.items);
 
         friends.Clear();
         foreach (FriendInfo f in info.friends)
@@ -104,6 +94,22 @@ public class DataPool
         }
 
         QuestMgr.SetStates(info.quests, configs != null ? configs.QuestConfig : null);
+    }
+
+    public void SetItems(List<RealItemInfo> items)
+    {
+        ConfigManager configs = GameManager.Instance != null ? GameManager.Instance.ConfigManager : null;
+        myItems.Clear();
+        foreach (RealItemInfo item in items)
+        {
+            myItems.Add(new Item
+            {
+                ID = item.id,
+                Info = configs != null ? configs.ItemConfig.GetItemInfo(item.code) : null,
+                Count = item.count,
+                validityTime = item.validityTime,
+            });
+        }
     }
 
     public void AddApplyFriend(ApplyFriendInfo a)

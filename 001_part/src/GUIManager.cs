@@ -47,6 +47,16 @@ public class GUIManager : MonoBehaviour
         }
     }
 
+    public void OpenShopUI()
+    {
+        ShopUI.ShowUI();
+    }
+
+    public void OpenRechargeUI()
+    {
+        VipUI.ShowUI();
+    }
+
     public void PopUI()
     {
         GameObject top = GetTopUIObj();

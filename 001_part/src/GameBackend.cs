@@ -25,6 +25,14 @@ public static class GameBackend
     public static event Action<NewMsgTypeCountNotify> newMsgTypeCountNotifyEvent;
     public static event Action updateApplyFriendList;
     public static event Action<EnterRoomAnswer> enterRoomAnswerEvent;
+    public static event Action<PlayerBuyItemAnswer> playerBuyItemAnswerEvent;
+    public static event Action<PlayerChangeEquipNotify> playerChangeEquipNotifyEvent;
+    public static event Action<PlayerChangeEquipAnswer> playerChangeEquipAnswerEvent;
+    public static event Action updateMoneyEvent;
+    public static event Action updateRechargeEvent;
+    public static event Action<List<Item>> itemListUpdateEvent;
+    public static event Action<PlayerRecycleItemAnswer> playerRecycleItemAnswerEvent;
+    public static event Action<PlayerRecycleSingleItemAnswer> PlayerRecycleSingleItemAnswerEvent;
 
     /// <summary>Queued by the reader when its connection ends.</summary>
     private class Lost
@@ -142,6 +150,27 @@ public static class GameBackend
         Send(new GetLastRoomRequest());
     }
 
+    /// <summary>money and gold: what the items cost in each, taken off the player's balances.</summary>
+    public static void PlayerBuyItemRequest(List<OriginalItemInfo> items, int money, int gold)
+    {
+        Send(new PlayerBuyItemRequest { items = items, money = money, gold = gold });
+    }
+
+    public static void PlayerChangeEquipRequest(EquipInfo equip)
+    {
+        Send(new PlayerChangeEquipRequest { equip = equip });
+    }
+
+    public static void PlayerRecycleItemRequest()
+    {
+        Send(new PlayerRecycleItemRequest());
+    }
+
+    public static void PlayerRecycleSingleItemRequest(string id)
+    {
+        Send(new PlayerRecycleSingleItemRequest { id = id });
+    }
+
     #endregion
 
     /// <summary>Dispatches everything received so far.</summary>
@@ -217,6 +246,18 @@ public static class GameBackend
                 pool.localPlayer.seasonScore = attrib.value;
                 if (updateDanScoreEvent != null) updateDanScoreEvent(last);
             }
+            else if (attrib.type == AttribType.money || attrib.type == AttribType.gold)
+            {
+                if (attrib.type == AttribType.money) pool.localPlayer.money = attrib.value;
+                else pool.localPlayer.gold = attrib.value;
+                if (updateMoneyEvent != null) updateMoneyEvent();
+            }
+            else if (attrib.type == AttribType.rechargeNum || attrib.type == AttribType.vipLevel)
+            {
+                if (attrib.type == AttribType.rechargeNum) pool.localPlayer.rechargeNum = attrib.value;
+                else pool.localPlayer.vipLevel = attrib.value;
+                if (updateRechargeEvent != null) updateRechargeEvent();
+            }
         }
         else if (msg is GetLastRoomAnswer)
         {
@@ -246,6 +287,32 @@ public static class GameBackend
                 pool.localPlayer.lastRoomId = answer.room.baseInfo.roomId;
             }
             if (enterRoomAnswerEvent != null) enterRoomAnswerEvent(answer);
+        }
+        else if (msg is UpdateRepositoryNotify)
+        {
+            pool.SetItems(((UpdateRepositoryNotify)msg).items);
+            if (itemListUpdateEvent != null) itemListUpdateEvent(pool.myItems);
+        }
+        else if (msg is PlayerBuyItemAnswer)
+        {
+            if (playerBuyItemAnswerEvent != null) playerBuyItemAnswerEvent((PlayerBuyItemAnswer)msg);
+        }
+        else if (msg is PlayerChangeEquipNotify)
+        {
+            pool.localPlayer.equips = ((PlayerChangeEquipNotify)msg).equip;
+            if (playerChangeEquipNotifyEvent != null) playerChangeEquipNotifyEvent((PlayerChangeEquipNotify)msg);
+        }
+        else if (msg is PlayerChangeEquipAnswer)
+        {
+            if (playerChangeEquipAnswerEvent != null) playerChangeEquipAnswerEvent((PlayerChangeEquipAnswer)msg);
+        }
+        else if (msg is PlayerRecycleItemAnswer)
+        {
+            if (playerRecycleItemAnswerEvent != null) playerRecycleItemAnswerEvent((PlayerRecycleItemAnswer)msg);
+        }
+        else if (msg is PlayerRecycleSingleItemAnswer)
+        {
+            if (PlayerRecycleSingleItemAnswerEvent != null) PlayerRecycleSingleItemAnswerEvent((PlayerRecycleSingleItemAnswer)msg);
         }
     }
 }

@@ -1,5 +1,6 @@
 using protocol.v2;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
@@ -11,6 +12,8 @@ public class MainUI : UIBase
 {
     private Transform Lbl_name;
     private Transform Comp_character;
+    private Transform Btn_shop;
+    private Transform Btn_recharge;
     private MoldType lastMoldType;
 
     /// <summary>moldType: the mode whose screen to open again over the hall (None: none).</summary>
@@ -23,6 +26,8 @@ public class MainUI : UIBase
     {
         Lbl_name = transform.Find("Lbl_name");
         Comp_character = transform.Find("Comp_character");
+        Btn_shop = transform.Find("Btn_shop");
+        Btn_recharge = transform.Find("Btn_recharge");
         // The background scrolls its grid sideways (ScrollMainBackground follows it).
         Transform background = transform.Find("Comp_background");
         ScrollRect scrollRect = background.GetComponent<ScrollRect>();
@@ -52,11 +57,25 @@ public class MainUI : UIBase
     protected override void OnAddListener()
     {
         GameBackend.enterRoomAnswerEvent += OnEnterRoomAnswerEvent;
+        Btn_shop.GetOrAdd<uEventListener>().PointerClicked += OnBtn_shopClick;
+        Btn_recharge.GetOrAdd<uEventListener>().PointerClicked += OnBtn_rechargeClick;
     }
 
     protected override void OnRemoveListener()
     {
         GameBackend.enterRoomAnswerEvent -= OnEnterRoomAnswerEvent;
+        Btn_shop.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_shopClick;
+        Btn_recharge.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_rechargeClick;
+    }
+
+    private void OnBtn_shopClick(PointerEventData data)
+    {
+        GameManager.Instance.GUIManager.OpenShopUI();
+    }
+
+    private void OnBtn_rechargeClick(PointerEventData data)
+    {
+        GameManager.Instance.GUIManager.OpenRechargeUI();
     }
 
     private void OnEnterRoomAnswerEvent(EnterRoomAnswer answer)

@@ -40,4 +40,10 @@ public class UIBase : MonoBehaviour
     protected virtual void OnRemoveListener()
     {
     }
+
+    /// <summary>Tells the bullet screen which screen the player is on.</summary>
+    protected void SetPlayerStateForBulletScreen(BulletScreenManager.PlayerStateForBulletScreen state)
+    {
+        BulletScreenManager.playerState = state;
+    }
 }

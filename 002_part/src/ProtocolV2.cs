@@ -18,7 +18,7 @@ namespace protocol.v2
     }
     [ProtoContract] public class ApplyFriendRequst { }
     [ProtoContract] public enum ApplyFriendType { None = 0 }
-    [ProtoContract] public enum AttribType { None = 0, seasonScore = 1 }
+    [ProtoContract] public enum AttribType { None = 0, seasonScore = 1, money = 2, gold = 3, rechargeNum = 4, vipLevel = 5 }
     [ProtoContract]
     public class BaseRoomInfo
     {
@@ -424,7 +424,12 @@ namespace protocol.v2
         [ProtoMember(1)] public string version;
     }
     [ProtoContract] public class UpdateGPSPost { }
-    [ProtoContract] public class UpdateRepositoryNotify { }
+    /// <summary>The player's whole item list, after it changed.</summary>
+    [ProtoContract]
+    public class UpdateRepositoryNotify
+    {
+        [ProtoMember(1)] public List<RealItemInfo> items = new List<RealItemInfo>();
+    }
     [ProtoContract] public class UpdateRoomsByIdsAnswer { }
     [ProtoContract] public class UpdateRoomsByIdsRequest { }
     [ProtoContract] public class UserGameData { }

@@ -42,12 +42,17 @@ namespace GameServer
         /// <summary>The tokens issued so far, one a line beside the data file, so they outlive a restart.</summary>
         private readonly string tokensFile;
         private readonly List<Session> sessions = new List<Session>();
+        /// <summary>The game's store (storeConfig of the config bundle that the settings name), by code.</summary>
+        private readonly Dictionary<string, StoreEntry> store = new Dictionary<string, StoreEntry>();
+        private int nextItemId;
         private TcpListener listener;
 
         public Server(string dataFile)
         {
             data = JsonSerializer.Deserialize<Data>(File.ReadAllText(dataFile), new JsonSerializerOptions { IncludeFields = true });
             player = Other(data.player);
+            foreach (StoreEntry entry in StoreEntry.Load())
+                store[entry.code] = entry;
             tokensFile = dataFile + ".tokens";
             if (File.Exists(tokensFile))
                 refreshTokens.UnionWith(File.ReadAllLines(tokensFile));
@@ -174,8 +179,88 @@ namespace GameServer
                     return new GetLastRoomAnswer { room = last == null ? null : RoomProto(last).baseInfo };
                 case EnterRoomRequest enter:
                     return EnterRoom(enter);
+                case PlayerBuyItemRequest buy:
+                    return Buy(s, buy);
+                case PlayerChangeEquipRequest change:
+                    player.equips.Clear();
+                    foreach (IntStrME e in change.equip.equipMap)
+                        player.equips[e.key] = e.value;
+                    Notify(new PlayerChangeEquipNotify { equip = Equips(player) });
+                    return new PlayerChangeEquipAnswer { isSuccess = true, equip = Equips(player) };
+                case PlayerRecycleSingleItemRequest single:
+                    ItemData one = player.items.Find(i => i.id == single.id);
+                    if (one != null && Recycle(one))
+                        SendBalances(s);
+                    return new PlayerRecycleSingleItemAnswer();
+                case PlayerRecycleItemRequest _:
+                    bool paid = false;
+                    foreach (ItemData item in player.items)
+                        paid |= Recycle(item);
+                    if (paid)
+                        SendBalances(s);
+                    return new PlayerRecycleItemAnswer { state = paid ? RecycleType.ok : RecycleType.None };
             }
             return null;
+        }
+
+        /// <summary>
+        /// Takes the prices that the request names off the balances (refused when either is short),
+        /// then adds the items: a gold pack's gift to the balances; else a day count from now (0:
+        /// permanent), a limited item already owned being renewed from its end, a permanent one
+        /// counted again.
+        /// </summary>
+        private PlayerBuyItemAnswer Buy(Session s, PlayerBuyItemRequest request)
+        {
+            if (request.money < 0 || request.gold < 0 || player.money < request.money || player.gold < request.gold)
+                return new PlayerBuyItemAnswer { isSuccess = false };
+            player.money -= request.money;
+            player.gold -= request.gold;
+            long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            foreach (OriginalItemInfo bought in request.items)
+            {
+                StoreEntry entry;
+                if (store.TryGetValue(bought.code, out entry) && entry.storeType == StoreEntry.GoldType)
+                {
+                    foreach (StoreEntry.Gift gift in entry.giveItem)
+                        player.gold += gift.code == "gold" ? gift.count * bought.count : 0;
+                    continue;
+                }
+                long days = bought.day * 86400000L;
+                ItemData item = player.items.Find(i => i.code == bought.code);
+                if (item == null)
+                    player.items.Add(new ItemData { id = "b" + ++nextItemId, code = bought.code, count = bought.count, validityTime = days == 0 ? 0 : now + days });
+                else if (item.validityTime == 0)
+                    item.count += bought.count;
+                else
+                    item.validityTime = days == 0 ? 0 : Math.Max(now, item.validityTime) + days;
+            }
+            SendBalances(s);
+            return new PlayerBuyItemAnswer { isSuccess = true };
+        }
+
+        /// <summary>Pays recycleMul of the item's last price for each copy beyond the first, in its currency.</summary>
+        private bool Recycle(ItemData item)
+        {
+            StoreEntry entry;
+            if (item.count <= 1 || !store.TryGetValue(item.code, out entry) || entry.dayPriceList.Count == 0)
+                return false;
+            int pay = (int)(entry.dayPriceList[entry.dayPriceList.Count - 1].price * entry.recycleMul) * (item.count - 1);
+            if (entry.moneyType == StoreEntry.Gem)
+                player.money += pay;
+            else if (entry.moneyType == StoreEntry.Coin)
+                player.gold += pay;
+            else
+                return false;
+            item.count = 1;
+            return true;
+        }
+
+        /// <summary>The money, gold and item notices, sent before the answer that caused them.</summary>
+        private void SendBalances(Session s)
+        {
+            Send(s, new PlayerModifyAttribAnswer { type = AttribType.money, value = player.money });
+            Send(s, new PlayerModifyAttribAnswer { type = AttribType.gold, value = player.gold });
+            Send(s, new UpdateRepositoryNotify { items = Items(player) });
         }
 
         /// <summary>para is "code=WECHATCODE&amp;refreshToken=TOKEN": a code, or a token that this server issued.</summary>
@@ -236,8 +321,7 @@ namespace GameServer
                 clientSetting = player.clientSetting,
                 serverTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
             };
-            foreach (ItemData item in player.items)
-                info.items.Add(new RealItemInfo { id = item.id, code = item.code, count = item.count, validityTime = item.validityTime });
+            info.items = Items(player);
             foreach (long uid in player.friends)
             {
                 PlayerData f = Other(uid);
@@ -250,6 +334,11 @@ namespace GameServer
             foreach (QuestData q in player.quests)
                 info.quests.Add(new IntIntME { key = q.id, value = q.state });
             return info;
+        }
+
+        private static List<RealItemInfo> Items(PlayerData p)
+        {
+            return p.items.ConvertAll(item => new RealItemInfo { id = item.id, code = item.code, count = item.count, validityTime = item.validityTime });
         }
 
         private PlayerData Other(long uid)
