@@ -51,6 +51,7 @@ public sealed class GameFixture : IDisposable
     {
         foreach (var (type, field) in new[] { (typeof(PlatformManager), "current"), (typeof(DataPool), "instance") })
             type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        typeof(ChatMode).TypeInitializer.Invoke(null, null);
         GameBackend.Close();
         UpdateAssetBundleUI.loginFinsh = null;
         Application.persistentDataPath = DataPath;

@@ -25,6 +25,7 @@ public static class GameBackend
     public static event Action<NewMsgTypeCountNotify> newMsgTypeCountNotifyEvent;
     public static event Action updateApplyFriendList;
     public static event Action<EnterRoomAnswer> enterRoomAnswerEvent;
+    public static event Action<RoomRecommendAnswer> roomRecommendAnswerEvent;
 
     /// <summary>Queued by the reader when its connection ends.</summary>
     private class Lost
@@ -142,6 +143,17 @@ public static class GameBackend
         Send(new GetLastRoomRequest());
     }
 
+    public static void RoomRecommendRequest()
+    {
+        Send(new RoomRecommendRequest());
+    }
+
+    /// <summary>isMatch: wait for a room of that kind to match (state 6 meanwhile); false: create one.</summary>
+    public static void QuikEnterRoomRequest(MoldType moldType, bool isMatch)
+    {
+        Send(new QuikEnterRoomRequest { moldType = moldType, isMatch = isMatch });
+    }
+
     #endregion
 
     /// <summary>Dispatches everything received so far.</summary>
@@ -244,8 +256,23 @@ public static class GameBackend
             if (answer.room != null && answer.room.baseInfo != null)
             {
                 pool.localPlayer.lastRoomId = answer.room.baseInfo.roomId;
+                // A room's chat starts with the room.
+                ChatMode.roomChatInfoList.Clear();
             }
             if (enterRoomAnswerEvent != null) enterRoomAnswerEvent(answer);
+        }
+        else if (msg is RoomRecommendAnswer)
+        {
+            if (roomRecommendAnswerEvent != null) roomRecommendAnswerEvent((RoomRecommendAnswer)msg);
+        }
+        else if (msg is PlayerSendMessageNotify)
+        {
+            PlayerSendMessageNotify chat = (PlayerSendMessageNotify)msg;
+            ChatMode.AddChatInfo(new ChatInformation { messageBody = chat.msg, isSelf = pool.IsSelf(chat.uid), chatExpand = { chatChannel = ChatChannel.Room, Name = chat.name } });
+        }
+        else if (msg is SystemMsgNotify)
+        {
+            ChatMode.AddChatInfo(new ChatInformation { messageBody = ((SystemMsgNotify)msg).msg, chatExpand = { chatChannel = ChatChannel.System } });
         }
     }
 }

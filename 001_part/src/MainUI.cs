@@ -11,6 +11,7 @@ public class MainUI : UIBase
 {
     private Transform Lbl_name;
     private Transform Comp_character;
+    private Transform Btn_quickJoin;
     private MoldType lastMoldType;
 
     /// <summary>moldType: the mode whose screen to open again over the hall (None: none).</summary>
@@ -23,6 +24,7 @@ public class MainUI : UIBase
     {
         Lbl_name = transform.Find("Lbl_name");
         Comp_character = transform.Find("Comp_character");
+        Btn_quickJoin = transform.Find("Btn_quickJoin");
         // The background scrolls its grid sideways (ScrollMainBackground follows it).
         Transform background = transform.Find("Comp_background");
         ScrollRect scrollRect = background.GetComponent<ScrollRect>();
@@ -52,11 +54,18 @@ public class MainUI : UIBase
     protected override void OnAddListener()
     {
         GameBackend.enterRoomAnswerEvent += OnEnterRoomAnswerEvent;
+        Btn_quickJoin.GetOrAdd<uEventListener>().PointerClicked += OnBtn_quickJoinClick;
     }
 
     protected override void OnRemoveListener()
     {
         GameBackend.enterRoomAnswerEvent -= OnEnterRoomAnswerEvent;
+        Btn_quickJoin.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_quickJoinClick;
+    }
+
+    private void OnBtn_quickJoinClick(UnityEngine.EventSystems.PointerEventData data)
+    {
+        GameManager.Instance.GUIManager.OpenQuickJoinUI();
     }
 
     private void OnEnterRoomAnswerEvent(EnterRoomAnswer answer)
@@ -64,6 +73,14 @@ public class MainUI : UIBase
         switch (answer.state)
         {
             case 0:
+                // The hall's popups (quick join, matching) end as the player leaves for the room.
+                foreach (UIBase popup in GetComponentsInChildren<UIBase>())
+                {
+                    if (popup != this)
+                    {
+                        Destroy(popup.gameObject);
+                    }
+                }
                 RoomUI.ShowUI(answer.room);
                 break;
             case 1:
@@ -76,7 +93,7 @@ public class MainUI : UIBase
                 MessageBox.Prompt(L10N.Localize("邀请码错误"));
                 break;
             case 6:
-                MessageBox.Prompt(L10N.Localize("正在匹配中，无法进入房间"));
+                // Matching: the quick entry's answer, which QuickJoinUI and MatchRoomUI follow.
                 break;
             default:
                 MessageBox.Prompt(L10N.Localize("进入房间失败"));

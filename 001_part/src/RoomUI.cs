@@ -13,6 +13,9 @@ public class RoomUI : UIBase
     private Transform Lbl_roomId;
     private Transform Lbl_players;
     private Transform Btn_exit;
+    private Transform Btn_chat;
+    /// <summary>The room's chat (ChatMsgUI), hidden until Btn_chat opens it.</summary>
+    private Transform Comp_chat;
 
     public static void ShowUI(RoomInfo roomInfo)
     {
@@ -25,6 +28,8 @@ public class RoomUI : UIBase
         Lbl_roomId = transform.Find("Lbl_roomId");
         Lbl_players = transform.Find("Lbl_players");
         Btn_exit = transform.Find("Btn_exit");
+        Btn_chat = transform.Find("Btn_chat");
+        Comp_chat = transform.Find("Comp_chat");
     }
 
     protected override void InitUI()
@@ -36,16 +41,23 @@ public class RoomUI : UIBase
     protected override void OnAddListener()
     {
         Btn_exit.GetOrAdd<uEventListener>().PointerClicked += OnBtn_exitClick;
+        Btn_chat.GetOrAdd<uEventListener>().PointerClicked += OnBtn_chatClick;
     }
 
     protected override void OnRemoveListener()
     {
         Btn_exit.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_exitClick;
+        Btn_chat.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_chatClick;
     }
 
     void OnBtn_exitClick(PointerEventData data)
     {
         GameManager.Instance.GUIManager.PopUI();
         GameMode.currentMode.GetWorldMode().gameState = GameState.InTheHall;
+    }
+
+    void OnBtn_chatClick(PointerEventData data)
+    {
+        Comp_chat.SetActive(true);
     }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Base of screens and popups: listeners follow activity, InitUI runs once at Start.
@@ -27,6 +28,14 @@ public class UIBase : MonoBehaviour
 
     public virtual void Update()
     {
+    }
+
+    /// <summary>
+    /// Blurs what lies behind a popup: its full-screen "mask" image draws with a blur material.
+    /// </summary>
+    protected void SetBlur()
+    {
+        transform.Find("mask").GetComponent<Image>().material = new Material(Shader.Find("UI/Blur"));
     }
 
     protected virtual void InitUI()

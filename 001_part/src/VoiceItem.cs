@@ -18,7 +18,7 @@ public class VoiceItem : MonoBehaviour
 		string text = chatPanel.ChatVoicePrefix(chatInfo);
 		transform.Find("Lbl_prefix").SetText(text);
 		transform.Find("Lbl_prefix/VoiceButton/Text").SetText(chatInfo.voiceDuration + "''");
-		transform.Find("hongdian").SetActive(!chatInfo.isRead);
+		transform.Find("Lbl_prefix/VoiceButton/hongdian").SetActive(!chatInfo.isRead);
 		uEventListener orAdd = transform.Find("Lbl_prefix/VoiceButton").GetOrAdd<uEventListener>();
 		orAdd.parameter = chatInfo;
 		// Reset clears earlier handlers, so reusing a pooled item never stacks PlayVoice handlers.

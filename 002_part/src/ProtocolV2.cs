@@ -330,7 +330,14 @@ namespace protocol.v2
     [ProtoContract] public class PlayerSendAllServerMsgNotify { }
     [ProtoContract] public class PlayerSendAllServerMsgRequest { }
     [ProtoContract] public class PlayerSendMessageAnswer { }
-    [ProtoContract] public class PlayerSendMessageNotify { }
+    /// <summary>A player's text in the room.</summary>
+    [ProtoContract]
+    public class PlayerSendMessageNotify
+    {
+        [ProtoMember(1)] public long uid;
+        [ProtoMember(2)] public string name;
+        [ProtoMember(3)] public string msg;
+    }
     [ProtoContract] public class PlayerSendMessageRequest { }
     [ProtoContract] public class PlayerSpeakNotify { }
     [ProtoContract] public class PlayerUpdatePushInfoRequst { }
@@ -414,7 +421,11 @@ namespace protocol.v2
     [ProtoContract] public class StrLongME { }
     [ProtoContract] public class StrStrIntME { }
     [ProtoContract] public class StrStrME { }
-    [ProtoContract] public class SystemMsgNotify { }
+    [ProtoContract]
+    public class SystemMsgNotify
+    {
+        [ProtoMember(1)] public string msg;
+    }
     [ProtoContract] public class SystemTimeNotify { }
     [ProtoContract] public class TypeOfRankRoleInfo { }
     [ProtoContract] public class UidGroupSid { }

@@ -38,7 +38,7 @@ namespace GameServer
 
     public class RoomData
     {
-        public int roomId, capacity, process;
+        public int roomId, moldType, capacity, process;
         public string password;
         public List<SeatData> seats = new List<SeatData>();
     }

@@ -6,7 +6,7 @@ namespace GameServer
 {
     public static class Program
     {
-        const string Usage = "commands: invite FROMUID ROOMID CODE | dan NEWSCORE | config [VERSION] | msg TYPE COUNT | apply UID | quit";
+        const string Usage = "commands: invite FROMUID ROOMID CODE | dan NEWSCORE | config [VERSION] | msg TYPE COUNT | apply UID | say UID TEXT | quit";
 
         public static int Main(string[] args)
         {
@@ -33,6 +33,8 @@ namespace GameServer
                     server.SetMsgCount(type, b);
                 else if (w[0] == "apply" && w.Length == 2 && long.TryParse(w[1], out uid))
                     Console.WriteLine(server.ApplyFriend(uid) ? "applied" : "no such other player, or already applied or a friend");
+                else if (w[0] == "say" && w.Length > 2 && long.TryParse(w[1], out uid))
+                    Console.WriteLine(server.RoomMessage(uid, string.Join(" ", w, 2, w.Length - 2)) ? "said" : "no such player");
                 else
                     Console.WriteLine(Usage);
             }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text.Json;
@@ -112,6 +113,17 @@ namespace GameServer
             return true;
         }
 
+        /// <summary>Another player (by uid from the data) says text in the room.</summary>
+        public bool RoomMessage(long uid, string text)
+        {
+            PlayerData other;
+            lock (gate) other = Other(uid);
+            if (other == null)
+                return false;
+            Notify(new PlayerSendMessageNotify { uid = uid, name = other.name, msg = text });
+            return true;
+        }
+
         private void Accept()
         {
             try
@@ -173,7 +185,15 @@ namespace GameServer
                     RoomData last = data.rooms.Find(r => r.roomId == player.lastRoomId);
                     return new GetLastRoomAnswer { room = last == null ? null : RoomProto(last).baseInfo };
                 case EnterRoomRequest enter:
-                    return EnterRoom(enter);
+                    return Entered(s, EnterRoom(enter));
+                case RoomRecommendRequest _:
+                    RoomData most = null;
+                    foreach (RoomData r in data.rooms)
+                        if (Open(r) && (most == null || r.seats.Count > most.seats.Count))
+                            most = r;
+                    return new RoomRecommendAnswer { moldType = most == null ? 0 : most.moldType };
+                case QuikEnterRoomRequest quick:
+                    return Entered(s, QuickEnter(quick));
             }
             return null;
         }
@@ -221,6 +241,43 @@ namespace GameServer
             }
             player.lastRoomId = room.roomId;
             return new EnterRoomAnswer { state = EnterOk, room = RoomProto(room) };
+        }
+
+        /// <summary>Recommended and matched: not started, no password, a seat free.</summary>
+        private static bool Open(RoomData room)
+        {
+            return room.process == 0 && string.IsNullOrEmpty(room.password) && room.seats.Count < room.capacity;
+        }
+
+        /// <summary>
+        /// Matching joins an open room of the kind, or keeps the player waiting (state 6) while none is;
+        /// not matching makes a new room of the kind.
+        /// </summary>
+        private EnterRoomAnswer QuickEnter(QuikEnterRoomRequest request)
+        {
+            RoomData room = data.rooms.Find(r => r.moldType == (int)request.moldType && Open(r));
+            if (!request.isMatch)
+            {
+                int[] capacity = { 0, 6, 9, 12, 12 };
+                room = new RoomData { roomId = data.rooms.Max(r => r.roomId) + 1, moldType = (int)request.moldType, capacity = capacity[(int)request.moldType] };
+                data.rooms.Add(room);
+            }
+            else if (room == null)
+                return new EnterRoomAnswer { state = EnterMatching };
+            return EnterRoom(new EnterRoomRequest { roomId = room.roomId });
+        }
+
+        /// <summary>The room's system message greets the player after an entry.</summary>
+        private object Entered(Session s, EnterRoomAnswer answer)
+        {
+            if (answer.state != EnterOk)
+                return answer;
+            foreach (object msg in new object[] { answer, new SystemMsgNotify { msg = "欢迎" + player.name + "进入房间" + answer.room.baseInfo.roomId } })
+            {
+                Write("> " + msg.GetType().Name);
+                Send(s, msg);
+            }
+            return null;
         }
 
         private WorldInfoProto WorldInfo()
