@@ -33,6 +33,7 @@ public static class GameBackend
     public static event Action<List<Item>> itemListUpdateEvent;
     public static event Action<PlayerRecycleItemAnswer> playerRecycleItemAnswerEvent;
     public static event Action<PlayerRecycleSingleItemAnswer> PlayerRecycleSingleItemAnswerEvent;
+    public static event Action<RoomRecommendAnswer> roomRecommendAnswerEvent;
 
     /// <summary>Queued by the reader when its connection ends.</summary>
     private class Lost
@@ -171,6 +172,17 @@ public static class GameBackend
         Send(new PlayerRecycleSingleItemRequest { id = id });
     }
 
+    public static void RoomRecommendRequest()
+    {
+        Send(new RoomRecommendRequest());
+    }
+
+    /// <summary>isMatch: wait for a room of that kind to match (state 6 meanwhile); false: create one.</summary>
+    public static void QuikEnterRoomRequest(MoldType moldType, bool isMatch)
+    {
+        Send(new QuikEnterRoomRequest { moldType = moldType, isMatch = isMatch });
+    }
+
     #endregion
 
     /// <summary>Dispatches everything received so far.</summary>
@@ -285,6 +297,8 @@ public static class GameBackend
             if (answer.room != null && answer.room.baseInfo != null)
             {
                 pool.localPlayer.lastRoomId = answer.room.baseInfo.roomId;
+                // A room's chat starts with the room.
+                ChatMode.roomChatInfoList.Clear();
             }
             if (enterRoomAnswerEvent != null) enterRoomAnswerEvent(answer);
         }
@@ -313,6 +327,19 @@ public static class GameBackend
         else if (msg is PlayerRecycleSingleItemAnswer)
         {
             if (PlayerRecycleSingleItemAnswerEvent != null) PlayerRecycleSingleItemAnswerEvent((PlayerRecycleSingleItemAnswer)msg);
+        }
+        else if (msg is RoomRecommendAnswer)
+        {
+            if (roomRecommendAnswerEvent != null) roomRecommendAnswerEvent((RoomRecommendAnswer)msg);
+        }
+        else if (msg is PlayerSendMessageNotify)
+        {
+            PlayerSendMessageNotify chat = (PlayerSendMessageNotify)msg;
+            ChatMode.AddChatInfo(new ChatInformation { messageBody = chat.msg, isSelf = pool.IsSelf(chat.uid), chatExpand = { chatChannel = ChatChannel.Room, Name = chat.name } });
+        }
+        else if (msg is SystemMsgNotify)
+        {
+            ChatMode.AddChatInfo(new ChatInformation { messageBody = ((SystemMsgNotify)msg).msg, chatExpand = { chatChannel = ChatChannel.System } });
         }
     }
 }

@@ -14,6 +14,7 @@ public class MainUI : UIBase
     private Transform Comp_character;
     private Transform Btn_shop;
     private Transform Btn_recharge;
+    private Transform Btn_quickJoin;
     private MoldType lastMoldType;
 
     /// <summary>moldType: the mode whose screen to open again over the hall (None: none).</summary>
@@ -28,6 +29,7 @@ public class MainUI : UIBase
         Comp_character = transform.Find("Comp_character");
         Btn_shop = transform.Find("Btn_shop");
         Btn_recharge = transform.Find("Btn_recharge");
+        Btn_quickJoin = transform.Find("Btn_quickJoin");
         // The background scrolls its grid sideways (ScrollMainBackground follows it).
         Transform background = transform.Find("Comp_background");
         ScrollRect scrollRect = background.GetComponent<ScrollRect>();
@@ -59,6 +61,7 @@ public class MainUI : UIBase
         GameBackend.enterRoomAnswerEvent += OnEnterRoomAnswerEvent;
         Btn_shop.GetOrAdd<uEventListener>().PointerClicked += OnBtn_shopClick;
         Btn_recharge.GetOrAdd<uEventListener>().PointerClicked += OnBtn_rechargeClick;
+        Btn_quickJoin.GetOrAdd<uEventListener>().PointerClicked += OnBtn_quickJoinClick;
     }
 
     protected override void OnRemoveListener()
@@ -66,6 +69,7 @@ public class MainUI : UIBase
         GameBackend.enterRoomAnswerEvent -= OnEnterRoomAnswerEvent;
         Btn_shop.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_shopClick;
         Btn_recharge.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_rechargeClick;
+        Btn_quickJoin.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_quickJoinClick;
     }
 
     private void OnBtn_shopClick(PointerEventData data)
@@ -78,11 +82,24 @@ public class MainUI : UIBase
         GameManager.Instance.GUIManager.OpenRechargeUI();
     }
 
+    private void OnBtn_quickJoinClick(UnityEngine.EventSystems.PointerEventData data)
+    {
+        GameManager.Instance.GUIManager.OpenQuickJoinUI();
+    }
+
     private void OnEnterRoomAnswerEvent(EnterRoomAnswer answer)
     {
         switch (answer.state)
         {
             case 0:
+                // The hall's popups (quick join, matching) end as the player leaves for the room.
+                foreach (UIBase popup in GetComponentsInChildren<UIBase>())
+                {
+                    if (popup != this)
+                    {
+                        Destroy(popup.gameObject);
+                    }
+                }
                 RoomUI.ShowUI(answer.room);
                 break;
             case 1:
@@ -95,7 +112,7 @@ public class MainUI : UIBase
                 MessageBox.Prompt(L10N.Localize("邀请码错误"));
                 break;
             case 6:
-                MessageBox.Prompt(L10N.Localize("正在匹配中，无法进入房间"));
+                // Matching: the quick entry's answer, which QuickJoinUI and MatchRoomUI follow.
                 break;
             default:
                 MessageBox.Prompt(L10N.Localize("进入房间失败"));
