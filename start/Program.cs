@@ -1,5 +1,5 @@
 // The start: does the host's part as Unity's boot scene would (canvas, boot object, frames) and
-// runs typed commands: click PATH, type PATH TEXT, wait SECONDS, show, quit.
+// runs typed commands: click PATH, type PATH TEXT, drag PATH DX DY, wait SECONDS, show, quit.
 // Usage: dotnet run --project start [-- PERSISTENT_DATA_DIR]
 using System;
 using System.Collections.Concurrent;
@@ -109,6 +109,17 @@ public static class Program
                 Console.WriteLine("click " + clickPath + ": " + (Host.Click(clickPath) ? "ok" : "not found"));
                 Frame();
                 break;
+            case "drag":
+                string[] drag = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                float dx, dy;
+                if (drag.Length != 4 || !float.TryParse(drag[2], out dx) || !float.TryParse(drag[3], out dy))
+                {
+                    Console.WriteLine("usage: drag PATH DX DY");
+                    break;
+                }
+                Console.WriteLine("drag " + drag[1] + ": " + (Host.Drag(drag[1], dx, dy) ? "ok" : "not found"));
+                Frame();
+                break;
             case "type":
                 if (parts.Length < 3)
                 {
@@ -119,7 +130,7 @@ public static class Program
                 Frame();
                 break;
             default:
-                Console.WriteLine("unknown command: " + parts[0] + " (click PATH, type PATH TEXT, wait SECONDS, show, quit)");
+                Console.WriteLine("unknown command: " + parts[0] + " (click PATH, type PATH TEXT, drag PATH DX DY, wait SECONDS, show, quit)");
                 break;
         }
         return true;

@@ -52,6 +52,7 @@ public sealed class GameFixture : IDisposable
         foreach (var (type, field) in new[] { (typeof(PlatformManager), "current"), (typeof(DataPool), "instance") })
             type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         GameBackend.Close();
+        ((System.Collections.IDictionary)typeof(RankinglistUI).GetField("allRankingDic", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         UpdateAssetBundleUI.loginFinsh = null;
         Application.persistentDataPath = DataPath;
         Host.Reset();

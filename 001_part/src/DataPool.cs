@@ -29,6 +29,8 @@ public class DataPool
     public Dictionary<MsgType, NewMsgTypeCountNotify> newMsgTypeCountNotifyDic = new Dictionary<MsgType, NewMsgTypeCountNotify>();
     public List<Item> myItems = new List<Item>();
     public QuestManager QuestMgr = new QuestManager();
+    /// <summary>The player's own value in each server ranking (by its rank type), as the ranking last said.</summary>
+    public Dictionary<int, int> selfRankingVal = new Dictionary<int, int>();
 
     private List<FriendData> friends = new List<FriendData>();
     private List<FriendData> applyFriends = new List<FriendData>();
@@ -104,6 +106,22 @@ public class DataPool
         }
 
         QuestMgr.SetStates(info.quests, configs != null ? configs.QuestConfig : null);
+    }
+
+    /// <summary>The player as a row of the dan ranking: the season score is the value.</summary>
+    public RemotePlayerInfo LocalPlayerToRemotePlayerInfoForDanRank()
+    {
+        return new RemotePlayerInfo { uid = localPlayer.uid, name = localPlayer.name, equips = localPlayer.equips, vipLevel = localPlayer.vipLevel, rankingVal = localPlayer.seasonScore };
+    }
+
+    /// <summary>The player as a row of a tournament ranking, with the value that ranking gave (0 before any).</summary>
+    public RemotePlayerInfo LocalPlayerToRemotePlayerInfoForTournamentRank(RankinglistUI.RankType rankType)
+    {
+        RemotePlayerInfo info = LocalPlayerToRemotePlayerInfoForDanRank();
+        int value;
+        selfRankingVal.TryGetValue((int)rankType, out value);
+        info.rankingVal = value;
+        return info;
     }
 
     public void AddApplyFriend(ApplyFriendInfo a)

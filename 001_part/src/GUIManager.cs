@@ -88,6 +88,11 @@ public class GUIManager : MonoBehaviour
         screens.Clear();
     }
 
+    public void OpenTournamentUI()
+    {
+        TournamentUI.ShowUI();
+    }
+
     private static T CreateView<T>(string name, Transform parent) where T : Component
     {
         GameObject prefab = Resources.Load<GameObject>("prefabs/" + name);

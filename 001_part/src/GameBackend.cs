@@ -25,6 +25,10 @@ public static class GameBackend
     public static event Action<NewMsgTypeCountNotify> newMsgTypeCountNotifyEvent;
     public static event Action updateApplyFriendList;
     public static event Action<EnterRoomAnswer> enterRoomAnswerEvent;
+    public static event Action<GetRankByPageAnswer> getRankByPageAnswerEvent;
+    public static event Action<PlayerWithdrawDepositAnswer> playerWithdrawDepositAnswerEvent;
+    public static event Action<PlayerGetCompetitionAwardAnswer> playerGetCompetitionAwardAnswerEvent;
+    public static event Action<PlayerPersonalDetailsAnswer> playerPersonalDetailsAnswerEvent;
 
     /// <summary>Queued by the reader when its connection ends.</summary>
     private class Lost
@@ -142,6 +146,29 @@ public static class GameBackend
         Send(new GetLastRoomRequest());
     }
 
+    /// <summary>id: empty for a fresh list, else the id that its first page came with.</summary>
+    public static void GetRankByPageRequest(string id, int type, int page)
+    {
+        Send(new GetRankByPageRequest { id = id, type = type, page = page });
+    }
+
+    /// <summary>money in cents, to the Alipay account of that real name.</summary>
+    public static void PlayerWithdrawDepositRequst(int money, string name, string account)
+    {
+        Send(new PlayerWithdrawDepositRequst { money = money, name = name, account = account });
+    }
+
+    /// <summary>Claims the prize of an exchange quest, sent to that receiver.</summary>
+    public static void PlayerGetCompetitionAwardRequst(int taskId, int type, string name, string phone, string address)
+    {
+        Send(new PlayerGetCompetitionAwardRequst { taskId = taskId, type = type, name = name, phone = phone, address = address });
+    }
+
+    public static void PlayerPersonalDetailsRequst(long uid)
+    {
+        Send(new PlayerPersonalDetailsRequst { uid = uid });
+    }
+
     #endregion
 
     /// <summary>Dispatches everything received so far.</summary>
@@ -217,6 +244,10 @@ public static class GameBackend
                 pool.localPlayer.seasonScore = attrib.value;
                 if (updateDanScoreEvent != null) updateDanScoreEvent(last);
             }
+            else if (attrib.type == AttribType.wallet)
+            {
+                pool.localPlayer.wallet = attrib.value;
+            }
         }
         else if (msg is GetLastRoomAnswer)
         {
@@ -246,6 +277,33 @@ public static class GameBackend
                 pool.localPlayer.lastRoomId = answer.room.baseInfo.roomId;
             }
             if (enterRoomAnswerEvent != null) enterRoomAnswerEvent(answer);
+        }
+        else if (msg is GetRankByPageAnswer)
+        {
+            GetRankByPageAnswer answer = (GetRankByPageAnswer)msg;
+            if (answer.self != null)
+            {
+                pool.selfRankingVal[answer.type] = answer.self.rankingVal;
+            }
+            if (getRankByPageAnswerEvent != null) getRankByPageAnswerEvent(answer);
+        }
+        else if (msg is PlayerWithdrawDepositAnswer)
+        {
+            if (playerWithdrawDepositAnswerEvent != null) playerWithdrawDepositAnswerEvent((PlayerWithdrawDepositAnswer)msg);
+        }
+        else if (msg is PlayerGetCompetitionAwardAnswer)
+        {
+            PlayerGetCompetitionAwardAnswer answer = (PlayerGetCompetitionAwardAnswer)msg;
+            Quest quest = pool.QuestMgr.CanShowQuests.Find(q => q.id == answer.taskId);
+            if (quest != null)
+            {
+                quest.state = (Quest.State)answer.state;
+            }
+            if (playerGetCompetitionAwardAnswerEvent != null) playerGetCompetitionAwardAnswerEvent(answer);
+        }
+        else if (msg is PlayerPersonalDetailsAnswer)
+        {
+            if (playerPersonalDetailsAnswerEvent != null) playerPersonalDetailsAnswerEvent((PlayerPersonalDetailsAnswer)msg);
         }
     }
 }

@@ -12,6 +12,7 @@ public class MainUI : UIBase
     private Transform Lbl_name;
     private Transform Comp_character;
     private MoldType lastMoldType;
+    private Transform Btn_tournament;
 
     /// <summary>moldType: the mode whose screen to open again over the hall (None: none).</summary>
     public static void ShowUI(MoldType moldType)
@@ -28,6 +29,7 @@ public class MainUI : UIBase
         ScrollRect scrollRect = background.GetComponent<ScrollRect>();
         scrollRect.content = background.Find("grid").GetComponent<RectTransform>();
         scrollRect.vertical = false;
+        Btn_tournament = transform.Find("Btn_tournament");
     }
 
     protected override void InitUI()
@@ -52,11 +54,18 @@ public class MainUI : UIBase
     protected override void OnAddListener()
     {
         GameBackend.enterRoomAnswerEvent += OnEnterRoomAnswerEvent;
+        Btn_tournament.GetOrAdd<uEventListener>().PointerClicked += OnBtn_tournamentClick;
     }
 
     protected override void OnRemoveListener()
     {
         GameBackend.enterRoomAnswerEvent -= OnEnterRoomAnswerEvent;
+        Btn_tournament.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_tournamentClick;
+    }
+
+    private void OnBtn_tournamentClick(UnityEngine.EventSystems.PointerEventData obj)
+    {
+        GameManager.Instance.GUIManager.OpenTournamentUI();
     }
 
     private void OnEnterRoomAnswerEvent(EnterRoomAnswer answer)

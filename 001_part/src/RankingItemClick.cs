@@ -3,7 +3,7 @@ using protocol.v2;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using SystemSettingConfig;
+using static SystemSettingConfig;
 
 /// <summary>
 /// One row of the leaderboard, also used for the player's own row. Shows rank tier and points or a
@@ -146,7 +146,7 @@ public class RankingItemClick : MonoBehaviour
                 Transform child = Img_miniDanIcon.GetChild(0);
                 // Instantiated objects carry a "(Clone)" suffix, so it is stripped before the
                 // names are compared.
-                if (child.name.Equals(iconArray[1].Replace("(Clone)",string.Empty)))
+                if (child.name.Replace("(Clone)",string.Empty).Equals(iconArray[1]))
                 {
                     return;
                 }

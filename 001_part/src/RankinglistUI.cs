@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System;
-using SystemSettingConfig;
+using static SystemSettingConfig;
 
 /// <summary>
 /// Leaderboard screen for tier, friend and tournament lists. Server lists load twenty per page as

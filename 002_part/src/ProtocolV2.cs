@@ -18,7 +18,7 @@ namespace protocol.v2
     }
     [ProtoContract] public class ApplyFriendRequst { }
     [ProtoContract] public enum ApplyFriendType { None = 0 }
-    [ProtoContract] public enum AttribType { None = 0, seasonScore = 1 }
+    [ProtoContract] public enum AttribType { None = 0, seasonScore = 1, wallet = 6 }
     [ProtoContract]
     public class BaseRoomInfo
     {
@@ -286,7 +286,13 @@ namespace protocol.v2
     [ProtoContract] public class PlayerFinishTaskRequst { }
     [ProtoContract] public class PlayerFreindInfoSync { }
     [ProtoContract] public class PlayerGameRondaDataNotify { }
-    [ProtoContract] public class PlayerGetCompetitionAwardAnswer { }
+    /// <summary>state: the quest's Quest.State after the claim.</summary>
+    [ProtoContract]
+    public class PlayerGetCompetitionAwardAnswer
+    {
+        [ProtoMember(1)] public int taskId;
+        [ProtoMember(2)] public int state;
+    }
     [ProtoContract]
     public class PlayerGetCompetitionAwardRequst
     {
@@ -309,8 +315,17 @@ namespace protocol.v2
     }
     [ProtoContract] public class PlayerModifyNameAnswer { }
     [ProtoContract] public class PlayerModifyNameRequest { }
-    [ProtoContract] public class PlayerPersonalDetailsAnswer { }
-    [ProtoContract] public class PlayerPersonalDetailsRequst { }
+    [ProtoContract]
+    public class PlayerPersonalDetailsAnswer
+    {
+        [ProtoMember(1)] public long uid;
+        [ProtoMember(2)] public string name;
+    }
+    [ProtoContract]
+    public class PlayerPersonalDetailsRequst
+    {
+        [ProtoMember(1)] public long uid;
+    }
     [ProtoContract]
     public class PlayerRecycleItemAnswer
     {
@@ -395,10 +410,12 @@ namespace protocol.v2
         [ProtoMember(1)] public int moldType;
     }
     [ProtoContract] public class RoomRecommendRequest { }
+    /// <summary>The player's place in a ranking (1 the first, 0 not in it) and value there.</summary>
     [ProtoContract]
     public class SelfRankInfo
     {
         [ProtoMember(1)] public int selfRank;
+        [ProtoMember(2)] public int rankingVal;
     }
     [ProtoContract] public class ServerPlayerInfo { }
     [ProtoContract] public class ShiftsMICAnswer { }

@@ -22,6 +22,8 @@ namespace GameServer
         public string clientSetting = "{}";
         public Dictionary<string, int> msgCounts = new Dictionary<string, int>();
         public List<QuestData> quests = new List<QuestData>();
+        /// <summary>The player's value in each tournament ranking, by rank type (wins); none: not in it.</summary>
+        public Dictionary<int, int> ranks = new Dictionary<int, int>();
     }
 
     public class ItemData

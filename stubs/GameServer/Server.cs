@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text.Json;
@@ -42,6 +43,10 @@ namespace GameServer
         /// <summary>The tokens issued so far, one a line beside the data file, so they outlive a restart.</summary>
         private readonly string tokensFile;
         private readonly List<Session> sessions = new List<Session>();
+        /// <summary>The rankings handed out, by list id: the players in order as they stood at upTime.</summary>
+        private readonly Dictionary<string, (long upTime, List<PlayerData> players)> rankLists = new Dictionary<string, (long, List<PlayerData>)>();
+        const int RankPageSize = 20;
+        const int RankDan = 1;
         private TcpListener listener;
 
         public Server(string dataFile)
@@ -174,6 +179,27 @@ namespace GameServer
                     return new GetLastRoomAnswer { room = last == null ? null : RoomProto(last).baseInfo };
                 case EnterRoomRequest enter:
                     return EnterRoom(enter);
+                case GetRankByPageRequest rank:
+                    return RankPage(rank);
+                case PlayerWithdrawDepositRequst withdraw:
+                    // Refused (the wallet stays) past the wallet's balance.
+                    if (withdraw.money > 0 && withdraw.money <= player.wallet)
+                    {
+                        player.wallet -= withdraw.money;
+                        Notify(new PlayerModifyAttribAnswer { type = AttribType.wallet, value = player.wallet });
+                    }
+                    return new PlayerWithdrawDepositAnswer();
+                case PlayerGetCompetitionAwardRequst claim:
+                    // Only a quest that can be finished is claimed (becomes finished).
+                    QuestData quest = player.quests.Find(q => q.id == claim.taskId);
+                    if (quest != null && quest.state == 1)
+                    {
+                        quest.state = 2;
+                        Write("prize of quest " + quest.id + " to " + claim.name + " " + claim.phone + " " + claim.address);
+                    }
+                    return new PlayerGetCompetitionAwardAnswer { taskId = claim.taskId, state = quest == null ? 0 : quest.state };
+                case PlayerPersonalDetailsRequst details:
+                    return new PlayerPersonalDetailsAnswer { uid = details.uid, name = Other(details.uid)?.name };
             }
             return null;
         }
@@ -221,6 +247,34 @@ namespace GameServer
             }
             player.lastRoomId = room.roomId;
             return new EnterRoomAnswer { state = EnterOk, room = RoomProto(room) };
+        }
+
+        /// <summary>
+        /// A page of twenty of a ranking: the dan ranking orders every player by season score, a tournament's
+        /// (its rank type) the players in it by their value there. Page 1 without a known id ranks anew under
+        /// a new list id; later pages come from the list that the id names.
+        /// </summary>
+        private GetRankByPageAnswer RankPage(GetRankByPageRequest request)
+        {
+            Func<PlayerData, int> value = p => request.type == RankDan ? p.seasonScore : p.ranks.GetValueOrDefault(request.type);
+            string id = request.id ?? "";
+            if (!rankLists.ContainsKey(id))
+            {
+                id = (rankLists.Count + 1).ToString();
+                List<PlayerData> ranked = data.players.FindAll(p => request.type == RankDan || p.ranks.ContainsKey(request.type));
+                ranked.Sort((a, b) => value(b).CompareTo(value(a)));
+                rankLists[id] = (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), ranked);
+            }
+            var list = rankLists[id];
+            Write("rank list " + id + " page " + request.page);
+            var answer = new GetRankByPageAnswer
+            {
+                id = id, type = request.type, page = request.page, upTime = list.upTime, maxSize = list.players.Count,
+                self = new SelfRankInfo { selfRank = list.players.IndexOf(player) + 1, rankingVal = value(player) },
+            };
+            foreach (PlayerData p in list.players.Skip((request.page - 1) * RankPageSize).Take(RankPageSize))
+                answer.players.Add(new RemotePlayerInfo { uid = p.uid, name = p.name, equips = Equips(p), vipLevel = p.vipLevel, rankingVal = value(p) });
+            return answer;
         }
 
         private WorldInfoProto WorldInfo()

@@ -97,6 +97,29 @@ namespace UnityEngine
             return true;
         }
 
+        // A drag by (dx, dy) on the object, as the event system sends it to the nearest ScrollRect up from
+        // there: begin, the move, a still move (so no fling), end.
+        public static bool Drag(string path, float dx, float dy)
+        {
+            var go = Find(path);
+            ScrollRect scroll = null;
+            for (var t = go?.transform; t != null && scroll == null; t = t.parent) scroll = t.GetComponent<ScrollRect>();
+            if (scroll == null) return false;
+            var e = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, delta = new Vector2(dx, dy) };
+            World.inClick = true;
+            try
+            {
+                scroll.OnBeginDrag(e);
+                scroll.OnDrag(e);
+                e.delta = Vector2.zero;
+                scroll.OnDrag(e);
+                scroll.OnEndDrag(e);
+            }
+            catch (Exception ex) { Debug.LogException(ex); }
+            finally { World.inClick = false; }
+            return true;
+        }
+
         // Sets an InputField's text as typing does, then fires onValueChanged and onEndEdit.
         public static bool Type(string path, string text)
         {
