@@ -53,6 +53,7 @@ public sealed class GameFixture : IDisposable
             type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         typeof(ChatMode).TypeInitializer.Invoke(null, null);
         GameBackend.Close();
+        ((System.Collections.IDictionary)typeof(RankinglistUI).GetField("allRankingDic", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         UpdateAssetBundleUI.loginFinsh = null;
         Application.persistentDataPath = DataPath;
         Host.Reset();

@@ -46,14 +46,14 @@ public class RechargeTests : IDisposable
         Assert.Equal("12340", string.Concat(Enumerable.Range(0, digits.childCount).Select(i => digits.GetChild(i).name)));
         Assert.Equal(new[] { "1000", "6000" }, game.Find(grid + "Comp_goldPanel/Comp_goldGrid").GetComponentsInChildren<NumberSprite>().Select(n => n.Number.ToString()));
 
-        Host.Click(game.Find(grid + "Comp_goldPanel/Comp_goldGrid").transform.GetChild(0).gameObject);
+        GameObject goldRow = game.Find(grid + "Comp_goldPanel/Comp_goldGrid").transform.GetChild(0).gameObject;
+        Host.Click(goldRow);
         Host.Frames(2);
         Assert.Equal("确认使用10金水换取1000金币?", game.Text("Canvas/MessageBox/Lbl_Content"));
         Click("Canvas/MessageBox/Btn_OK");
         Assert.True(game.RunUntil(() => game.Text(vip + "Comp_topUI/Img_gold/Lbl_goldNum") == "6000"));
         Assert.Equal("290", game.Text(vip + "Comp_topUI/Img_diamond/Lbl_diamondNum"));
-        Assert.True(game.RunUntil(() => game.ServerLog().Contains("> PlayerBuyItemAnswer")));
-        Host.Frame();
+        Assert.True(game.RunUntil(() => !goldRow));
         Assert.Equal(3, Texts(grid + "Comp_diamondPanel/Comp_diamondGrid", "Lbl_diamondNum").Length);
 
         bool? paid = null;

@@ -151,8 +151,7 @@ public class ShopTests : IDisposable
         Assert.Equal("此重复物品可分解成\n金币：60,金水：0,\n您是否确定分解", game.Text("Canvas/MessageBox/Lbl_Content"));
         Click("Canvas/MessageBox/Btn_OK");
         Assert.True(game.RunUntil(() => game.Text(shop + "Comp_topUI/Img_gold/Lbl_goldNum") == "5060"));
-        Host.Frame();
-        Assert.Null(game.Find(list + "/Comp_item0/Lbl_num"));
+        Assert.True(game.RunUntil(() => game.Find(list + "/Comp_item0/Lbl_num") == null));
         Assert.Equal(1, DataPool.Instance.myItems.Single(i => i.Info.code == "rahmen_1").Count);
     }
 

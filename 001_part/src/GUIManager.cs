@@ -103,6 +103,11 @@ public class GUIManager : MonoBehaviour
         QuickJoinUI.ShowUI();
     }
 
+    public void OpenTournamentUI()
+    {
+        TournamentUI.ShowUI();
+    }
+
     private static T CreateView<T>(string name, Transform parent) where T : Component
     {
         GameObject prefab = Resources.Load<GameObject>("prefabs/" + name);

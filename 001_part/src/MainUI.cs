@@ -16,6 +16,7 @@ public class MainUI : UIBase
     private Transform Btn_recharge;
     private Transform Btn_quickJoin;
     private MoldType lastMoldType;
+    private Transform Btn_tournament;
 
     /// <summary>moldType: the mode whose screen to open again over the hall (None: none).</summary>
     public static void ShowUI(MoldType moldType)
@@ -35,6 +36,7 @@ public class MainUI : UIBase
         ScrollRect scrollRect = background.GetComponent<ScrollRect>();
         scrollRect.content = background.Find("grid").GetComponent<RectTransform>();
         scrollRect.vertical = false;
+        Btn_tournament = transform.Find("Btn_tournament");
     }
 
     protected override void InitUI()
@@ -62,6 +64,7 @@ public class MainUI : UIBase
         Btn_shop.GetOrAdd<uEventListener>().PointerClicked += OnBtn_shopClick;
         Btn_recharge.GetOrAdd<uEventListener>().PointerClicked += OnBtn_rechargeClick;
         Btn_quickJoin.GetOrAdd<uEventListener>().PointerClicked += OnBtn_quickJoinClick;
+        Btn_tournament.GetOrAdd<uEventListener>().PointerClicked += OnBtn_tournamentClick;
     }
 
     protected override void OnRemoveListener()
@@ -70,6 +73,7 @@ public class MainUI : UIBase
         Btn_shop.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_shopClick;
         Btn_recharge.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_rechargeClick;
         Btn_quickJoin.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_quickJoinClick;
+        Btn_tournament.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_tournamentClick;
     }
 
     private void OnBtn_shopClick(PointerEventData data)
@@ -82,9 +86,14 @@ public class MainUI : UIBase
         GameManager.Instance.GUIManager.OpenRechargeUI();
     }
 
-    private void OnBtn_quickJoinClick(UnityEngine.EventSystems.PointerEventData data)
+    private void OnBtn_quickJoinClick(PointerEventData data)
     {
         GameManager.Instance.GUIManager.OpenQuickJoinUI();
+    }
+
+    private void OnBtn_tournamentClick(PointerEventData data)
+    {
+        GameManager.Instance.GUIManager.OpenTournamentUI();
     }
 
     private void OnEnterRoomAnswerEvent(EnterRoomAnswer answer)

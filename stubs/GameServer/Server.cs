@@ -46,6 +46,10 @@ namespace GameServer
         /// <summary>The game's store (storeConfig of the config bundle that the settings name), by code.</summary>
         private readonly Dictionary<string, StoreEntry> store = new Dictionary<string, StoreEntry>();
         private int nextItemId;
+        /// <summary>The rankings handed out, by list id: the players in order as they stood at upTime.</summary>
+        private readonly Dictionary<string, (long upTime, List<PlayerData> players)> rankLists = new Dictionary<string, (long, List<PlayerData>)>();
+        const int RankPageSize = 20;
+        const int RankDan = 1;
         private TcpListener listener;
 
         public Server(string dataFile)
@@ -219,6 +223,27 @@ namespace GameServer
                     return new RoomRecommendAnswer { moldType = most == null ? 0 : most.moldType };
                 case QuikEnterRoomRequest quick:
                     return Entered(s, QuickEnter(quick));
+                case GetRankByPageRequest rank:
+                    return RankPage(rank);
+                case PlayerWithdrawDepositRequst withdraw:
+                    // Refused (the wallet stays) past the wallet's balance.
+                    if (withdraw.money > 0 && withdraw.money <= player.wallet)
+                    {
+                        player.wallet -= withdraw.money;
+                        Notify(new PlayerModifyAttribAnswer { type = AttribType.wallet, value = player.wallet });
+                    }
+                    return new PlayerWithdrawDepositAnswer();
+                case PlayerGetCompetitionAwardRequst claim:
+                    // Only a quest that can be finished is claimed (becomes finished).
+                    QuestData quest = player.quests.Find(q => q.id == claim.taskId);
+                    if (quest != null && quest.state == 1)
+                    {
+                        quest.state = 2;
+                        Write("prize of quest " + quest.id + " to " + claim.name + " " + claim.phone + " " + claim.address);
+                    }
+                    return new PlayerGetCompetitionAwardAnswer { taskId = claim.taskId, state = quest == null ? 0 : quest.state };
+                case PlayerPersonalDetailsRequst details:
+                    return new PlayerPersonalDetailsAnswer { uid = details.uid, name = Other(details.uid)?.name };
             }
             return null;
         }
@@ -363,6 +388,34 @@ namespace GameServer
                 Send(s, msg);
             }
             return null;
+        }
+
+        /// <summary>
+        /// A page of twenty of a ranking: the dan ranking orders every player by season score, a tournament's
+        /// (its rank type) the players in it by their value there. Page 1 without a known id ranks anew under
+        /// a new list id; later pages come from the list that the id names.
+        /// </summary>
+        private GetRankByPageAnswer RankPage(GetRankByPageRequest request)
+        {
+            Func<PlayerData, int> value = p => request.type == RankDan ? p.seasonScore : p.ranks.GetValueOrDefault(request.type);
+            string id = request.id ?? "";
+            if (!rankLists.ContainsKey(id))
+            {
+                id = (rankLists.Count + 1).ToString();
+                List<PlayerData> ranked = data.players.FindAll(p => request.type == RankDan || p.ranks.ContainsKey(request.type));
+                ranked.Sort((a, b) => value(b).CompareTo(value(a)));
+                rankLists[id] = (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), ranked);
+            }
+            var list = rankLists[id];
+            Write("rank list " + id + " page " + request.page);
+            var answer = new GetRankByPageAnswer
+            {
+                id = id, type = request.type, page = request.page, upTime = list.upTime, maxSize = list.players.Count,
+                self = new SelfRankInfo { selfRank = list.players.IndexOf(player) + 1, rankingVal = value(player) },
+            };
+            foreach (PlayerData p in list.players.Skip((request.page - 1) * RankPageSize).Take(RankPageSize))
+                answer.players.Add(new RemotePlayerInfo { uid = p.uid, name = p.name, equips = Equips(p), vipLevel = p.vipLevel, rankingVal = value(p) });
+            return answer;
         }
 
         private WorldInfoProto WorldInfo()
