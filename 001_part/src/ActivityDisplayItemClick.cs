@@ -1,6 +1,5 @@
 using UnityEngine;
 using protocol.v2;
-using protogame;
 using UnityEngine.UI;
 /// <summary>
 /// Stores the campaign and its index on a carousel item so the centred item can be mapped back to

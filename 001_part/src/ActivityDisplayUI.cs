@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using protocol.v2;
 using System;
-using protogame;
 using UnityEngine.UI;
 public class ActivityDisplayUI : UIBase
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using protocol.v2;
 using UnityEngine;
 
 /// <summary>
@@ -57,6 +58,43 @@ public class GUIManager : MonoBehaviour
         VipUI.ShowUI();
     }
 
+    public void OpenQuickJoinUI()
+    {
+        QuickJoinUI.ShowUI();
+    }
+
+    public void OpenTournamentUI()
+    {
+        TournamentUI.ShowUI();
+    }
+
+    public void OpenActivityUI()
+    {
+        ActivityDisplayUI.ShowUI();
+    }
+
+    public void OpenFriendUI()
+    {
+        FriendUI.ShowUI();
+    }
+
+    /// <summary>The player's own profile.</summary>
+    public void OpenPersionUI()
+    {
+        LocalPlayerInfo player = DataPool.Instance.localPlayer;
+        PersionalInfoUI.ShowUI(player.uid, false, player.equips, player.vipLevel);
+    }
+
+    public void OpenTrumpetUI()
+    {
+        TrumpetUI.ShowUI();
+    }
+
+    public void OpenKtplayUI()
+    {
+        KTPlay.Show();
+    }
+
     public void PopUI()
     {
         GameObject top = GetTopUIObj();
@@ -96,16 +134,6 @@ public class GUIManager : MonoBehaviour
             }
         }
         screens.Clear();
-    }
-
-    public void OpenQuickJoinUI()
-    {
-        QuickJoinUI.ShowUI();
-    }
-
-    public void OpenTournamentUI()
-    {
-        TournamentUI.ShowUI();
     }
 
     private static T CreateView<T>(string name, Transform parent) where T : Component

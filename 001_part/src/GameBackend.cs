@@ -38,6 +38,7 @@ public static class GameBackend
     public static event Action<PlayerWithdrawDepositAnswer> playerWithdrawDepositAnswerEvent;
     public static event Action<PlayerGetCompetitionAwardAnswer> playerGetCompetitionAwardAnswerEvent;
     public static event Action<PlayerPersonalDetailsAnswer> playerPersonalDetailsAnswerEvent;
+    public static event Action<PlayerSendAllServerMsgAnswer> playerSendAllServerMsgAnswerEvent;
 
     /// <summary>Queued by the reader when its connection ends.</summary>
     private class Lost
@@ -208,6 +209,12 @@ public static class GameBackend
     public static void PlayerPersonalDetailsRequst(long uid)
     {
         Send(new PlayerPersonalDetailsRequst { uid = uid });
+    }
+
+    /// <summary>A message to the whole server; it costs a horn.</summary>
+    public static void PlayerSendAllServerMsgRequest(string msg)
+    {
+        Send(new PlayerSendAllServerMsgRequest { msg = msg });
     }
 
     #endregion
@@ -398,6 +405,15 @@ public static class GameBackend
         else if (msg is PlayerPersonalDetailsAnswer)
         {
             if (playerPersonalDetailsAnswerEvent != null) playerPersonalDetailsAnswerEvent((PlayerPersonalDetailsAnswer)msg);
+        }
+        else if (msg is PlayerSendAllServerMsgNotify)
+        {
+            PlayerSendAllServerMsgNotify trumpet = (PlayerSendAllServerMsgNotify)msg;
+            ChatMode.AddChatInfo(new ChatInformation { messageBody = trumpet.msg, isSelf = pool.IsSelf(trumpet.uid), chatExpand = { chatChannel = ChatChannel.WorldTrumpet, Name = trumpet.name } });
+        }
+        else if (msg is PlayerSendAllServerMsgAnswer)
+        {
+            if (playerSendAllServerMsgAnswerEvent != null) playerSendAllServerMsgAnswerEvent((PlayerSendAllServerMsgAnswer)msg);
         }
     }
 }

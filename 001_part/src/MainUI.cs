@@ -17,6 +17,11 @@ public class MainUI : UIBase
     private Transform Btn_quickJoin;
     private MoldType lastMoldType;
     private Transform Btn_tournament;
+    private Transform Btn_activity;
+    private Transform Btn_friend;
+    private Transform Btn_persion;
+    private Transform Btn_trumpet;
+    private Transform Btn_ktplay;
 
     /// <summary>moldType: the mode whose screen to open again over the hall (None: none).</summary>
     public static void ShowUI(MoldType moldType)
@@ -37,6 +42,11 @@ public class MainUI : UIBase
         scrollRect.content = background.Find("grid").GetComponent<RectTransform>();
         scrollRect.vertical = false;
         Btn_tournament = transform.Find("Btn_tournament");
+        Btn_activity = transform.Find("Btn_activity");
+        Btn_friend = transform.Find("Btn_friend");
+        Btn_persion = transform.Find("Btn_persion");
+        Btn_trumpet = transform.Find("Btn_trumpet");
+        Btn_ktplay = transform.Find("Btn_ktplay");
     }
 
     protected override void InitUI()
@@ -65,6 +75,11 @@ public class MainUI : UIBase
         Btn_recharge.GetOrAdd<uEventListener>().PointerClicked += OnBtn_rechargeClick;
         Btn_quickJoin.GetOrAdd<uEventListener>().PointerClicked += OnBtn_quickJoinClick;
         Btn_tournament.GetOrAdd<uEventListener>().PointerClicked += OnBtn_tournamentClick;
+        Btn_activity.GetOrAdd<uEventListener>().PointerClicked += OnBtn_activityClick;
+        Btn_friend.GetOrAdd<uEventListener>().PointerClicked += OnBtn_friendClick;
+        Btn_persion.GetOrAdd<uEventListener>().PointerClicked += OnBtn_persionClick;
+        Btn_trumpet.GetOrAdd<uEventListener>().PointerClicked += OnBtn_trumpetClick;
+        Btn_ktplay.GetOrAdd<uEventListener>().PointerClicked += OnBtn_ktplayClick;
     }
 
     protected override void OnRemoveListener()
@@ -74,6 +89,11 @@ public class MainUI : UIBase
         Btn_recharge.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_rechargeClick;
         Btn_quickJoin.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_quickJoinClick;
         Btn_tournament.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_tournamentClick;
+        Btn_activity.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_activityClick;
+        Btn_friend.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_friendClick;
+        Btn_persion.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_persionClick;
+        Btn_trumpet.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_trumpetClick;
+        Btn_ktplay.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_ktplayClick;
     }
 
     private void OnBtn_shopClick(PointerEventData data)
@@ -94,6 +114,31 @@ public class MainUI : UIBase
     private void OnBtn_tournamentClick(PointerEventData data)
     {
         GameManager.Instance.GUIManager.OpenTournamentUI();
+    }
+
+    private void OnBtn_activityClick(PointerEventData data)
+    {
+        GameManager.Instance.GUIManager.OpenActivityUI();
+    }
+
+    private void OnBtn_friendClick(PointerEventData data)
+    {
+        GameManager.Instance.GUIManager.OpenFriendUI();
+    }
+
+    private void OnBtn_persionClick(PointerEventData data)
+    {
+        GameManager.Instance.GUIManager.OpenPersionUI();
+    }
+
+    private void OnBtn_trumpetClick(PointerEventData data)
+    {
+        GameManager.Instance.GUIManager.OpenTrumpetUI();
+    }
+
+    private void OnBtn_ktplayClick(PointerEventData data)
+    {
+        GameManager.Instance.GUIManager.OpenKtplayUI();
     }
 
     private void OnEnterRoomAnswerEvent(EnterRoomAnswer answer)

@@ -341,9 +341,24 @@ namespace protocol.v2
     [ProtoContract] public class PlayerRoleCdInfoSync { }
     [ProtoContract] public class PlayerSeedDrawAnswer { }
     [ProtoContract] public class PlayerSeedDrawRequest { }
-    [ProtoContract] public class PlayerSendAllServerMsgAnswer { }
-    [ProtoContract] public class PlayerSendAllServerMsgNotify { }
-    [ProtoContract] public class PlayerSendAllServerMsgRequest { }
+    [ProtoContract]
+    public class PlayerSendAllServerMsgAnswer
+    {
+        [ProtoMember(1)] public bool isSuccess;
+    }
+    /// <summary>A player's message to the whole server (the world trumpet).</summary>
+    [ProtoContract]
+    public class PlayerSendAllServerMsgNotify
+    {
+        [ProtoMember(1)] public long uid;
+        [ProtoMember(2)] public string name;
+        [ProtoMember(3)] public string msg;
+    }
+    [ProtoContract]
+    public class PlayerSendAllServerMsgRequest
+    {
+        [ProtoMember(1)] public string msg;
+    }
     [ProtoContract] public class PlayerSendMessageAnswer { }
     /// <summary>A player's text in the room.</summary>
     [ProtoContract]

@@ -244,6 +244,16 @@ namespace GameServer
                     return new PlayerGetCompetitionAwardAnswer { taskId = claim.taskId, state = quest == null ? 0 : quest.state };
                 case PlayerPersonalDetailsRequst details:
                     return new PlayerPersonalDetailsAnswer { uid = details.uid, name = Other(details.uid)?.name };
+                case PlayerSendAllServerMsgRequest trumpet:
+                    // Each message to the whole server uses up one horn.
+                    ItemData horn = player.items.Find(i => i.code == "horn" && i.count > 0);
+                    if (horn == null || string.IsNullOrEmpty(trumpet.msg))
+                        return new PlayerSendAllServerMsgAnswer { isSuccess = false };
+                    if (--horn.count == 0)
+                        player.items.Remove(horn);
+                    SendBalances(s);
+                    Notify(new PlayerSendAllServerMsgNotify { uid = player.uid, name = player.name, msg = trumpet.msg });
+                    return new PlayerSendAllServerMsgAnswer { isSuccess = true };
             }
             return null;
         }
