@@ -51,7 +51,8 @@ public sealed class GameFixture : IDisposable
     {
         foreach (var (type, field) in new[] { (typeof(PlatformManager), "current"), (typeof(DataPool), "instance") })
             type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        typeof(ChatMode).TypeInitializer.Invoke(null, null);
+        foreach (FieldInfo list in typeof(ChatMode).GetFields(BindingFlags.Public | BindingFlags.Static))
+            (list.GetValue(null) as System.Collections.IList)?.Clear();
         GameBackend.Close();
         ((System.Collections.IDictionary)typeof(RankinglistUI).GetField("allRankingDic", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         UpdateAssetBundleUI.loginFinsh = null;
