@@ -17,15 +17,7 @@ public class ListView : MonoBehaviour
             template = transform.GetChild(0).gameObject;
             template.SetActive(false);
         }
-        for (int i = transform.childCount - 1; i >= 0; i--)
-        {
-            GameObject child = transform.GetChild(i).gameObject;
-            if (child != template)
-            {
-                child.SetActive(false);
-                Destroy(child);
-            }
-        }
+        transform.DestroyCopies(template);
         for (int i = 0; i < list.Count; i++)
         {
             GameObject item = StaticFuntion.CreatePrefab(template, transform);

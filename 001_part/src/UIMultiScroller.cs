@@ -26,15 +26,7 @@ public class UIMultiScroller : ScrollRect
     {
         this.onUpdate = onUpdate;
         this.onEndDrag = onEndDrag;
-        for (int i = content.childCount - 1; i >= 0; i--)
-        {
-            GameObject child = content.GetChild(i).gameObject;
-            if (child != template)
-            {
-                child.SetActive(false);
-                Destroy(child);
-            }
-        }
+        content.DestroyCopies(template);
         this.count = 0;
         content.anchoredPosition = Vector2.zero;
         AddItemList(count);

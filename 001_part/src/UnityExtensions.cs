@@ -53,6 +53,23 @@ public static class UnityExtensions
     }
 
     /// <summary>
+    /// The copies of a template under parent (every child but the template) go out of sight now and
+    /// are destroyed at the end of the frame.
+    /// </summary>
+    public static void DestroyCopies(this Transform parent, GameObject template)
+    {
+        for (int i = parent.childCount - 1; i >= 0; i--)
+        {
+            GameObject child = parent.GetChild(i).gameObject;
+            if (child != template)
+            {
+                child.SetActive(false);
+                Object.Destroy(child);
+            }
+        }
+    }
+
+    /// <summary>
     /// Greys out (or restores) every image and text under the object.
     /// </summary>
     public static void SetGray(this Transform transform, bool gray)
