@@ -136,8 +136,7 @@ public class ActivityTests : IDisposable
             RectTransform card = game.Find("Canvas/MainUI/MiniItemShowUI/Comp_item").GetComponent<RectTransform>();
             Assert.Equal(inside, edge(card), 3);
             Assert.Equal("喇叭", game.Text("Canvas/MainUI/MiniItemShowUI/Comp_item/Lbl_name"));
-            game.Click("Canvas/MainUI/Lbl_name");
-            Host.Frames(2);
+            game.Tap("Canvas/MainUI/Lbl_name");
             Assert.Null(game.Find("Canvas/MainUI/MiniItemShowUI"));
         }
     }

@@ -97,6 +97,12 @@ public sealed class GameFixture : IDisposable
     public bool RunUntil(Func<bool> done, float seconds = 10) => Host.RunUntil(done, seconds);
     public GameObject Find(string path) => Host.Find(path);
     public bool Click(string path) => Host.Click(path);
+    // A click that must land, then the two frames after which a popup that it opens has started.
+    public void Tap(string path)
+    {
+        Assert.True(Click(path));
+        Host.Frames(2);
+    }
     public string Text(string path) => Find(path)?.GetComponent<Text>()?.text;
     public string Cached(string relativePath) => Path.Combine(DataPath, "WebAssets", relativePath);
 

@@ -28,8 +28,7 @@ public class RankingTests : IDisposable
     public void TournamentLeaderboardPagesOnDragShowsAwardsAndProfile()
     {
         Login();
-        game.Click("Canvas/MainUI/Btn_tournament");
-        Host.Frames(2);
+        game.Tap("Canvas/MainUI/Btn_tournament");
         game.Click("Canvas/TournamentUI/listview/grid/Comp_competition0");
         const string ui = "Canvas/TournamentUI/RankinglistUI/";
         Assert.True(game.RunUntil(() => game.Find(ui + rows + "19") != null));
@@ -45,8 +44,7 @@ public class RankingTests : IDisposable
         Host.Wait(0.5f);
         Assert.Equal(2, RankRequests());
 
-        game.Click(ui + "Comp_topUI/Btn_award");
-        Host.Frames(2);
+        game.Tap(ui + "Comp_topUI/Btn_award");
         Assert.Equal("每周一10:00发放奖励", game.Text("Canvas/TournamentUI/VipAwardUI/Lbl_awardTime"));
         game.Click("Canvas/TournamentUI/VipAwardUI/Btn_back");
         game.Click(ui + rows + "1");

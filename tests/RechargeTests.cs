@@ -11,19 +11,13 @@ public class RechargeTests : IDisposable
     const string vip = "Canvas/VipUI/";
     const string grid = vip + "Comp_scroll/grid/";
 
-    void Click(string path)
-    {
-        Assert.True(game.Click(path));
-        Host.Frames(2);
-    }
-
     // The recharge screen from the hall, after change (run once the configs are loaded).
     void OpenRecharge(int money, Action change = null)
     {
         game.EditData(d => { d["players"][0]["lastRoomId"] = 0; d["players"][0]["money"] = money; });
         game.Login();
         change?.Invoke();
-        Click("Canvas/MainUI/Btn_recharge");
+        game.Tap("Canvas/MainUI/Btn_recharge");
     }
 
     string[] Texts(string path, string label)
@@ -50,7 +44,7 @@ public class RechargeTests : IDisposable
         Host.Click(goldRow);
         Host.Frames(2);
         Assert.Equal("确认使用10金水换取1000金币?", game.Text("Canvas/MessageBox/Lbl_Content"));
-        Click("Canvas/MessageBox/Btn_OK");
+        game.Tap("Canvas/MessageBox/Btn_OK");
         Assert.True(game.RunUntil(() => game.Text(vip + "Comp_topUI/Img_gold/Lbl_goldNum") == "6000"));
         Assert.Equal("290", game.Text(vip + "Comp_topUI/Img_diamond/Lbl_diamondNum"));
         Assert.True(game.RunUntil(() => !goldRow));
@@ -61,14 +55,14 @@ public class RechargeTests : IDisposable
         IosIap.GetInstance().Init((ok, id) => { paid = ok; product = id; });
         Host.Click(game.Find(grid + "Comp_diamondPanel/Comp_diamondGrid").transform.GetChild(0).gameObject);
         Host.Frame();
-        Click(vip + "Comp_payMeans/Btn_weChat");
+        game.Tap(vip + "Comp_payMeans/Btn_weChat");
         Assert.False(paid);
         Assert.Equal("{\"item\":\"pack_money_6\"}", product);
         Assert.Null(game.Find(vip + "Comp_payMeans"));
         Host.Wait(1);
         Assert.Equal((290, 6, 1), (DataPool.Instance.localPlayer.money, DataPool.Instance.localPlayer.rechargeNum, DataPool.Instance.localPlayer.vipLevel));
 
-        Click(grid + "Comp_vipPanel/Comp_selfData/Btn_seeVIP");
+        game.Tap(grid + "Comp_vipPanel/Comp_selfData/Btn_seeVIP");
         const string rows = vip + "VipAwardUI/listview/grid";
         Assert.Equal(new[] { "VIP1", "VIP2", "VIP3" }, Texts(rows, "Img_vipNum/Lbl_vipnum"));
         Transform vip2 = game.Find(rows).transform.GetChild(1), vip3 = game.Find(rows).transform.GetChild(2);
@@ -86,7 +80,7 @@ public class RechargeTests : IDisposable
         OpenRecharge(5);
         Host.Click(game.Find(grid + "Comp_goldPanel/Comp_goldGrid").transform.GetChild(0).gameObject);
         Host.Frames(2);
-        Click("Canvas/MessageBox/Btn_OK");
+        game.Tap("Canvas/MessageBox/Btn_OK");
         Assert.Equal("金水不足", game.Text("Canvas/Prompt/Lbl_Content"));
         Host.Wait(0.5f);
         Assert.DoesNotContain("< PlayerBuyItemRequest", game.ServerLog());
@@ -106,7 +100,7 @@ public class RechargeTests : IDisposable
         Assert.Equal(new[] { "icon/items@gold x2000", "icon/items@horn x5", "icon/items@cover_f1 " },
             Enumerable.Range(0, game.Find(popup + "listview/grid").transform.childCount).Select(i => game.Find(popup + "listview/grid").transform.GetChild(i))
                 .Select(c => c.GetComponentInChildren<ItemIconView>().icon + " " + c.Find("Lbl_num").GetText()));
-        Click(popup + "Btn_sure");
+        game.Tap(popup + "Btn_sure");
         Assert.Null(game.Find("Canvas/MainUI"));
         Assert.NotNull(game.Find("Canvas/VipUI"));
         Assert.Empty(game.Find("Canvas/VipUI").GetComponentsInChildren<FirstRechargeUI>(true));

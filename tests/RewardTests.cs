@@ -82,8 +82,7 @@ public class RewardTests : IDisposable
         const string prizes = ui + "Comp_prize/ListView/grid/Comp_entityItem";
         const string site = ui + "Comp_Prompt/Comp_confirmsiteInfo/";
         Assert.Equal("蓝牙耳机", game.Text(prizes + "0/Lbl_name"));
-        game.Click(prizes + "0/Btn_get");
-        Host.Frames(2);
+        game.Tap(prizes + "0/Btn_get");
         Host.Type(address + "Input_name", "李四");
         Host.Type(address + "Input_phone", "13800000000");
         game.Click(address + "Comp_province/grid/Btn_province1");

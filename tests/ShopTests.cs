@@ -33,17 +33,10 @@ public class ShopTests : IDisposable
         Host.Frame();
     }
 
-    // A popup that the click opens starts two frames later.
-    void Click(string path)
-    {
-        Assert.True(game.Click(path));
-        Host.Frames(2);
-    }
-
     void Filter(string label)
     {
-        Click(shop + "Comp_bottonUI/Btn_filtrate");
-        Click(shop + "Panel_filtrate/Btn_" + label);
+        game.Tap(shop + "Comp_bottonUI/Btn_filtrate");
+        game.Tap(shop + "Panel_filtrate/Btn_" + label);
     }
 
     // The shown list entry of that name.
@@ -59,7 +52,7 @@ public class ShopTests : IDisposable
     // The cart's buy, and the shop once its answer and notices are in.
     void BuyCart()
     {
-        Click(shop + "ShoppingCarUI/Btn_buy");
+        game.Tap(shop + "ShoppingCarUI/Btn_buy");
         Assert.True(game.RunUntil(() => game.Find(shop + "ShoppingCarUI") == null));
     }
 
@@ -77,7 +70,7 @@ public class ShopTests : IDisposable
         Assert.Equal("2", CartCount);
         Assert.True(game.RunUntil(() => Layer("EYE") == "eye_f2" && Layer("HAIR_2_ORNAMENT") == "hairOrn_f2"));
 
-        Click(shop + "Comp_topUI/Comp_dressRoot/Btn_saveEquip");
+        game.Tap(shop + "Comp_topUI/Comp_dressRoot/Btn_saveEquip");
         Assert.Equal("45", game.Text(shop + "ShoppingCarUI/Img_diamond/Lbl_diamondNum"));
         Assert.Equal("0", game.Text(shop + "ShoppingCarUI/Img_gold/Lbl_goldNum"));
         BuyCart();
@@ -87,20 +80,20 @@ public class ShopTests : IDisposable
         Assert.Contains(DataPool.Instance.myItems, i => i.Info.code == "hairOrn_f2");
         Assert.Null(CartCount);
 
-        Click(shop + "Comp_bottonUI/Comp_ButtonGroup/Btn_backpackDress");
+        game.Tap(shop + "Comp_bottonUI/Comp_ButtonGroup/Btn_backpackDress");
         Filter("ear");
         Assert.Equal("已过期", game.Text(list + "/Comp_item0/Lbl_time"));
         Pick("珍珠耳环");
         Assert.Null(Layer("EAR"));
-        Click(shop + "Comp_topUI/Comp_dressRoot/Comp_backpackButtonRootInDressPage/Btn_renew");
-        Click(shop + "Comp_topUI/Btn_shoppingCart");
+        game.Tap(shop + "Comp_topUI/Comp_dressRoot/Comp_backpackButtonRootInDressPage/Btn_renew");
+        game.Tap(shop + "Comp_topUI/Btn_shoppingCart");
         BuyCart();
         Assert.True(game.RunUntil(() => game.Text(list + "/Comp_item0/Lbl_time") == "7天"));
         Assert.Equal("4867", game.Text(shop + "Comp_topUI/Img_gold/Lbl_goldNum"));
 
-        Click(shop + "Comp_bottonUI/Comp_ButtonGroup/Btn_shopDress");
+        game.Tap(shop + "Comp_bottonUI/Comp_ButtonGroup/Btn_shopDress");
         Pick("洛丽塔套装");
-        Click(shop + "Comp_topUI/Btn_shoppingCart");
+        game.Tap(shop + "Comp_topUI/Btn_shoppingCart");
         BuyCart();
         Assert.Equal("余额不足，购买失败", LastPrompt);
         Assert.Equal("5", game.Text(shop + "Comp_topUI/Img_diamond/Lbl_diamondNum"));
@@ -143,13 +136,13 @@ public class ShopTests : IDisposable
     public void RecyclingADuplicatePaysForEachExtraCopy()
     {
         OpenShop();
-        Click(shop + "Comp_bottonUI/Comp_ButtonGroup/Btn_backpackDress");
+        game.Tap(shop + "Comp_bottonUI/Comp_ButtonGroup/Btn_backpackDress");
         Filter("rahmen");
         Assert.Equal("x3", game.Text(list + "/Comp_item0/Lbl_num"));
         Pick("经典相框");
-        Click(shop + "Comp_topUI/Comp_dressRoot/Comp_backpackButtonRootInDressPage/Btn_recycle");
+        game.Tap(shop + "Comp_topUI/Comp_dressRoot/Comp_backpackButtonRootInDressPage/Btn_recycle");
         Assert.Equal("此重复物品可分解成\n金币：60,金水：0,\n您是否确定分解", game.Text("Canvas/MessageBox/Lbl_Content"));
-        Click("Canvas/MessageBox/Btn_OK");
+        game.Tap("Canvas/MessageBox/Btn_OK");
         Assert.True(game.RunUntil(() => game.Text(shop + "Comp_topUI/Img_gold/Lbl_goldNum") == "5060"));
         Assert.True(game.RunUntil(() => game.Find(list + "/Comp_item0/Lbl_num") == null));
         Assert.Equal(1, DataPool.Instance.myItems.Single(i => i.Info.code == "rahmen_1").Count);
@@ -163,18 +156,18 @@ public class ShopTests : IDisposable
         string revert = shop + "Comp_topUI/Comp_dressRoot/Btn_revertEquip", back = shop + "Comp_backgroundUi/Btn_back";
         Filter("eye");
         Pick("桃花眼");
-        Click(back);
+        game.Tap(back);
         Assert.Equal("退出将会清空购物车物品，\n是否离开?", game.Text("Canvas/MessageBox/Lbl_Content"));
-        Click("Canvas/MessageBox/Btn_Cancel");
-        Click(revert);
+        game.Tap("Canvas/MessageBox/Btn_Cancel");
+        game.Tap(revert);
         Filter("hair");
         Pick("双马尾");
-        Click(back);
+        game.Tap(back);
         Assert.Equal("装扮暂未保存，是否离开？", game.Text("Canvas/MessageBox/Lbl_Content"));
-        Click("Canvas/MessageBox/Btn_Cancel");
+        game.Tap("Canvas/MessageBox/Btn_Cancel");
         Assert.NotNull(game.Find("Canvas/ShopUI"));
-        Click(revert);
-        Click(back);
+        game.Tap(revert);
+        game.Tap(back);
         Assert.Null(game.Find("Canvas/MessageBox"));
         Assert.NotNull(game.Find("Canvas/MainUI"));
     }
