@@ -63,17 +63,26 @@ namespace UnityEngine
             return true;
         }
 
-        // Active object by names from a root down: "Canvas/MainUI/Btn_Shop".
+        // Active object by names from a root down: "Canvas/MainUI/Btn_Shop"; a segment "NAME#N" is the N-th active
+        // object named NAME there (from 1, in child order), a plain NAME the first under which the rest is found.
         public static GameObject Find(string path)
         {
             var segs = path.Split('/', StringSplitOptions.RemoveEmptyEntries);
-            if (segs.Length == 0) return null;
-            foreach (var r in World.roots.ToArray())
-                if (r.go.name == segs[0] && r.go.activeInHierarchy && !r.go.dying)
-                {
-                    var hit = World.FindPath(r.go, segs, 1, true);
-                    if (hit != null) return hit;
-                }
+            return segs.Length == 0 ? null : Find(World.roots.Select(r => r.go).ToArray(), segs, 0);
+        }
+
+        static GameObject Find(IEnumerable<GameObject> among, string[] segs, int i)
+        {
+            string name = segs[i];
+            int hash = name.LastIndexOf('#'), n;
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n) && n > 0) name = name.Substring(0, hash);
+            else n = 0;
+            var named = among.Where(g => g.name == name && g.activeInHierarchy && !g.dying);
+            foreach (var g in n > 0 ? named.Skip(n - 1).Take(1) : named)
+            {
+                var hit = i + 1 == segs.Length ? g : Find(g.transform.children.Select(c => c.go), segs, i + 1);
+                if (hit != null) return hit;
+            }
             return null;
         }
 
@@ -137,20 +146,27 @@ namespace UnityEngine
             return true;
         }
 
-        // The active hierarchy under every root, two spaces an indent level; a Text's content in quotes.
+        // The active hierarchy under every root, two spaces an indent level; a Text's content in quotes; the second
+        // and later of the siblings that share a name as NAME#2, NAME#3..., as Find reads them.
         public static string Show()
         {
             var sb = new StringBuilder();
-            void Dump(GameObject g, int depth)
+            void Dump(IEnumerable<GameObject> among, int depth)
             {
-                if (!g.activeSelf || g.dying) return;
-                sb.Append(' ', depth * 2).Append(g.name);
-                string text = g.GetComponent<Text>()?.text ?? g.GetComponent<InputField>()?.text;
-                if (text != null) sb.Append(" \"").Append(text.Replace("\r", "").Replace("\n", "\\n")).Append('"');
-                sb.Append('\n');
-                foreach (var c in g.transform.children.ToArray()) Dump(c.go, depth + 1);
+                var shown = among.Where(g => g.activeInHierarchy && !g.dying).ToList();
+                for (int k = 0; k < shown.Count; k++)
+                {
+                    var g = shown[k];
+                    int nth = shown.Take(k + 1).Count(o => o.name == g.name);
+                    sb.Append(' ', depth * 2).Append(g.name);
+                    if (nth > 1) sb.Append('#').Append(nth);
+                    string text = g.GetComponent<Text>()?.text ?? g.GetComponent<InputField>()?.text;
+                    if (text != null) sb.Append(" \"").Append(text.Replace("\r", "").Replace("\n", "\\n")).Append('"');
+                    sb.Append('\n');
+                    Dump(g.transform.children.Select(c => c.go).ToArray(), depth + 1);
+                }
             }
-            foreach (var r in World.roots.ToArray()) if (r.go.activeInHierarchy) Dump(r.go, 0);
+            Dump(World.roots.Select(r => r.go).ToArray(), 0);
             return sb.ToString();
         }
 
