@@ -77,7 +77,7 @@ namespace UnityEngine
             int hash = name.LastIndexOf('#'), n;
             if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n) && n > 0) name = name.Substring(0, hash);
             else n = 0;
-            var named = among.Where(g => g.name == name && g.activeInHierarchy && !g.dying);
+            var named = among.Where(g => g.name == name && Listed(g));
             foreach (var g in n > 0 ? named.Skip(n - 1).Take(1) : named)
             {
                 var hit = i + 1 == segs.Length ? g : Find(g.transform.children.Select(c => c.go), segs, i + 1);
@@ -85,6 +85,9 @@ namespace UnityEngine
             }
             return null;
         }
+
+        // What a path can reach and show prints: active, not being destroyed. Both count NAME#N among these alone.
+        static bool Listed(GameObject g) => g.activeInHierarchy && !g.dying;
 
         public static bool Click(string path) => Click(Find(path));
         // A click as the event system sends it, to the nearest click handlers up from go.
@@ -153,7 +156,7 @@ namespace UnityEngine
             var sb = new StringBuilder();
             void Dump(IEnumerable<GameObject> among, int depth)
             {
-                var shown = among.Where(g => g.activeInHierarchy && !g.dying).ToList();
+                var shown = among.Where(Listed).ToList();
                 for (int k = 0; k < shown.Count; k++)
                 {
                     var g = shown[k];
