@@ -35,7 +35,7 @@ public class BootTests : IDisposable
             Assert.Equal(old, File.GetLastWriteTime(game.Cached(f)));
     }
 
-    // J2: a forced file that fails to download is neither cached nor counted in the progress.
+    // J2: a forced file that fails to download is neither cached nor counted in the progress; the boot goes on.
     [Fact]
     public void FailedFileIsNeitherCachedNorCounted()
     {
@@ -79,6 +79,7 @@ public class BootTests : IDisposable
             string progress = ui.Find("Comp_down/download/Lbl_downloadProgress").GetComponent<Text>().text;
             Assert.EndsWith("m/1.75m", progress);
             Assert.InRange(float.Parse(progress.Substring(0, progress.IndexOf('m')), System.Globalization.CultureInfo.InvariantCulture), 0.01f, 1.5f);
+            Assert.True(game.RunUntil(() => GameFixture.ConfigsLoaded));
         }
         finally
         {
@@ -86,11 +87,13 @@ public class BootTests : IDisposable
         }
     }
 
-    // J4: a failed request hides the overlay and alerts the given text, else the network-failure text.
+    // J4: a failed request hides the overlay and alerts the given text, else the network-failure text; a child
+    // spinner shown before leaves the full overlay its own prefab and place.
     [Fact]
     public void FailedLoadingAlertsGivenOrNetworkFailureText()
     {
         game.Boot();
+        LoadingUIManager.ShowLoadingChild(game.Find("Canvas").transform);
         LoadingUIManager.showLoading();
         Assert.NotNull(game.Find("LoadingUI(Clone)"));
         LoadingUIManager.closeLoading(false, "背包已满");

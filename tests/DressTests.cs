@@ -62,9 +62,34 @@ public class DressTests : IDisposable
         Host.Frame();
         Assert.Null(hair.objects);
         Assert.False(texture);
+
+        // With a change pending, a destroy releases the outfit shown, and so does CleanRes, once.
+        CustomizableCharacter Dressed()
+        {
+            var g = new GameObject("Char2");
+            g.transform.SetParent(game.Find("Canvas").transform, false);
+            CustomizableCharacter c = CustomizableCharacter.CreateEquips(g.transform);
+            bool done = false;
+            c.dressedUp = () => done = true;
+            c.ChangeDress(Equip((Cat.HAIR, "hair_f1")));
+            Assert.True(game.RunUntil(() => done));
+            c.ChangeDress(Equip((Cat.HAIR, "hair_f2")));
+            return c;
+        }
+        CustomizableCharacter pending = Dressed();
+        UnityEngine.Object.DestroyImmediate(pending.gameObject);
+        Assert.Null(oldHair.objects);
+        pending = Dressed();
+        oldHair.AddRef();
+        pending.CleanRes();
+        UnityEngine.Object.DestroyImmediate(pending.gameObject);
+        Assert.NotNull(oldHair.objects);
+        oldHair.Release();
+        Assert.Null(oldHair.objects);
     }
 
-    // J6: a part set on a bone replaces the one there before; null only removes it; other bones keep theirs.
+    // J6: a part set on a bone, at the prefab's offset from it, replaces the one there before; null only removes it;
+    // other bones keep theirs.
     [Fact]
     public void PartOnBoneReplacesPrevious()
     {
@@ -80,8 +105,12 @@ public class DressTests : IDisposable
         var badgeSlot = new DressPreview.PreviewInfo { bindSocket = "Bip001 Spine2" };
 
         badgeSlot.SetPrefab(preview, new GameObject("Badge"));
-        GameObject hat = hatSlot.SetPrefab(preview, new GameObject("Hat"));
+        head.transform.localPosition = new Vector3(0, 100, 0);
+        var hatPrefab = new GameObject("Hat");
+        hatPrefab.transform.localPosition = new Vector3(5, 0, 0);
+        GameObject hat = hatSlot.SetPrefab(preview, hatPrefab);
         Assert.Same(head.transform, hat.transform.parent);
+        Assert.Equal(new Vector3(5, 0, 0), hat.transform.localPosition);
         hatSlot.SetPrefab(preview, new GameObject("Mask"));
         Assert.Equal(new[] { "Mask" }, Layers(head.transform, false));
         Assert.False(hat);

@@ -84,7 +84,7 @@ public class QuickJoinTests : IDisposable
         Assert.Equal(2, Requests());
     }
 
-    // J18: the count goes up each second; from the interval on each second asks to match again; the last
+    // J18: the count goes up each second; every interval (3 s) asks to match again; the last
     // seconds count down to creating, whose request makes a new room that opens.
     [Fact]
     public void MatchingCountsUpAsksAgainThenCreatesRoom()
@@ -98,19 +98,22 @@ public class QuickJoinTests : IDisposable
         Assert.Equal(1, Requests());
         Assert.True(game.RunUntil(() => Count().Number == 3, 1.1f));
         Assert.True(game.RunUntil(() => Requests() == 2, 0.5f));
-        Assert.True(game.RunUntil(() => Count().Number == 10, 7.1f));
-        Assert.True(game.RunUntil(() => Requests() == 9, 0.5f));
+        Assert.True(game.RunUntil(() => Count().Number == 5, 2.1f));
+        Host.Wait(0.5f);
+        Assert.Equal(2, Requests());
+        Assert.True(game.RunUntil(() => Count().Number == 10, 5.1f));
+        Assert.True(game.RunUntil(() => Requests() == 4, 0.5f));
         Assert.Equal("正在匹配...", game.Text("Canvas/MainUI/MatchRoomUI/Lbl_title"));
 
         Assert.True(game.RunUntil(() => Count().Number == 5, 1.1f));
         Assert.Equal("正在创建房间...", game.Text("Canvas/MainUI/MatchRoomUI/Lbl_title"));
         Assert.True(game.RunUntil(() => Count().Number == 2, 3.1f));
         Host.Wait(0.5f);
-        Assert.Equal(9, Requests());
+        Assert.Equal(4, Requests());
         Assert.True(game.RunUntil(() => game.Find("Canvas/RoomUI") != null, 1.1f));
         Host.Frame();
         Assert.Equal("房间号：2005", game.Text("Canvas/RoomUI/Lbl_roomId"));
-        Assert.Equal(10, Requests());
+        Assert.Equal(5, Requests());
         game.Click("Canvas/RoomUI/Btn_exit");
         Host.Frame();
         Assert.Null(game.Find("Canvas/MainUI/MatchRoomUI"));
@@ -118,11 +121,12 @@ public class QuickJoinTests : IDisposable
     }
 
     // J19: the room's chat shows the system's greeting and what a player says at the server's console,
-    // images included; back hides it and reopening shows what came meanwhile, once.
+    // images included; back hides it and reopening shows what came meanwhile, once (a voice message before).
     [Fact]
     public void RoomChatShowsSystemAndConsoleMessagesAndCatchesUpWhenReopened()
     {
         OpenRoomChat();
+        Say("voice-1", ChatChannel.Room, ChatMessageType.Voice);
         Assert.Equal("<color=#000000>系统</color>", game.Text(Chat + "scrollRect/grid/chatItem(Clone)/Lbl_name"));
         Assert.Equal("欢迎小雨进入房间2002", Item(0));
 
@@ -135,7 +139,7 @@ public class QuickJoinTests : IDisposable
         game.Click(Chat + "Btn_back");
         Assert.Null(game.Find(Chat));
         game.Server.RoomMessage(10003, "在吗");
-        Assert.True(game.RunUntil(() => ChatMode.roomChatInfoList.Count == 3));
+        Assert.True(game.RunUntil(() => ChatMode.roomChatInfoList.Count == 4));
         game.Click("Canvas/RoomUI/Btn_chat");
         Host.Frame();
         Assert.Equal(3, Grid().childCount);
@@ -177,7 +181,8 @@ public class QuickJoinTests : IDisposable
         Assert.Same(info.chatExpand.chatImageClickInfo, tapped);
     }
 
-    // J19: each channel's prefix and game tag; ShowChatHistory fills the items that are there and hides the rest.
+    // J19: each channel's prefix and game tag; ShowChatHistory fills the items that are there (a voice one turned
+    // back to text) and hides the rest.
     [Fact]
     public void ChatUIBasePrefixesPerChannelAndShowChatHistoryReusesItems()
     {
@@ -191,17 +196,19 @@ public class QuickJoinTests : IDisposable
 
         Transform item = game.Find(Chat).transform.Find("chatItem");
         var list = new List<ChatInformation>(ChatMode.roomChatInfoList);
+        list.Insert(0, new ChatInformation { messageType = ChatMessageType.Voice, chatExpand = { chatChannel = ChatChannel.WorldTrumpet } });
         list.Add(new ChatInformation { messageBody = "二", chatExpand = { chatChannel = ChatChannel.Room, Name = "阿杰" } });
         list.Add(new ChatInformation { messageBody = "三", chatExpand = { chatChannel = ChatChannel.Room, Name = "阿杰" } });
         Call(ui, "ShowChatHistory", list, Grid(), item);
         Transform first = Grid().GetChild(0);
-        Assert.Equal(3, Grid().childCount);
-        list.RemoveRange(0, 2);
+        Assert.Equal(4, Grid().childCount);
+        list.RemoveRange(0, 3);
         Call(ui, "ShowChatHistory", list, Grid(), item);
         Host.Frame();
         Assert.Same(first, Grid().GetChild(0));
         Assert.Equal("三", Item(0));
-        Assert.Equal(new[] { true, false, false }, Enumerable.Range(0, 3).Select(i => Grid().GetChild(i).gameObject.activeSelf));
+        Assert.Equal(new[] { true, false, false }, new[] { "chatItemText", "chatItemVoice", "Img_laba" }.Select(n => first.Find(n).gameObject.activeSelf));
+        Assert.Equal(new[] { true, false, false, false }, Enumerable.Range(0, 4).Select(i => Grid().GetChild(i).gameObject.activeSelf));
     }
 
     // J20: playing a voice message marks it read in its channel's list and in the list of all, mutes the game

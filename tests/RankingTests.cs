@@ -22,7 +22,7 @@ public class RankingTests : IDisposable
     int RankRequests() => game.ServerLog().Count(l => l == "< GetRankByPageRequest");
 
     // J15: the hall's tournaments open a competition's leaderboard, twenty rows, twenty more (here four) after a
-    // drag, asked with page 1's list id, and none past maxSize; the own row without a rank shows "--"; its
+    // drag (once for two drags before the answer), asked with page 1's list id, and none past maxSize; the own row without a rank shows "--"; its
     // awards show; a tapped row opens that player's profile with the name from the server.
     [Fact]
     public void TournamentLeaderboardPagesOnDragShowsAwardsAndProfile()
@@ -38,11 +38,14 @@ public class RankingTests : IDisposable
         Assert.Null(game.Find(ui + rows + "20"));
 
         Host.Drag(ui + rows + "5", 0, 300);
+        Host.Drag(ui + rows + "5", 0, 300);
         Assert.True(game.RunUntil(() => game.Find(ui + rows + "23") != null));
         Assert.Contains("rank list 1 page 2", game.ServerLog());
+        Host.Wait(0.5f);
+        Assert.Null(game.Find(ui + rows + "24"));
         Host.Drag(ui + rows + "5", 0, 300);
         Host.Wait(0.5f);
-        Assert.Equal(2, RankRequests());
+        Assert.Equal(3, RankRequests());
 
         game.Tap(ui + "Comp_topUI/Btn_award");
         Assert.Equal("每周一10:00发放奖励", game.Text("Canvas/TournamentUI/VipAwardUI/Lbl_awardTime"));

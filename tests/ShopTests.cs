@@ -172,7 +172,8 @@ public class ShopTests : IDisposable
         Assert.NotNull(game.Find("Canvas/MainUI"));
     }
 
-    // Taking off a category that can't go bare puts the saved piece back on; one that can is taken off.
+    // Taking off a category that can't go bare puts the saved piece back on, also one with no store entry; one
+    // that can is taken off.
     [Fact]
     public void TakeOffPutsTheSavedPieceBackWhereTheCategoryCannotBeBare()
     {
@@ -188,5 +189,12 @@ public class ShopTests : IDisposable
         Assert.True(game.RunUntil(() => Layer("HAIR") == "hair_f1"));
         Assert.False(game.Find(shop + "Comp_topUI/Comp_dressRoot/Comp_equipsVipBox/Comp_equipsBox/HAIR_2_ORNAMENT")?.activeSelf ?? false);
         Assert.Empty(ui.clothCartList);
+
+        ui.OnShopDressChange(Store("hair_f2"));
+        Assert.True(game.RunUntil(() => Layer("HAIR") == "hair_f2"));
+        ((Dictionary<string, StoreConfigData>)typeof(StoreConfig).GetField("dataByCode", System.Reflection.BindingFlags.NonPublic
+            | System.Reflection.BindingFlags.Instance).GetValue(GameManager.Instance.ConfigManager.StoreConfig)).Remove("hair_f1");
+        ui.TakeOffElementCategory(Store("hair_f2"), null);
+        Assert.True(game.RunUntil(() => Layer("HAIR") == "hair_f1"));
     }
 }

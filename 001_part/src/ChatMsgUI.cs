@@ -46,8 +46,8 @@ public class ChatMsgUI : ChatUIBase
 	void UpdateUI()
 	{
 		int count = 0;
-		// Replays messages not yet shown; chatIndex counts only the System/Room text messages
-		// actually added, so nontext entries in the list can shift which ones get replayed.
+		// Replays messages not yet seen; chatIndex counts every System/Room message seen, text or
+		// not, so it is the position in roomChatInfoList to go on from.
 		for (int i = chatIndex; i < ChatMode.roomChatInfoList.Count; i++)
 		{
 			count++;
@@ -60,9 +60,9 @@ public class ChatMsgUI : ChatUIBase
 		Debug.Log("OnReciveWorldMsg");
 		if (obj.chatExpand.chatChannel == ChatChannel.System || obj.chatExpand.chatChannel == ChatChannel.Room)
 		{
+			chatIndex++;
 			if (obj.messageType == ChatMessageType.Text)
 			{
-				chatIndex++;
 				CreateChatTextItem(grid, chatItem, obj);
 			}
 		}

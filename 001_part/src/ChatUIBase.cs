@@ -199,7 +199,10 @@ public class ChatUIBase : UIBase
 	protected void SetChatTextItemData(Transform item, ChatInformation chatInfo)
 	{
 		item.SetActive(true);
-		Transform transform = item.Find("chatItemText");
+		// An item reused from a voice message shows its text part again and hides the voice part.
+		Transform transform = item.Find("chatItemText").SetActive(true);
+		item.Find("chatItemVoice").SetActive(false);
+		item.Find("Img_laba").SetActive(false);
 		if (chatInfo.chatExpand.chatChannel == ChatChannel.System)
 		{
 			GetAtlasCollection().ChangeSprite(item.Find("Img_point").GetComponent<Image>(), "KuangXiaXitong");

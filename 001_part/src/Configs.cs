@@ -457,13 +457,13 @@ public class DefaultDressConfig {
         maleDress = new int[maleNode.Count];
 
         for (int i = 0; i < femaleNode.Count; i++) {
-            var item = itemConfig.GetItemInfo(femaleNode[i].ToString());
+            var item = itemConfig.GetItemInfo(femaleNode[i].Value);
             if(item != null) {
                 femaleDress[i] = item.childID;
             }
         }
         for (int i = 0; i < maleNode.Count; i++) {
-            var item = itemConfig.GetItemInfo(maleNode[i].ToString());
+            var item = itemConfig.GetItemInfo(maleNode[i].Value);
             if(item != null) {
                 maleDress[i] = item.childID;
             }

@@ -242,13 +242,9 @@ public class CustomizableCharacter : MonoBehaviour {
 
 	private void OnDestroy()
 	{
-		// While a rebuild is pending, the references for currentConfig have not yet been taken, so
-		// nothing is released.
-		if (needGenerate) {
-			return;
-		}
-
-		foreach (var current in currentConfig) {
+		// The references held are those taken for lastConfig, the outfit last shown; a pending
+		// rebuild has taken none for currentConfig yet.
+		foreach (var current in lastConfig) {
 			if (current.Value != null) {
 				current.Value.Release();
 			}
@@ -258,18 +254,16 @@ public class CustomizableCharacter : MonoBehaviour {
 
     public void CleanRes()
     {
-        if (needGenerate)
-        {
-            return;
-        }
-
-        foreach (var current in currentConfig)
+        // Releases the references taken for lastConfig and forgets them, so that neither a later
+        // destroy nor the next rebuild releases them again.
+        foreach (var current in lastConfig)
         {
             if (current.Value != null)
             {
                 current.Value.Release();
             }
         }
+        lastConfig.Clear();
     }
 
     public static CustomizableCharacter CreateEquips(Transform self) {

@@ -72,9 +72,9 @@ public class DressPreview : MonoBehaviour
         go = GameObject.Instantiate<GameObject>(prefab);
         // Drops the "(Clone)" suffix so RemovePrefab can find this instance by prefab name.
         go.name = prefab.name;
-        // If the bone is missing, FindBone returns null and the instance is left at scene root;
-        // world position is kept.
-        go.transform.SetParent(FindBone(transform, bindSocket), true);
+        // The prefab's position becomes the offset from the bone. If the bone is missing,
+        // FindBone returns null and the instance is left at scene root.
+        go.transform.SetParent(FindBone(transform, bindSocket), false);
         return go;
     }
 

@@ -282,7 +282,7 @@ public class EntityawardUI : UIBase
     private void OnBtn_confirmClick(PointerEventData obj)
     {
         // Yuan to cents. Convert.ToInt32 rounds, so 12.34 turns into 1234 even if the float
-        // product is 1233.9999. Text the format check let through still throws here.
+        // product is 1233.9999.
         float ys = float.Parse(Input_money.text) * 100;
         int cent = System.Convert.ToInt32(ys);
         GameBackend.PlayerWithdrawDepositRequst(cent, Input_name.text, Input_zhifubao.text);
@@ -375,8 +375,9 @@ public class EntityawardUI : UIBase
         {
             Lbl_moneytooptip.SetText(string.Empty);
         }
-        // float.Parse throws on text it cannot parse, such as "." or "-".
-        if (float.Parse(Input_money.text) < float.Parse(withdrawMin))
+        // Text that is not a number, such as "." or "-", is refused as below the minimum.
+        float money;
+        if (!float.TryParse(Input_money.text, out money) || money < float.Parse(withdrawMin))
         {
             MessageBox.Prompt(L10N.Localize("金额低于" + withdrawMin + "元，不可提现"), 3);
             return false;
@@ -449,10 +450,11 @@ public class EntityawardUI : UIBase
     }
     void showTask()
     {
-        // With no entries the list view is never built and Lbl_noAward keeps its prefab state,
-        // visible or not.
+        // With no entries the list view is emptied and Lbl_noAward shown.
         if (entityList.Count == 0)
         {
+            Lbl_noAward.SetActive(true);
+            listView.InitListView(entityList, OnUpdateItem);
             return;
         }
         Lbl_noAward.SetActive(false);
@@ -480,11 +482,12 @@ public class EntityawardUI : UIBase
     private void RunMarquee(RectTransform Lbl_systemMsgRectTransform, float endValue)
     {
         // Speed is fixed at 100 units per second: a 1500-unit distance takes 15 seconds. The tween
-        // keeps running for good; each completion starts the next one.
+        // keeps running while the screen lives; each completion starts the next one, and it is
+        // killed when the screen is destroyed.
         DOTween.To(delegate (float value)
         {
             Lbl_systemMsgRectTransform.anchoredPosition = new Vector2(value, Lbl_systemMsgRectTransform.anchoredPosition.y);
-        }, 0, -endValue, endValue / 100).SetEase(Ease.Linear)
+        }, 0, -endValue, endValue / 100).SetEase(Ease.Linear).SetLink(gameObject)
             .OnComplete(delegate
             {
                 Lbl_systemMsgRectTransform.anchoredPosition = new Vector2(0f, Lbl_systemMsgRectTransform.anchoredPosition.y);

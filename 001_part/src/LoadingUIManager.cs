@@ -5,8 +5,8 @@ public class LoadingUIManager : MonoBehaviour
     private static GameObject curUI;
 
     /// <summary>
-    /// Two separate overlays: curUI is the full or panel overlay, curChidlUI a small spinner placed
-    /// over a chosen element.
+    /// Two separate overlays: curUI is the full-screen overlay, curChidlUI the child spinner placed
+    /// over or inside a chosen element.
     /// </summary>
     private static GameObject curChidlUI;
 
@@ -37,23 +37,23 @@ public class LoadingUIManager : MonoBehaviour
 
     public static void ShowLoadingChild(Transform info)
     {
-        // curUI is shared with showLoading, so whichever method creates it first decides which
-        // prefab is used for both.
-        if (curUI == null)
+        // The child spinner is curChidlUI, as in ShowLoadingChild2, so the full-screen curUI keeps
+        // its own prefab and place.
+        if (curChidlUI == null)
         {
             GameObject originalLoadingPrefab = Resources.Load<GameObject>("prefabs/LoadingUIChild");
-            curUI = Instantiate(originalLoadingPrefab) as GameObject;
-            DontDestroyOnLoad(curUI);
+            curChidlUI = Instantiate(originalLoadingPrefab) as GameObject;
+            DontDestroyOnLoad(curChidlUI);
         }
-        // Reparents the shared overlay into the target and stretches it to that rect's size.
-        curUI.transform.SetParent(info);
-        curUI.SetActive(true);
+        // Reparents the child spinner into the target and stretches it to that rect's size.
+        curChidlUI.transform.SetParent(info);
+        curChidlUI.SetActive(true);
         RectTransform rectTransform = info.transform.GetComponent<RectTransform>();
-        curUI.transform.localScale = new Vector3(1, 1, 1);
-        curUI.transform.localPosition = new Vector3(0, 0, 0);
+        curChidlUI.transform.localScale = new Vector3(1, 1, 1);
+        curChidlUI.transform.localPosition = new Vector3(0, 0, 0);
         float width = rectTransform.rect.width;
         float height = rectTransform.rect.height;
-        curUI.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
+        curChidlUI.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
     }
 
     public static void ShowLoadingChild2(Transform info)

@@ -79,9 +79,9 @@ public class MatchRoomUI : UIBase
             {
                 Img_num.Number = timeKeep;
 
-                // After matchTimeInterval ticks, asks the server with true each tick while still
-                // in the matching phase.
-                if (timeKeep >= matchTimeInterval)
+                // Every matchTimeInterval ticks, asks the server with true again while still in
+                // the matching phase.
+                if (timeKeep % matchTimeInterval == 0)
                 {
                     GameBackend.QuikEnterRoomRequest(moldType, true);
                 }

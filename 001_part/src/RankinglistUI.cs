@@ -160,6 +160,11 @@ public class RankinglistUI : UIBase
     /// </summary>
     private void OnGetRankByPageAnswerEvent(GetRankByPageAnswer obj)
     {
+        // An answer for a type no longer shown (the tab was switched while it was out) is dropped.
+        if ((RankType)obj.type != rankType)
+        {
+            return;
+        }
         RankingData rankingData = null;
         if (allRankingDic.ContainsKey((RankType)obj.type))
         {
@@ -186,6 +191,11 @@ public class RankinglistUI : UIBase
         }
         else
         {
+            // A page other than the next one (the same page asked for by a second drag) is dropped.
+            if (obj.page != rankingData.page + 1)
+            {
+                return;
+            }
             rankingData.id = obj.id;
             rankingData.page = obj.page;
             rankingData.rankType = (RankType)obj.type;
@@ -194,8 +204,7 @@ public class RankinglistUI : UIBase
         }
         allRankingDic[(RankType)obj.type] = rankingData;
 
-        // The screen switches to whatever type the answer carries, so an answer for another type
-        // redirects the list.
+        // The answer is for the type shown, so the screen keeps its type.
         rankType = rankingData.rankType;
         if (obj.page == 1)
         {

@@ -952,8 +952,16 @@ public class ShopUI : UIBase
                 // null when there is none.
                 string elementCode = DataPool.Instance.localPlayer.equips.equipMap.Find((protocol.v2.IntStrME info) => { return info.key == (int)element.category; }).value;
                 _storeConfigData = GameManager.Instance.ConfigManager.StoreConfig.GetStoreConfigDataByCode(elementCode);
+                if (_storeConfigData == null)
+                {
+                    // A saved piece with no store entry (a default one) goes back on as it is, and
+                    // the category leaves the cart.
+                    customizableCharacter.ChangeElement(GameManager.Instance.ConfigManager.ElementsDB.GetCharacterElementById(GameManager.Instance.ConfigManager.ItemConfig.GetDressIDByItemID(elementCode)), element.category);
+                    SetClothCartList(element.category, null);
+                }
             }
-        OnShopDressChange(_storeConfigData);
+        if (_storeConfigData != null)
+            OnShopDressChange(_storeConfigData);
         if (callback != null)
             callback();
     }

@@ -199,12 +199,9 @@ public class UpdateAssetBundleUI : MonoBehaviour
         {
             AssetBundleManager.Instance.LoadBundle(path[i], (Bundle) =>
             {
-                // Only loaded bundles are counted, so if one fails the wait below never ends and
-                // finish is never called.
-                if (Bundle.IsLoaded)
-                {
-                    count++;
-                }
+                // Every answered request is counted, loaded or not (a failure is logged where it
+                // happens), so the wait below ends and finish is called.
+                count++;
             },null);
         }
 

@@ -33,8 +33,8 @@ public class VoiceItem : MonoBehaviour
 		Transform StaticYuyin = pointerPress.transform.Find("StaticYuyin").SetActive(false);
 		Transform AnimatorYuyin = pointerPress.transform.Find("AnimatorYuyin").SetActive(true);
 		Transform transform = pointerPress.transform.Find("hongdian");
-		// All game audio is muted during voice playback and restored in DelayOpenVolume only if
-		// playback succeeds.
+		// All game audio is muted during voice playback and restored in DelayOpenVolume once
+		// playback ends, whether it succeeded or not.
 		AudioListener.volume = 0f;
 		Debug.Log("chatInfo.voiceDuration:" + chatInfo.voiceDuration);
 		// The red dot marks an unheard message; read state is set in both the channel list and the
@@ -56,10 +56,7 @@ public class VoiceItem : MonoBehaviour
 		}
 		ChatMode.currentMode.PlayAudio(chatInfo, delegate(bool success)
 		{
-			if (success)
-			{
-				StartCoroutine(DelayOpenVolume(0f, StaticYuyin, AnimatorYuyin));
-			}
+			StartCoroutine(DelayOpenVolume(0f, StaticYuyin, AnimatorYuyin));
 		});
 	}
 

@@ -227,7 +227,7 @@ public class WorldMode : GameMode
 				GameBackend.RequestSaveClientSettings(DataPool.Instance.clientSetting.ToString());
 				return;
 			}
-			if (DataPool.Instance.clientSetting["currentSeason"] != GameManager.Instance.ConfigManager.SystemSettingConfig.rankSeasonConfig.nowSeasonKey)
+			if (DataPool.Instance.clientSetting["currentSeason"].Value != GameManager.Instance.ConfigManager.SystemSettingConfig.rankSeasonConfig.nowSeasonKey)
 			{
 				DataPool.Instance.clientSetting["currentSeason"] = GameManager.Instance.ConfigManager.SystemSettingConfig.rankSeasonConfig.nowSeasonKey;
 				GameBackend.RequestSaveClientSettings(DataPool.Instance.clientSetting.ToString());

@@ -1,4 +1,4 @@
-// Stand-in for the DOTween tweening library: DOTween.To(setter, from, to, seconds), SetEase, OnComplete, run on engine frames.
+// Stand-in for the DOTween tweening library: DOTween.To(setter, from, to, seconds), SetEase, OnComplete, SetLink, run on engine frames.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -62,6 +62,8 @@ namespace DG.Tweening
 
         public Tweener SetEase(Ease ease) { this.ease = ease; return this; }
         public Tweener OnComplete(TweenCallback action) { onComplete = action; return this; }
+        // The tween is killed once that object is destroyed.
+        public Tweener SetLink(GameObject gameObject) { targets.Add(gameObject); return this; }
 
         internal bool TargetDestroyed()
         {
