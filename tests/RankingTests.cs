@@ -22,8 +22,9 @@ public class RankingTests : IDisposable
     int RankRequests() => game.ServerLog().Count(l => l == "< GetRankByPageRequest");
 
     // J15: the hall's tournaments open a competition's leaderboard, twenty rows, twenty more (here four) after a
-    // drag (once for two drags before the answer), asked with page 1's list id, and none past maxSize; the own row without a rank shows "--"; its
-    // awards show; a tapped row opens that player's profile with the name from the server.
+    // drag (once for two drags before the answer), asked with page 1's list id, and none past maxSize; the own
+    // row without a rank shows "--"; its awards show; a tapped row opens that player's profile with the name
+    // from the server.
     [Fact]
     public void TournamentLeaderboardPagesOnDragShowsAwardsAndProfile()
     {
