@@ -55,7 +55,7 @@ public sealed class GameFixture : IDisposable
             (list.GetValue(null) as System.Collections.IList)?.Clear();
         GameBackend.Close();
         ((System.Collections.IDictionary)typeof(RankinglistUI).GetField("allRankingDic", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-        UpdateAssetBundleUI.loginFinsh = null;
+        UpdateAssetBundleUI.loginFinish = null;
         Application.persistentDataPath = DataPath;
         Host.Reset();
     }

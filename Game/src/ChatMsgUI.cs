@@ -29,13 +29,13 @@ public class ChatMsgUI : ChatUIBase
 	{
 		UpdateUI();
 		Btn_back.GetOrAdd<uEventListener>().PointerClicked += OnBtn_back;
-		ChatMode.OnWorldMessageNotifyEvent += OnReciveWorldMsg;
+		ChatMode.OnWorldMessageNotifyEvent += OnReceiveWorldMsg;
 	}
 
 	protected override void OnRemoveListener()
 	{
 		Btn_back.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_back;
-		ChatMode.OnWorldMessageNotifyEvent -= OnReciveWorldMsg;
+		ChatMode.OnWorldMessageNotifyEvent -= OnReceiveWorldMsg;
 	}
 
 	private void OnBtn_back(PointerEventData obj)
@@ -51,13 +51,13 @@ public class ChatMsgUI : ChatUIBase
 		for (int i = chatIndex; i < ChatMode.roomChatInfoList.Count; i++)
 		{
 			count++;
-			OnReciveWorldMsg(ChatMode.roomChatInfoList[i]);
+			OnReceiveWorldMsg(ChatMode.roomChatInfoList[i]);
 		}
 	}
 
-	private void OnReciveWorldMsg(ChatInformation obj)
+	private void OnReceiveWorldMsg(ChatInformation obj)
 	{
-		Debug.Log("OnReciveWorldMsg");
+		Debug.Log("OnReceiveWorldMsg");
 		if (obj.chatExpand.chatChannel == ChatChannel.System || obj.chatExpand.chatChannel == ChatChannel.Room)
 		{
 			chatIndex++;

@@ -151,8 +151,8 @@ public class CharacterElement {
         // The callback fills objects when the download finishes, so isReadyToUse keeps returning
         // false until then. On failure objects stays null and isRequest stays true, so this
         // element is not requested again until Release resets the flag.
-        WebAssetManager.RequestWebAsset(url, typeof(AssetBundle), (reuslt, mainAsset) => {
-            if (reuslt) {
+        WebAssetManager.RequestWebAsset(url, typeof(AssetBundle), (result, mainAsset) => {
+            if (result) {
                 objects = ((AssetBundle)mainAsset.Asset).LoadAllAssets();
             } else {
                 Debug.LogWarning("资源出错:" + url);
@@ -404,8 +404,8 @@ public partial class ConfigManager : MonoBehaviour {
     /// </summary>
     public void LoadConfig( Action initFinish ) {
         string url = string.Format(maincfg, GameConfig.ConfigVersion);
-        WebAssetManager.RequestWebAsset(url, typeof(AssetBundle), (reuslt, mainAsset) => {
-            if (reuslt) {
+        WebAssetManager.RequestWebAsset(url, typeof(AssetBundle), (result, mainAsset) => {
+            if (result) {
                 var ab = (mainAsset.Asset as AssetBundle);
                 Assets = ab.LoadAllAssets();
                 if (initFinish != null)

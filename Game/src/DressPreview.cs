@@ -38,7 +38,7 @@ public class DressPreview : MonoBehaviour
 
             if (Prefab)
             {
-                return preview.InstaniatePrefab(bindSocket, Prefab);
+                return preview.InstantiatePrefab(bindSocket, Prefab);
             }
             return null;
 
@@ -66,7 +66,7 @@ public class DressPreview : MonoBehaviour
     /// <summary>
     /// 实例化部件
     /// </summary>
-    public GameObject InstaniatePrefab(string bindSocket, GameObject prefab)
+    public GameObject InstantiatePrefab(string bindSocket, GameObject prefab)
     {
         GameObject go;
         go = GameObject.Instantiate<GameObject>(prefab);

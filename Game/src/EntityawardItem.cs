@@ -27,7 +27,7 @@ public class EntityawardItem : MonoBehaviour
         Btn_get.GetOrAdd<uEventListener>().PointerClicked += OnBtn_getClick;
     }
 
-    public void SetDate(EntityawardUI _entityawardUI, Quest _quest)
+    public void SetData(EntityawardUI _entityawardUI, Quest _quest)
     {
         entityawardUI = _entityawardUI;
         quest = _quest;

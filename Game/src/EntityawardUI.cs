@@ -75,7 +75,7 @@ public class EntityawardUI : UIBase
     private string withdrawMin;
     private string wallet;
     /// <summary>
-    /// Set from outside before the address confirmation is shown; OnBtn_siteconfirmClkick sends it
+    /// Set from outside before the address confirmation is shown; OnBtn_siteconfirmClick sends it
     /// as the quest to claim.
     /// </summary>
     public int taskId;
@@ -144,11 +144,11 @@ public class EntityawardUI : UIBase
         Btn_extractDeposit.GetOrAdd<uEventListener>().PointerClicked += OnBtn_extractDepositClick;
         Btn_Max.GetOrAdd<uEventListener>().PointerClicked += OnBtn_MaxClick;
         Btn_confirm.GetOrAdd<uEventListener>().PointerClicked += OnBtn_confirmClick;
-        Btn_backInfo.GetOrAdd<uEventListener>().PointerClicked += OnBtn_backInfoClkick;
-        Btn_siteconfirm.GetOrAdd<uEventListener>().PointerClicked += OnBtn_siteconfirmClkick;
-        Btn_siteback.GetOrAdd<uEventListener>().PointerClicked += OnBtn_sitebackClkick;
+        Btn_backInfo.GetOrAdd<uEventListener>().PointerClicked += OnBtn_backInfoClick;
+        Btn_siteconfirm.GetOrAdd<uEventListener>().PointerClicked += OnBtn_siteconfirmClick;
+        Btn_siteback.GetOrAdd<uEventListener>().PointerClicked += OnBtn_sitebackClick;
         Btn_know.GetOrAdd<uEventListener>().PointerClicked += OnBtn_knowClick;
-        GameBackend.playerWithdrawDepositAnswerEvent += OnplayerWithdrawDepositAnswerEvent;
+        GameBackend.playerWithdrawDepositAnswerEvent += OnPlayerWithdrawDepositAnswerEvent;
         GameBackend.playerGetCompetitionAwardAnswerEvent += OnPlayerGetCompetitionAwardAnswerEvent;
         Input_name.transform.GetOrAdd<uEventListener>().PointerClicked += OnOpenextractDepositClick;
         Input_zhifubao.transform.GetOrAdd<uEventListener>().PointerClicked += OnOpenextractDepositClick;
@@ -175,11 +175,11 @@ public class EntityawardUI : UIBase
         Btn_extractDeposit.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_extractDepositClick;
         Btn_Max.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_MaxClick;
         Btn_confirm.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_confirmClick;
-        Btn_backInfo.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_backInfoClkick;
-        Btn_siteconfirm.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_siteconfirmClkick;
-        Btn_siteback.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_sitebackClkick;
+        Btn_backInfo.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_backInfoClick;
+        Btn_siteconfirm.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_siteconfirmClick;
+        Btn_siteback.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_sitebackClick;
         Btn_know.GetOrAdd<uEventListener>().PointerClicked -= OnBtn_knowClick;
-        GameBackend.playerWithdrawDepositAnswerEvent -= OnplayerWithdrawDepositAnswerEvent;
+        GameBackend.playerWithdrawDepositAnswerEvent -= OnPlayerWithdrawDepositAnswerEvent;
         GameBackend.playerGetCompetitionAwardAnswerEvent -= OnPlayerGetCompetitionAwardAnswerEvent;
         Input_name.transform.GetOrAdd<uEventListener>().PointerClicked -= OnOpenextractDepositClick;
         Input_zhifubao.transform.GetOrAdd<uEventListener>().PointerClicked -= OnOpenextractDepositClick;
@@ -244,7 +244,7 @@ public class EntityawardUI : UIBase
         Comp_tooltip.SetActive(false);
     }
 
-    private void OnBtn_siteconfirmClkick(PointerEventData obj)
+    private void OnBtn_siteconfirmClick(PointerEventData obj)
     {
         // Province and detail address are joined with no separator into a single address string;
         // the second argument is always 0.
@@ -256,13 +256,13 @@ public class EntityawardUI : UIBase
     {
         Comp_confirmsiteInfo.SetActive(false);
         // false shows the "get" title image instead of the withdrawal one.
-        CloseTooltop(false);
+        ShowTooltip(false);
         Lbl_title.SetText(GameManager.Instance.ConfigManager.SystemSettingConfig.getPrompt);
         OnItemListUpdate();
         showTask();
     }
 
-    private void OnBtn_sitebackClkick(PointerEventData obj)
+    private void OnBtn_sitebackClick(PointerEventData obj)
     {
         // The 3 is a mode value that ReceiverAddressUI interprets.
         ReceiverAddressUI.ShowUI(submitEvent, 3);
@@ -270,7 +270,7 @@ public class EntityawardUI : UIBase
         Comp_confirmsiteInfo.SetActive(false);
     }
 
-    private void OnBtn_backInfoClkick(PointerEventData obj)
+    private void OnBtn_backInfoClick(PointerEventData obj)
     {
         Comp_confirmInfo.SetActive(false);
         Comp_extractDeposit.SetActive(true);
@@ -289,25 +289,25 @@ public class EntityawardUI : UIBase
         LoadingIndicator.Show();
     }
 
-    private void OnplayerWithdrawDepositAnswerEvent(PlayerWithdrawDepositAnswer obj)
+    private void OnPlayerWithdrawDepositAnswerEvent(PlayerWithdrawDepositAnswer obj)
     {
         // Clears the amount so the next withdrawal starts empty; the name and account stay for
         // reuse.
         Input_money.text = null;
         Comp_confirmInfo.SetActive(false);
-        CloseTooltop(true);
+        ShowTooltip(true);
         // Runs on every answer without checking the result, so the balance shown is whatever
         // localPlayer.wallet holds by then.
         wallet = string.Format("{0:F}", DataPool.Instance.localPlayer.wallet * 0.01f);
         Lbl_showdeposit.SetText(wallet);
         Lbl_title.SetText(GameManager.Instance.ConfigManager.SystemSettingConfig.walletBase.walletDate.prompt);
     }
-    private void CloseTooltop(bool isgetmoney)
+    private void ShowTooltip(bool isWithdrawal)
     {
         LoadingIndicator.Hide(true);
         Comp_tooltip.SetActive(true);
-        Img_extractDeposit.SetActive(isgetmoney);
-        Img_get.SetActive(!isgetmoney);
+        Img_extractDeposit.SetActive(isWithdrawal);
+        Img_get.SetActive(!isWithdrawal);
     }
     private void OnBtn_MaxClick(PointerEventData obj)
     {
@@ -437,7 +437,7 @@ public class EntityawardUI : UIBase
     private void OnUpdateItem(GameObject go, object data)
     {
         Quest entity = (Quest)data;
-        go.GetOrAdd<EntityawardItem>().SetDate(this, entity);
+        go.GetOrAdd<EntityawardItem>().SetData(this, entity);
 
     }
     void SetData()

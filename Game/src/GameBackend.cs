@@ -32,7 +32,7 @@ public static class GameBackend
     public static event Action updateRechargeEvent;
     public static event Action<List<Item>> itemListUpdateEvent;
     public static event Action<PlayerRecycleItemAnswer> playerRecycleItemAnswerEvent;
-    public static event Action<PlayerRecycleSingleItemAnswer> PlayerRecycleSingleItemAnswerEvent;
+    public static event Action<PlayerRecycleSingleItemAnswer> playerRecycleSingleItemAnswerEvent;
     public static event Action<RoomRecommendAnswer> roomRecommendAnswerEvent;
     public static event Action<GetRankByPageAnswer> getRankByPageAnswerEvent;
     public static event Action<PlayerWithdrawDepositAnswer> playerWithdrawDepositAnswerEvent;
@@ -364,7 +364,7 @@ public static class GameBackend
         }
         else if (msg is PlayerRecycleSingleItemAnswer)
         {
-            if (PlayerRecycleSingleItemAnswerEvent != null) PlayerRecycleSingleItemAnswerEvent((PlayerRecycleSingleItemAnswer)msg);
+            if (playerRecycleSingleItemAnswerEvent != null) playerRecycleSingleItemAnswerEvent((PlayerRecycleSingleItemAnswer)msg);
         }
         else if (msg is RoomRecommendAnswer)
         {

@@ -27,7 +27,7 @@ public class GameManager : MonoBehaviour
     void Start()
     {
         // The update screen is not a stacked screen: it stays under the canvas until
-        // UpdateAssetBundleUI.loginFinsh destroys it.
+        // UpdateAssetBundleUI.loginFinish destroys it.
         GUIManager.LoadChildUI<UpdateAssetBundleUI>("UpdateAssetBundleUI", ui => StartCoroutine(Boot(ui)));
     }
 
@@ -74,9 +74,9 @@ public class GameManager : MonoBehaviour
         {
             return;
         }
-        if (UpdateAssetBundleUI.loginFinsh != null)
+        if (UpdateAssetBundleUI.loginFinish != null)
         {
-            UpdateAssetBundleUI.loginFinsh();
+            UpdateAssetBundleUI.loginFinish();
         }
         GameMode.currentMode = gameObject.AddComponent<WorldMode>();
     }

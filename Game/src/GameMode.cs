@@ -17,7 +17,7 @@ public class GameMode : MonoBehaviour
     }
 
     /// <summary>Stops the music when start is false; modes play their own when it is true.</summary>
-    public virtual void PLayBackgroundMusic(bool start, string musicName)
+    public virtual void PlayBackgroundMusic(bool start, string musicName)
     {
         if (!start && currentBackgroundMusic)
         {

@@ -5,10 +5,10 @@ public class LoadingUIManager : MonoBehaviour
     private static GameObject curUI;
 
     /// <summary>
-    /// Two separate overlays: curUI is the full-screen overlay, curChidlUI the child spinner placed
+    /// Two separate overlays: curUI is the full-screen overlay, curChildUI the child spinner placed
     /// over or inside a chosen element.
     /// </summary>
-    private static GameObject curChidlUI;
+    private static GameObject curChildUI;
 
     void Start()
     {
@@ -37,47 +37,47 @@ public class LoadingUIManager : MonoBehaviour
 
     public static void ShowLoadingChild(Transform info)
     {
-        // The child spinner is curChidlUI, as in ShowLoadingChild2, so the full-screen curUI keeps
+        // The child spinner is curChildUI, as in ShowLoadingChild2, so the full-screen curUI keeps
         // its own prefab and place.
-        if (curChidlUI == null)
+        if (curChildUI == null)
         {
             GameObject originalLoadingPrefab = Resources.Load<GameObject>("prefabs/LoadingUIChild");
-            curChidlUI = Instantiate(originalLoadingPrefab) as GameObject;
-            DontDestroyOnLoad(curChidlUI);
+            curChildUI = Instantiate(originalLoadingPrefab) as GameObject;
+            DontDestroyOnLoad(curChildUI);
         }
         // Reparents the child spinner into the target and stretches it to that rect's size.
-        curChidlUI.transform.SetParent(info);
-        curChidlUI.SetActive(true);
+        curChildUI.transform.SetParent(info);
+        curChildUI.SetActive(true);
         RectTransform rectTransform = info.transform.GetComponent<RectTransform>();
-        curChidlUI.transform.localScale = new Vector3(1, 1, 1);
-        curChidlUI.transform.localPosition = new Vector3(0, 0, 0);
+        curChildUI.transform.localScale = new Vector3(1, 1, 1);
+        curChildUI.transform.localPosition = new Vector3(0, 0, 0);
         float width = rectTransform.rect.width;
         float height = rectTransform.rect.height;
-        curChidlUI.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
+        curChildUI.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
     }
 
     public static void ShowLoadingChild2(Transform info)
     {
-        if (curChidlUI == null)
+        if (curChildUI == null)
         {
             GameObject originalLoadingPrefab = Resources.Load<GameObject>("prefabs/LoadingUIChild");
-            curChidlUI = Instantiate(originalLoadingPrefab) as GameObject;
-            DontDestroyOnLoad(curChidlUI);
+            curChildUI = Instantiate(originalLoadingPrefab) as GameObject;
+            DontDestroyOnLoad(curChildUI);
         }
-        curChidlUI.transform.SetParent(GameManager.Instance.GUIManager.GetTopUIObj().transform);
-        curChidlUI.transform.localScale = new Vector3(1f, 1f, 1f);
-        curChidlUI.transform.position = info.position;
+        curChildUI.transform.SetParent(GameManager.Instance.GUIManager.GetTopUIObj().transform);
+        curChildUI.transform.localScale = new Vector3(1f, 1f, 1f);
+        curChildUI.transform.position = info.position;
         // Offsets 200 units up and 50 toward the camera from the target, in the top UI's local
         // space.
-        curChidlUI.transform.localPosition += new Vector3(0f, 200f, -50f);
-        curChidlUI.SetActive(true);
+        curChildUI.transform.localPosition += new Vector3(0f, 200f, -50f);
+        curChildUI.SetActive(true);
     }
 
     public static void CloseChildLoading()
     {
-        if ((bool)curChidlUI)
+        if ((bool)curChildUI)
         {
-            curChidlUI.SetActive(false);
+            curChildUI.SetActive(false);
         }
     }
 
@@ -87,10 +87,10 @@ public class LoadingUIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Hides the overlay, and on failure alerts with faildString, or with a generic network-failure
+    /// Hides the overlay, and on failure alerts with failedString, or with a generic network-failure
     /// message when it is null.
     /// </summary>
-    public static void closeLoading(bool success, string faildString)
+    public static void closeLoading(bool success, string failedString)
     {
         if ((bool)curUI)
         {
@@ -98,13 +98,13 @@ public class LoadingUIManager : MonoBehaviour
         }
         if (!success)
         {
-            if (faildString == null)
+            if (failedString == null)
             {
                 MessageBox.Alert(L10N.Localize("网络请求失败"));
             }
             else
             {
-                MessageBox.Alert(faildString);
+                MessageBox.Alert(failedString);
             }
         }
     }

@@ -141,7 +141,7 @@ public class QuickJoinUI : UIBase
         {
             // Subscribed per request and removed in the handler, so each answer is handled once.
             // Two quick clicks add the handler twice and send two requests.
-            GameBackend.enterRoomAnswerEvent += OnenterRoomAnswerEvent;
+            GameBackend.enterRoomAnswerEvent += OnEnterRoomAnswerEvent;
             GameBackend.QuikEnterRoomRequest(moldType, true);
         }
     }
@@ -149,14 +149,14 @@ public class QuickJoinUI : UIBase
     /// <summary>
     /// Only state 6 opens the matching screen; any other state just ends the wait silently.
     /// </summary>
-    public void OnenterRoomAnswerEvent(EnterRoomAnswer obj)
+    public void OnEnterRoomAnswerEvent(EnterRoomAnswer obj)
     {
         if (obj.state == 6)
         {
             MatchRoomUI.ShowUI(moldType);
         }
         // Removed whatever the state, so a failed entry does not leave the handler on the event.
-        GameBackend.enterRoomAnswerEvent -= OnenterRoomAnswerEvent;
+        GameBackend.enterRoomAnswerEvent -= OnEnterRoomAnswerEvent;
     }
 
     public static void ShowUI()

@@ -360,14 +360,14 @@ public class RankinglistUI : UIBase
         Comp_myRank.Find("Comp_item").GetOrAdd<RankingItemClick>().SetData(selfRankInfo, this);
     }
 
-    public static void ShowUI(RankType rankType, CompetitionConfig.ChildCompetitionData childCompetitionData = null, Action _closegrading = null)
+    public static void ShowUI(RankType rankType, CompetitionConfig.ChildCompetitionData childCompetitionData = null, Action _closeGrading = null)
     {
         GameManager.Instance.GUIManager.LoadChildUI<RankinglistUI>("RankinglistUI", script =>
         {
             script.SetData(rankType, childCompetitionData);
             // closeGrading is set after SetData, so it is only called later, when the back button
             // is pressed.
-            script.closeGrading = _closegrading;
+            script.closeGrading = _closeGrading;
         });
     }
 }

@@ -199,7 +199,7 @@ public class ShopUI : UIBase
         GameBackend.updateMoneyEvent += OnUpdateMoneyEvent;
         GameBackend.itemListUpdateEvent += OnItemListUpdate;
         GameBackend.playerRecycleItemAnswerEvent += OnPlayerRecycleItemAnswerEvent;
-        GameBackend.PlayerRecycleSingleItemAnswerEvent += OnPlayerRecycleSingleItemAnswerEvent;
+        GameBackend.playerRecycleSingleItemAnswerEvent += OnPlayerRecycleSingleItemAnswerEvent;
 
         UpdateMoneyUI();
     }
@@ -212,7 +212,7 @@ public class ShopUI : UIBase
         GameBackend.updateMoneyEvent -= OnUpdateMoneyEvent;
         GameBackend.itemListUpdateEvent -= OnItemListUpdate;
         GameBackend.playerRecycleItemAnswerEvent -= OnPlayerRecycleItemAnswerEvent;
-        GameBackend.PlayerRecycleSingleItemAnswerEvent -= OnPlayerRecycleSingleItemAnswerEvent;
+        GameBackend.playerRecycleSingleItemAnswerEvent -= OnPlayerRecycleSingleItemAnswerEvent;
     }
 
     private void OnPlayerRecycleSingleItemAnswerEvent(protocol.v2.PlayerRecycleSingleItemAnswer obj)
@@ -913,11 +913,11 @@ public class ShopUI : UIBase
     /// Shows a category icon only for categories the character is wearing right now. Listeners are
     /// added only on the first call, from SetData, so repeated refreshes don't stack handlers.
     /// </summary>
-    void SetMiniCategory(bool isAddActity)
+    void SetMiniCategory(bool addListeners)
     {
         foreach (var item in miniCategoryDic)
         {
-            if (isAddActity)
+            if (addListeners)
                 item.Value.Find("Img_animation").GetComponent<USpriteAnimation>().onFinished.AddListener(() => item.Value.Find("Img_animation").SetActive(false));
             item.Value.SetActive(false);
         }

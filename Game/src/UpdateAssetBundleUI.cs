@@ -15,7 +15,7 @@ public class UpdateAssetBundleUI : MonoBehaviour
     /// <summary>
     /// Raising this destroys every enabled instance; instances subscribe only while enabled.
     /// </summary>
-    public static System.Action loginFinsh;
+    public static System.Action loginFinish;
     private List<string> desList = new List<string>();
     private Slider slider;
     private Transform Comp_down;
@@ -42,14 +42,14 @@ public class UpdateAssetBundleUI : MonoBehaviour
 
     void OnDisable()
     {
-        loginFinsh -= OnLoginFinsh;
+        loginFinish -= OnLoginFinish;
     }
 
     void OnEnable()
     {
-        loginFinsh += OnLoginFinsh;
+        loginFinish += OnLoginFinish;
     }
-    void OnLoginFinsh()
+    void OnLoginFinish()
     {
         Destroy(gameObject);
     }

@@ -50,7 +50,7 @@ public class VipAwardUI : UIBase
         {
             GameObject row = StaticFuntion.CreatePrefab(Comp_vipAwardItem.gameObject, grid);
             row.SetActive(true);
-            row.GetComponent<VipawardItem>().Setdate(awardsData, Comp_award);
+            row.GetComponent<VipawardItem>().SetData(awardsData, Comp_award);
         }
     }
 

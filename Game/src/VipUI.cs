@@ -198,19 +198,19 @@ public class VipUI : UIBase
             item.transform.Find("Lbl_goldSpriteNum").GetComponent<NumberSprite>().Number = GameManager.Instance.ConfigManager.StoreConfig.goldList[i].giveItem[0].count;
             uEventListener ue = item.GetOrAdd<uEventListener>();
             ue.parameter = GameManager.Instance.ConfigManager.StoreConfig.goldList[i];
-            ue.PointerClicked += Promt;
+            ue.PointerClicked += Prompt;
             item.SetActive(true);
         }
     }
 
 
 
-    void Promt(PointerEventData obj)
+    void Prompt(PointerEventData obj)
     {
         StoreConfigData storeConfigData = (StoreConfigData)obj.pointerPress.GetComponent<uEventListener>().parameter;
-        MessageBox.MsgBox(string.Format(L10N.Localize("确认使用{0}金水换取{1}金币?"), storeConfigData.dayPriceList[0].price, storeConfigData.giveItem[0].count), onClick: (bool ture) =>
+        MessageBox.MsgBox(string.Format(L10N.Localize("确认使用{0}金水换取{1}金币?"), storeConfigData.dayPriceList[0].price, storeConfigData.giveItem[0].count), onClick: (bool sure) =>
         {
-            if (ture)
+            if (sure)
             {
                 OnGoldClick(storeConfigData);
             };

@@ -9,7 +9,7 @@ public class VipawardItem : MonoBehaviour {
     {
         Lbl_vipnum = transform.Find("Img_vipNum/Lbl_vipnum");
     }
-    public void Setdate(SystemSettingConfig.AwardsData awardsData, Transform itemAward )
+    public void SetData(SystemSettingConfig.AwardsData awardsData, Transform itemAward )
     {
         // Awake must have run before this call, or Lbl_vipnum is still null.
         Lbl_vipnum.SetText(GameData.Instance.ReplaceChar(awardsData.des));

@@ -44,9 +44,9 @@ public class WorldMode : GameMode
 		}
 	}
 
-	public override void PLayBackgroundMusic(bool start, string musicName)
+	public override void PlayBackgroundMusic(bool start, string musicName)
 	{
-		base.PLayBackgroundMusic(start, musicName);
+		base.PlayBackgroundMusic(start, musicName);
 		if (start)
 		{
 			// "M_P2" is played from the clip cached by InitData rather than by name, so it depends
@@ -74,11 +74,11 @@ public class WorldMode : GameMode
 			// it.
 			if (DataPool.Instance.clientSetting["settingBackgroundMusic"] == null || DataPool.Instance.clientSetting["settingBackgroundMusic"].AsInt == 1)
 			{
-				PLayBackgroundMusic(true, "M_M5");
+				PlayBackgroundMusic(true, "M_M5");
 			}
 			else
 			{
-				PLayBackgroundMusic(false, string.Empty);
+				PlayBackgroundMusic(false, string.Empty);
 			}
 			if (isInvite)
 			{
@@ -89,7 +89,7 @@ public class WorldMode : GameMode
 		}
 		else
 		{
-            PLayBackgroundMusic(false, string.Empty);
+            PlayBackgroundMusic(false, string.Empty);
 		}
 	}
 
@@ -107,11 +107,11 @@ public class WorldMode : GameMode
 		Resources.UnloadUnusedAssets();
 		if (DataPool.Instance.clientSetting["settingBackgroundMusic"] == null || DataPool.Instance.clientSetting["settingBackgroundMusic"].AsInt == 1)
 		{
-			PLayBackgroundMusic(true, "M_M5");
+			PlayBackgroundMusic(true, "M_M5");
 		}
 		else
 		{
-			PLayBackgroundMusic(false, "M_M5");
+			PlayBackgroundMusic(false, "M_M5");
 		}
 		MainUI.ShowUI(MoldType.None);
 		InitData();
@@ -126,7 +126,7 @@ public class WorldMode : GameMode
 	{
 		// Every handler added here is removed in OnDisable; keep the two lists matched or handlers
 		// pile up across enable cycles.
-		GameBackend.inviteFriendToRoomNotifyEvent += OninviteFriendToRoomNotifyEvent;
+		GameBackend.inviteFriendToRoomNotifyEvent += OnInviteFriendToRoomNotifyEvent;
 		GameBackend.logoutWorldEvent += OnLogoutWorldEvent;
 		GameBackend.updateDanScoreEvent += OnUpdateDanScoreEvent;
 		GameBackend.getLastRoomAnswerEvent += OnGetLastRoomAnswerEvent;
@@ -136,7 +136,7 @@ public class WorldMode : GameMode
 
 	public override void OnDisable()
 	{
-		GameBackend.inviteFriendToRoomNotifyEvent -= OninviteFriendToRoomNotifyEvent;
+		GameBackend.inviteFriendToRoomNotifyEvent -= OnInviteFriendToRoomNotifyEvent;
 		GameBackend.logoutWorldEvent -= OnLogoutWorldEvent;
 		GameBackend.updateDanScoreEvent -= OnUpdateDanScoreEvent;
 		GameBackend.getLastRoomAnswerEvent -= OnGetLastRoomAnswerEvent;
@@ -250,7 +250,7 @@ public class WorldMode : GameMode
 		}
 	}
 
-	private void OninviteFriendToRoomNotifyEvent(InviteFriendToRoomNotify obj)
+	private void OnInviteFriendToRoomNotifyEvent(InviteFriendToRoomNotify obj)
 	{
 		if (gameState == GameState.InTheHall)
 		{
