@@ -44,36 +44,35 @@ public class ChatUIBase : UIBase
 	/// </summary>
 	protected string ChatTextPrefix(ChatInformation chatInfo)
 	{
-		string text = string.Empty;
-		string text2 = string.Empty;
+		string colorTag = string.Empty;
+		string trumpetIcon = string.Empty;
 		if (chatInfo.chatExpand.chatChannel == ChatChannel.Regiment)
 		{
-			text = "<color=#00deff>";
+			colorTag = "<color=#00deff>";
 		}
 		else if (chatInfo.chatExpand.chatChannel == ChatChannel.Room)
 		{
-			text = "<color=#00deff>";
+			colorTag = "<color=#00deff>";
 		}
 		else if (chatInfo.chatExpand.chatChannel == ChatChannel.WorldTrumpet)
 		{
-			text = "<color=#ffae00>";
-			text2 = "::40";
+			colorTag = "<color=#ffae00>";
+			trumpetIcon = "::40";
 		}
 		else if (chatInfo.chatExpand.chatChannel == ChatChannel.BigWorldTrumpet)
 		{
-			text = "<color=#ffae00>";
-			text2 = "::40";
+			colorTag = "<color=#ffae00>";
+			trumpetIcon = "::40";
 		}
 		else if (chatInfo.chatExpand.chatChannel == ChatChannel.PrivateChat)
 		{
-			text = "<color=#00deff>";
+			colorTag = "<color=#00deff>";
 		}
 		else if (chatInfo.chatExpand.chatChannel == ChatChannel.System)
 		{
-			text = "<color=#ff0000>";
+			colorTag = "<color=#ff0000>";
 		}
-		string text3 = chatInfo.chatExpand.Name;
-		return text2 + text3 + SetGameTag(chatInfo) + text;
+		return trumpetIcon + chatInfo.chatExpand.Name + SetGameTag(chatInfo) + colorTag;
 	}
 
 	private string SetGameTag(ChatInformation chatInfo)
@@ -96,36 +95,35 @@ public class ChatUIBase : UIBase
 
 	public string ChatVoicePrefix(ChatInformation chatInfo)
 	{
-		string text = string.Empty;
-		string text2 = string.Empty;
+		string channelTag = string.Empty;
+		string indent = string.Empty;
 		if (chatInfo.chatExpand.chatChannel == ChatChannel.Regiment)
 		{
-			text = "<color=#5fff57>(舞团)</color>";
+			channelTag = "<color=#5fff57>(舞团)</color>";
 		}
 		else if (chatInfo.chatExpand.chatChannel == ChatChannel.Room)
 		{
-			text = "<color=#5fff57>(房间)</color>";
+			channelTag = "<color=#5fff57>(房间)</color>";
 		}
 		else if (chatInfo.chatExpand.chatChannel == ChatChannel.WorldTrumpet)
 		{
-			text = "<color=#ffae00>(喇叭)</color>";
-			text2 = "      ";
+			channelTag = "<color=#ffae00>(喇叭)</color>";
+			indent = "      ";
 		}
-		string text3 = chatInfo.chatExpand.Name;
-		return text2 + text + text3 + "：" + SetGameTag(chatInfo);
+		return indent + channelTag + chatInfo.chatExpand.Name + "：" + SetGameTag(chatInfo);
 	}
 
 	protected void SaveFaceList()
 	{
-		Transform transform = Comp_FaceListPanel.Find("grid");
-		for (int i = 0; i < transform.childCount; i++)
+		Transform grid = Comp_FaceListPanel.Find("grid");
+		for (int i = 0; i < grid.childCount; i++)
 		{
-			Transform child = transform.GetChild(i);
-			uEventListener orAdd = child.GetOrAdd<uEventListener>();
+			Transform child = grid.GetChild(i);
+			uEventListener listener = child.GetOrAdd<uEventListener>();
 			// Face keys begin at 11, so child i maps to 11 + i; calling this twice throws on the
 			// duplicate dictionary keys.
-			orAdd.parameter = i + 11;
-			orAdd.PointerClicked += SelectFace;
+			listener.parameter = i + 11;
+			listener.PointerClicked += SelectFace;
 			faceList.Add(i + 11, child);
 		}
 	}
@@ -158,8 +156,7 @@ public class ChatUIBase : UIBase
 	{
 		get
 		{
-			int result = -1;
-			return result;
+			return -1;
 		}
 	}
 
@@ -191,8 +188,8 @@ public class ChatUIBase : UIBase
 
 	protected void CreateChatTextItem(Transform parent, Transform chatPrefab, ChatInformation chatInfo)
 	{
-		Transform transform = parent.AddChild(chatPrefab.gameObject);
-		SetChatTextItemData(transform, chatInfo);
+		Transform item = parent.AddChild(chatPrefab.gameObject);
+		SetChatTextItemData(item, chatInfo);
 		DestroyOutOfRangeItem(parent);
 	}
 
@@ -200,7 +197,7 @@ public class ChatUIBase : UIBase
 	{
 		item.SetActive(true);
 		// An item reused from a voice message shows its text part again and hides the voice part.
-		Transform transform = item.Find("chatItemText").SetActive(true);
+		Transform textPart = item.Find("chatItemText").SetActive(true);
 		item.Find("chatItemVoice").SetActive(false);
 		item.Find("Img_laba").SetActive(false);
 		if (chatInfo.chatExpand.chatChannel == ChatChannel.System)
@@ -216,8 +213,8 @@ public class ChatUIBase : UIBase
 			}
 			item.Find("Lbl_name").SetText(chatInfo.chatExpand.Name);
 		}
-		transform.GetComponent<TuWenHunPai>().InputText(chatInfo.messageBody, chatInfo.chatExpand.chatImageClickInfo);
-		StartCoroutine(DelaySetTransformLayoutElement(item, transform));
+		textPart.GetComponent<TuWenHunPai>().InputText(chatInfo.messageBody, chatInfo.chatExpand.chatImageClickInfo);
+		StartCoroutine(DelaySetTransformLayoutElement(item, textPart));
 	}
 
 	/// <summary>
@@ -232,8 +229,8 @@ public class ChatUIBase : UIBase
 
 	protected void CreateChatVoiceItem(Transform parent, Transform chatPrefab, ChatInformation chatInfo)
 	{
-		Transform transform = parent.AddChild(chatPrefab.gameObject);
-		SetChatVoiceItemData(transform, chatInfo);
+		Transform item = parent.AddChild(chatPrefab.gameObject);
+		SetChatVoiceItemData(item, chatInfo);
 		DestroyOutOfRangeItem(parent);
 	}
 
@@ -248,30 +245,28 @@ public class ChatUIBase : UIBase
 	/// </summary>
 	protected void ShowChatHistory(List<ChatInformation> list, Transform parent, Transform chatPrefab)
 	{
-		int num = 0;
 		for (int i = 0; i < list.Count; i++)
 		{
-			num++;
-			Transform transform = null;
+			Transform item = null;
 			if (i < parent.childCount)
 			{
-				transform = parent.GetChild(i);
+				item = parent.GetChild(i);
 			}
 			else
 			{
-				transform = parent.AddChild(chatPrefab.gameObject);
+				item = parent.AddChild(chatPrefab.gameObject);
 			}
-			transform.SetActive(true);
+			item.SetActive(true);
 			if (list[i].messageType == ChatMessageType.Text)
 			{
-				SetChatTextItemData(transform, list[i]);
+				SetChatTextItemData(item, list[i]);
 			}
 			else if (list[i].messageType == ChatMessageType.Voice)
 			{
-				SetChatVoiceItemData(transform, list[i]);
+				SetChatVoiceItemData(item, list[i]);
 			}
 		}
-		for (int j = num; j < parent.childCount; j++)
+		for (int j = list.Count; j < parent.childCount; j++)
 		{
 			parent.GetChild(j).SetActive(false);
 		}

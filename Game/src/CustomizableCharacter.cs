@@ -147,9 +147,9 @@ public class CustomizableCharacter : MonoBehaviour {
 		    int selfPriority = 15;
 		    foreach (var kv in this.gameobjectByCategory) {
 			    if (current.categoryDepth < kv.Value.characterElement.categoryDepth) {
-				    var ri = kv.Value.item.transform.GetSiblingIndex();
-                    if (selfPriority > ri) {
-					    selfPriority = ri;
+				    var siblingIndex = kv.Value.item.transform.GetSiblingIndex();
+                    if (selfPriority > siblingIndex) {
+					    selfPriority = siblingIndex;
 				    }
 			    }
 		    }
@@ -218,15 +218,15 @@ public class CustomizableCharacter : MonoBehaviour {
 				ani.frames.Add(bundle[i] as Texture);
 			}
 			ani.frames.Sort(
-				delegate (Texture text1, Texture text2)
+				delegate (Texture first, Texture second)
 				{
 					// Frames are ordered by the number after the last underscore, e.g. "walk_2"
 					// comes before "walk_10"; a name with no numeric suffix throws here.
-					int p1 = text1.name.LastIndexOf("_");
-					int p2 = int.Parse(text1.name.Substring(p1 + 1));
-					int n1 = text2.name.LastIndexOf("_");
-					int n2 = int.Parse(text2.name.Substring(n1 + 1));
-					return p2 - n2;
+					int firstMark = first.name.LastIndexOf("_");
+					int firstFrame = int.Parse(first.name.Substring(firstMark + 1));
+					int secondMark = second.name.LastIndexOf("_");
+					int secondFrame = int.Parse(second.name.Substring(secondMark + 1));
+					return firstFrame - secondFrame;
 				});
 			ani.Play();
 		}

@@ -17,22 +17,22 @@ public static class DressHelper
     {
         foreach (var itemID in elementIDList)
         {
-            CharacterElement m_element = GameManager.Instance.ConfigManager.ElementsDB.GetCharacterElementById(itemID);
-            if (m_element == null)
+            CharacterElement element = GameManager.Instance.ConfigManager.ElementsDB.GetCharacterElementById(itemID);
+            if (element == null)
             {
                 continue;
             }
-            character.ChangeElement(m_element);
+            character.ChangeElement(element);
         }
     }
 
-    public static void ChangeDress(RemotePlayerInfo addR,CustomizableCharacter character)
+    public static void ChangeDress(RemotePlayerInfo player,CustomizableCharacter character)
     {
-        ChangeDress(addR.equips, character);
+        ChangeDress(player.equips, character);
     }
-    public static void ChangeDress(LocalPlayerInfo addR, CustomizableCharacter character)
+    public static void ChangeDress(LocalPlayerInfo player, CustomizableCharacter character)
     {
-        ChangeDress(addR.equips, character);
+        ChangeDress(player.equips, character);
     }
 
     public static void ChangeDress(this CustomizableCharacter character, EquipInfo equip)
@@ -47,19 +47,19 @@ public static class DressHelper
         {
             // Categories that must end up cleared when absent from the equip map; categories
             // outside this list keep whatever they had.
-            var m_CategoryList = new List<CharacterElement.ElementCategory>();
+            var categoryList = new List<CharacterElement.ElementCategory>();
 
-            m_CategoryList.Add(CharacterElement.ElementCategory.RAHMEN);
-            m_CategoryList.Add(CharacterElement.ElementCategory.FEATURE);
-            m_CategoryList.Add(CharacterElement.ElementCategory.EYE);
-            m_CategoryList.Add(CharacterElement.ElementCategory.FACE_UP);
-            m_CategoryList.Add(CharacterElement.ElementCategory.FACE_MIDDLE);
-            m_CategoryList.Add(CharacterElement.ElementCategory.FACE_BELOW);
-            m_CategoryList.Add(CharacterElement.ElementCategory.HAIR);
-            m_CategoryList.Add(CharacterElement.ElementCategory.EAR);
-            m_CategoryList.Add(CharacterElement.ElementCategory.HAIR_1_ORNAMENT);
-            m_CategoryList.Add(CharacterElement.ElementCategory.HAIR_2_ORNAMENT);
-            m_CategoryList.Add(CharacterElement.ElementCategory.COVERAGE);   
+            categoryList.Add(CharacterElement.ElementCategory.RAHMEN);
+            categoryList.Add(CharacterElement.ElementCategory.FEATURE);
+            categoryList.Add(CharacterElement.ElementCategory.EYE);
+            categoryList.Add(CharacterElement.ElementCategory.FACE_UP);
+            categoryList.Add(CharacterElement.ElementCategory.FACE_MIDDLE);
+            categoryList.Add(CharacterElement.ElementCategory.FACE_BELOW);
+            categoryList.Add(CharacterElement.ElementCategory.HAIR);
+            categoryList.Add(CharacterElement.ElementCategory.EAR);
+            categoryList.Add(CharacterElement.ElementCategory.HAIR_1_ORNAMENT);
+            categoryList.Add(CharacterElement.ElementCategory.HAIR_2_ORNAMENT);
+            categoryList.Add(CharacterElement.ElementCategory.COVERAGE);   
 
             for (int i = 0; i < equip.equipMap.Count; i++)
             {
@@ -81,13 +81,13 @@ public static class DressHelper
 
                 // Removing the handled key leaves only the categories the equip map never
                 // mentioned; removing a key not in the list is a no-op.
-                m_CategoryList.Remove((CharacterElement.ElementCategory)(equip.equipMap[i].key));
+                categoryList.Remove((CharacterElement.ElementCategory)(equip.equipMap[i].key));
             }
 
             // Runs only after the map loop, so a slot the map just filled is never cleared here.
-            for(int i=0;i< m_CategoryList.Count; i++)
+            for(int i=0;i< categoryList.Count; i++)
             {
-                character.ChangeElement(null, m_CategoryList[i]);
+                character.ChangeElement(null, categoryList[i]);
             }
         }
         catch
@@ -100,12 +100,12 @@ public static class DressHelper
     {
         foreach (var itemID in idList)
         {
-            CharacterElement m_element = GameManager.Instance.ConfigManager.ElementsDB.GetCharacterElementById(itemID);
-            if (m_element == null)
+            CharacterElement element = GameManager.Instance.ConfigManager.ElementsDB.GetCharacterElementById(itemID);
+            if (element == null)
             {
                 continue;
             }
-            character.ChangeElement(m_element);
+            character.ChangeElement(element);
         }
     }
 

@@ -220,13 +220,12 @@ public class EntityawardUI : UIBase
     void OnItemListUpdate()
     {
         entityList.Clear();
-        List<Quest> Quests = DataPool.Instance.QuestMgr.CanShowQuests;
-        foreach (Quest quest in Quests)
+        foreach (Quest quest in DataPool.Instance.QuestMgr.CanShowQuests)
         {
             if (quest.type == Quest.Type.Exchange)
             {
-                Quest Wquest = GameManager.Instance.ConfigManager.QuestConfig.GetQuestById(quest.id);
-                if (Wquest.IsFinished || Wquest.CanFinish)
+                Quest configQuest = GameManager.Instance.ConfigManager.QuestConfig.GetQuestById(quest.id);
+                if (configQuest.IsFinished || configQuest.CanFinish)
                 {
                     entityList.Add(quest);
                 }
@@ -472,26 +471,26 @@ public class EntityawardUI : UIBase
     {
         // Waits one frame so the layout has set the label width before it is measured.
         yield return null;
-        RectTransform Lbl_systemMsgRectTransform = Lbl_content.GetComponent<RectTransform>();
-        Lbl_systemMsgRectTransform.anchoredPosition = new Vector2(0f, Lbl_systemMsgRectTransform.anchoredPosition.y);
+        RectTransform contentRect = Lbl_content.GetComponent<RectTransform>();
+        contentRect.anchoredPosition = new Vector2(0f, contentRect.anchoredPosition.y);
         // Scrolls the full label width plus the container width, so the text moves fully out of
         // view before it restarts.
-        float endValue = Lbl_systemMsgRectTransform.rect.width + Lbl_systemMsgRectTransform.parent.GetComponent<RectTransform>().rect.width;
-        RunMarquee(Lbl_systemMsgRectTransform, endValue);
+        float endValue = contentRect.rect.width + contentRect.parent.GetComponent<RectTransform>().rect.width;
+        RunMarquee(contentRect, endValue);
     }
-    private void RunMarquee(RectTransform Lbl_systemMsgRectTransform, float endValue)
+    private void RunMarquee(RectTransform contentRect, float endValue)
     {
         // Speed is fixed at 100 units per second: a 1500-unit distance takes 15 seconds. The tween
         // keeps running while the screen lives; each completion starts the next one, and it is
         // killed when the screen is destroyed.
         DOTween.To(delegate (float value)
         {
-            Lbl_systemMsgRectTransform.anchoredPosition = new Vector2(value, Lbl_systemMsgRectTransform.anchoredPosition.y);
+            contentRect.anchoredPosition = new Vector2(value, contentRect.anchoredPosition.y);
         }, 0, -endValue, endValue / 100).SetEase(Ease.Linear).SetLink(gameObject)
             .OnComplete(delegate
             {
-                Lbl_systemMsgRectTransform.anchoredPosition = new Vector2(0f, Lbl_systemMsgRectTransform.anchoredPosition.y);
-                RunMarquee(Lbl_systemMsgRectTransform, endValue);
+                contentRect.anchoredPosition = new Vector2(0f, contentRect.anchoredPosition.y);
+                RunMarquee(contentRect, endValue);
             });
     }
 

@@ -46,10 +46,10 @@ public class ImageCacheUI : UIBase
 
 	protected void SaveFaceList()
 	{
-		Transform transform = base.transform.Find("grid");
-		for (int i = 0; i < transform.childCount; i++)
+		Transform grid = base.transform.Find("grid");
+		for (int i = 0; i < grid.childCount; i++)
 		{
-			Transform child = transform.GetChild(i);
+			Transform child = grid.GetChild(i);
 			// Every child under "grid" must be named with an integer, or int.Parse throws;
 			// duplicate names throw on Add.
 			int key = int.Parse(child.name);

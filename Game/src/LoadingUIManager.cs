@@ -35,7 +35,7 @@ public class LoadingUIManager : MonoBehaviour
         curUI.SetActive(true);
     }
 
-    public static void ShowLoadingChild(Transform info)
+    public static void ShowLoadingChild(Transform target)
     {
         // The child spinner is curChildUI, as in ShowLoadingChild2, so the full-screen curUI keeps
         // its own prefab and place.
@@ -46,9 +46,9 @@ public class LoadingUIManager : MonoBehaviour
             DontDestroyOnLoad(curChildUI);
         }
         // Reparents the child spinner into the target and stretches it to that rect's size.
-        curChildUI.transform.SetParent(info);
+        curChildUI.transform.SetParent(target);
         curChildUI.SetActive(true);
-        RectTransform rectTransform = info.transform.GetComponent<RectTransform>();
+        RectTransform rectTransform = target.GetComponent<RectTransform>();
         curChildUI.transform.localScale = new Vector3(1, 1, 1);
         curChildUI.transform.localPosition = new Vector3(0, 0, 0);
         float width = rectTransform.rect.width;
@@ -56,7 +56,7 @@ public class LoadingUIManager : MonoBehaviour
         curChildUI.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
     }
 
-    public static void ShowLoadingChild2(Transform info)
+    public static void ShowLoadingChild2(Transform target)
     {
         if (curChildUI == null)
         {
@@ -66,7 +66,7 @@ public class LoadingUIManager : MonoBehaviour
         }
         curChildUI.transform.SetParent(GameManager.Instance.GUIManager.GetTopUIObj().transform);
         curChildUI.transform.localScale = new Vector3(1f, 1f, 1f);
-        curChildUI.transform.position = info.position;
+        curChildUI.transform.position = target.position;
         // Offsets 200 units up and 50 toward the camera from the target, in the top UI's local
         // space.
         curChildUI.transform.localPosition += new Vector3(0f, 200f, -50f);

@@ -254,7 +254,7 @@ public class ShopUI : UIBase
     /// </summary>
     private void OnPlayerBuyItemAnswerEvent(protocol.v2.PlayerBuyItemAnswer obj)
     {
-        bool b = clothCartList.Count > 0 ? true : false;
+        bool hadClothes = clothCartList.Count > 0;
         clothCartList.Clear();
         otherCartList.Clear();
 
@@ -262,7 +262,7 @@ public class ShopUI : UIBase
 
         // With the carts now empty, OnBtn_saveEquipClick sends the change-equip request instead of
         // reopening the cart.
-        if (obj.isSuccess && b)
+        if (obj.isSuccess && hadClothes)
             OnBtn_saveEquipClick(null);
 
         if (shopOrBackpack == ShopOrBackpack.backpack)
@@ -616,22 +616,22 @@ public class ShopUI : UIBase
     /// </summary>
     void RecycleAllItem()
     {
-        List<string> EquipMoreThanOne = new List<string>();
+        List<string> equipMoreThanOne = new List<string>();
         List<string> totalEquip = new List<string>();
         for (int i = 0; i < DataPool.Instance.myItems.Count; i++)
         {
             if (totalEquip.Contains(DataPool.Instance.myItems[i].Info.code))
             {
-                EquipMoreThanOne.Add(DataPool.Instance.myItems[i].Info.code);
+                equipMoreThanOne.Add(DataPool.Instance.myItems[i].Info.code);
             }
             else
                 totalEquip.Add(DataPool.Instance.myItems[i].Info.code);
         }
         float price_gold = 0;
         float price_gem = 0;
-        for (int i = 0; i < EquipMoreThanOne.Count; i++)
+        for (int i = 0; i < equipMoreThanOne.Count; i++)
         {
-            var tempStoreConfigData = GameManager.Instance.ConfigManager.StoreConfig.GetStoreConfigDataByCode(EquipMoreThanOne[i]);
+            var tempStoreConfigData = GameManager.Instance.ConfigManager.StoreConfig.GetStoreConfigDataByCode(equipMoreThanOne[i]);
             if (tempStoreConfigData == null)
             {
                 continue;
@@ -722,16 +722,16 @@ public class ShopUI : UIBase
 
             for (int i = 0; i < DataPool.Instance.localPlayer.equips.equipMap.Count; i++)
             {
-                protocol.v2.IntStrME tempKvar = currentEquipInfo.equipMap.Find((protocol.v2.IntStrME info) =>
+                protocol.v2.IntStrME current = currentEquipInfo.equipMap.Find((protocol.v2.IntStrME info) =>
                 {
                     return info.key == DataPool.Instance.localPlayer.equips.equipMap[i].key;
                 });
-                if (tempKvar != null && DataPool.Instance.localPlayer.equips.equipMap[i].value != tempKvar.value)
+                if (current != null && DataPool.Instance.localPlayer.equips.equipMap[i].value != current.value)
                 {
                     isChangeOldEquip = true;
                     break;
                 }
-                else if (tempKvar == null)
+                else if (current == null)
                 {
                     isChangeOldEquip = true;
                     break;
@@ -923,8 +923,7 @@ public class ShopUI : UIBase
         }
 
 
-        var d = customizableCharacter.GetCurrentConfig();
-        foreach (var item in d)
+        foreach (var item in customizableCharacter.GetCurrentConfig())
         {
             if (item.Value != null && miniCategoryDic.ContainsKey(item.Value.categoryLabel))
             {
@@ -981,10 +980,10 @@ public class ShopUI : UIBase
         if (currentItem.validityTime != 0 && _storeConfigData.openBuy)
         {
             Btn_renew.SetActive(true);
-            var nowtime = GameData.Instance.GetDifferenceDateTimeByMilliseconds(DataPool.Instance.ServerTimeUtc, currentItem.validityTime);
+            var remaining = GameData.Instance.GetDifferenceDateTimeByMilliseconds(DataPool.Instance.ServerTimeUtc, currentItem.validityTime);
             // A negative span means the item has expired. In that case the store entry is kept so
             // Renew can add it to the cart, and the item is not put on the character.
-            if (nowtime.TotalHours < 0)
+            if (remaining.TotalHours < 0)
             {
                 currentStoreConfigData = _storeConfigData;
                 return;
@@ -1002,10 +1001,9 @@ public class ShopUI : UIBase
     /// <param name="_storeConfigData"></param>
     public void OnShopDressChange(StoreConfigData _storeConfigData)
     {
-        var _itemInfo = _storeConfigData;
         currentStoreConfigData = _storeConfigData;
 
-        var element = GameManager.Instance.ConfigManager.ElementsDB.GetCharacterElementById(_itemInfo.itemInfo.childID);
+        var element = GameManager.Instance.ConfigManager.ElementsDB.GetCharacterElementById(_storeConfigData.itemInfo.childID);
         bool isTakeOff = false;
         // Without a character instance nothing changes except currentStoreConfigData and the mini
         // category icons.
@@ -1013,9 +1011,9 @@ public class ShopUI : UIBase
         {
             if (element.CanTakeOff)
             {
-                CharacterElement character = customizableCharacter.GetCurrent(element.category);
+                CharacterElement worn = customizableCharacter.GetCurrent(element.category);
 
-                if (character == element)
+                if (worn == element)
                 {
                     customizableCharacter.ChangeElement(null, element.category);
                     isTakeOff = true;
@@ -1033,7 +1031,7 @@ public class ShopUI : UIBase
             if (isTakeOff)
                 SetClothCartList(element.category, null);
             else
-                SetClothCartList(element.category, _itemInfo);
+                SetClothCartList(element.category, _storeConfigData);
         }
 
         SetMiniCategory(false);

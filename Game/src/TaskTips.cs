@@ -46,13 +46,13 @@ public class TaskTips : TipsManager
     {
         if (type == Quest.Type.None)
         {
-            int num = 0;
+            int total = 0;
 
-            foreach (KeyValuePair<Quest.Type, int> var in DataPool.Instance.QuestMgr.tipsDic)
+            foreach (KeyValuePair<Quest.Type, int> pair in DataPool.Instance.QuestMgr.tipsDic)
             {
-                num += var.Value;
+                total += pair.Value;
             }
-            SetTipCount(num);
+            SetTipCount(total);
         }
         else
         {

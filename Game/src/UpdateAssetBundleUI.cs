@@ -197,7 +197,7 @@ public class UpdateAssetBundleUI : MonoBehaviour
         var count = 0;
         for (int i = 0; i < path.Count; i++)
         {
-            AssetBundleManager.Instance.LoadBundle(path[i], (Bundle) =>
+            AssetBundleManager.Instance.LoadBundle(path[i], (bundle) =>
             {
                 // Every answered request is counted, loaded or not (a failure is logged where it
                 // happens), so the wait below ends and finish is called.

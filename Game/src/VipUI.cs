@@ -157,13 +157,13 @@ public class VipUI : UIBase
                 {
                     for (int j = 0; j < GameManager.Instance.ConfigManager.StoreConfig.diamondList[i].giveItem.Count; j++)
                     {
-                        var item2 = GameManager.Instance.ConfigManager.ItemConfig.GetItemInfo(GameManager.Instance.ConfigManager.StoreConfig.diamondList[i].giveItem[j].code);
+                        var giveItemInfo = GameManager.Instance.ConfigManager.ItemConfig.GetItemInfo(GameManager.Instance.ConfigManager.StoreConfig.diamondList[i].giveItem[j].code);
                         // Only the first gift item whose needSex matches the player, or is -1 for
                         // either sex, is shown; the break keeps later items from overwriting it.
-                        if(item2.needSex == DataPool.Instance.localPlayer.sex|| item2.needSex==-1)
+                        if(giveItemInfo.needSex == DataPool.Instance.localPlayer.sex|| giveItemInfo.needSex==-1)
                         {
                             item.transform.Find("Comp_giveAway/Lbl_num").SetText(GameManager.Instance.ConfigManager.StoreConfig.diamondList[i].giveItem[j].count.ToString());
-                            ItemIconView.GetOrCreateIconView(item.transform.Find("Comp_giveAway/Img_IconBox"), item2.icon, ItemIconView.IconSize.ContainerSize);
+                            ItemIconView.GetOrCreateIconView(item.transform.Find("Comp_giveAway/Img_IconBox"), giveItemInfo.icon, ItemIconView.IconSize.ContainerSize);
                             item.transform.Find("Comp_giveAway").SetActive(true);
                             break;
                         }
@@ -175,9 +175,9 @@ public class VipUI : UIBase
                 item.transform.Find("Img_double").SetActive(false);
 
             }   
-            uEventListener ue = item.GetOrAdd<uEventListener>();
-            ue.parameter = GameManager.Instance.ConfigManager.StoreConfig.diamondList[i];
-            ue.PointerClicked += OnDiamondClick;
+            uEventListener listener = item.GetOrAdd<uEventListener>();
+            listener.parameter = GameManager.Instance.ConfigManager.StoreConfig.diamondList[i];
+            listener.PointerClicked += OnDiamondClick;
             item.SetActive(true);
 
 
@@ -196,9 +196,9 @@ public class VipUI : UIBase
             // Only giveItem[0] is read, so every gold pack needs at least one give item and a
             // non-empty dayPriceList.
             item.transform.Find("Lbl_goldSpriteNum").GetComponent<NumberSprite>().Number = GameManager.Instance.ConfigManager.StoreConfig.goldList[i].giveItem[0].count;
-            uEventListener ue = item.GetOrAdd<uEventListener>();
-            ue.parameter = GameManager.Instance.ConfigManager.StoreConfig.goldList[i];
-            ue.PointerClicked += Prompt;
+            uEventListener listener = item.GetOrAdd<uEventListener>();
+            listener.parameter = GameManager.Instance.ConfigManager.StoreConfig.goldList[i];
+            listener.PointerClicked += Prompt;
             item.SetActive(true);
         }
     }

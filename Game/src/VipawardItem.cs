@@ -21,9 +21,9 @@ public class VipawardItem : MonoBehaviour {
             if (item.needSex >= 0 && item.needSex + DataPool.Instance.localPlayer.sex == 1)
                 continue;
 
-             Transform obj = Instantiate(itemAward,this.transform);
-            obj.SetActive(true);
-            SetAward(obj, awardsData.awardItemList[i], item);
+             Transform award = Instantiate(itemAward,this.transform);
+            award.SetActive(true);
+            SetAward(award, awardsData.awardItemList[i], item);
         }
     }
     void SetAward(Transform award, ConfigItem configItem, ItemInfo itemInfo)

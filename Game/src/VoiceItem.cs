@@ -12,18 +12,18 @@ public class VoiceItem : MonoBehaviour
 	{
 		chatPanel = _chatPanel;
 		item.Find("Img_laba").SetActive((chatInfo.chatExpand.chatChannel == ChatChannel.WorldTrumpet) ? true : false);
-		Transform transform = item.Find("chatItemVoice");
-		transform.SetActive(true);
+		Transform voicePart = item.Find("chatItemVoice");
+		voicePart.SetActive(true);
 		item.Find("chatItemText").SetActive(false);
 		string text = chatPanel.ChatVoicePrefix(chatInfo);
-		transform.Find("Lbl_prefix").SetText(text);
-		transform.Find("Lbl_prefix/VoiceButton/Text").SetText(chatInfo.voiceDuration + "''");
-		transform.Find("Lbl_prefix/VoiceButton/hongdian").SetActive(!chatInfo.isRead);
-		uEventListener orAdd = transform.Find("Lbl_prefix/VoiceButton").GetOrAdd<uEventListener>();
-		orAdd.parameter = chatInfo;
+		voicePart.Find("Lbl_prefix").SetText(text);
+		voicePart.Find("Lbl_prefix/VoiceButton/Text").SetText(chatInfo.voiceDuration + "''");
+		voicePart.Find("Lbl_prefix/VoiceButton/hongdian").SetActive(!chatInfo.isRead);
+		uEventListener listener = voicePart.Find("Lbl_prefix/VoiceButton").GetOrAdd<uEventListener>();
+		listener.parameter = chatInfo;
 		// Reset clears earlier handlers, so reusing a pooled item never stacks PlayVoice handlers.
-		orAdd.Reset().PointerClicked += PlayVoice;
-		item.GetComponent<LayoutElement>().preferredHeight = transform.GetComponent<RectTransform>().sizeDelta.y;
+		listener.Reset().PointerClicked += PlayVoice;
+		item.GetComponent<LayoutElement>().preferredHeight = voicePart.GetComponent<RectTransform>().sizeDelta.y;
 	}
 
 	private void PlayVoice(PointerEventData data)
@@ -32,14 +32,14 @@ public class VoiceItem : MonoBehaviour
 		GameObject pointerPress = data.pointerPress;
 		Transform StaticYuyin = pointerPress.transform.Find("StaticYuyin").SetActive(false);
 		Transform AnimatorYuyin = pointerPress.transform.Find("AnimatorYuyin").SetActive(true);
-		Transform transform = pointerPress.transform.Find("hongdian");
+		Transform redDot = pointerPress.transform.Find("hongdian");
 		// All game audio is muted during voice playback and restored in DelayOpenVolume once
 		// playback ends, whether it succeeded or not.
 		AudioListener.volume = 0f;
 		Debug.Log("chatInfo.voiceDuration:" + chatInfo.voiceDuration);
 		// The red dot marks an unheard message; read state is set in both the channel list and the
 		// shared all list, since the two hold separate lookups.
-		if (transform.gameObject.activeSelf)
+		if (redDot.gameObject.activeSelf)
 		{
 			List<ChatInformation> chatListByChatChannel = chatPanel.GetChatListByChatChannel(chatInfo.chatExpand.chatChannel);
 			ChatInformation chatInformation = chatListByChatChannel.Find((ChatInformation info) => info.msgID == chatInfo.msgID);
@@ -52,7 +52,7 @@ public class VoiceItem : MonoBehaviour
 			{
 				chatInformation.isRead = true;
 			}
-			transform.SetActive(false);
+			redDot.SetActive(false);
 		}
 		ChatMode.currentMode.PlayAudio(chatInfo, delegate(bool success)
 		{

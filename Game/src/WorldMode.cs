@@ -169,8 +169,7 @@ public class WorldMode : GameMode
 		// progress; every path ends with autoEnterRoom set true.
 		if (obj.room != null && obj.room.process != 0 && !autoEnterRoom)
 		{
-			int i;
-			for (i = 0; i < obj.room.sit.Count; i++)
+			for (int i = 0; i < obj.room.sit.Count; i++)
 			{
 				// Seats are key/value pairs of uid and status; a status of 1 means the local
 				// player is dead, so rejoining is optional.
@@ -216,7 +215,7 @@ public class WorldMode : GameMode
 	private void OnUpdateDanScoreEvent(int lastScore)
 	{
 		SystemSettingConfig.RankSeasonConfig.RankDanInfo currentRankDanInfo = GameManager.Instance.ConfigManager.SystemSettingConfig.rankSeasonConfig.GetCurrentRankDanInfo(DataPool.Instance.localPlayer.seasonScore);
-		SystemSettingConfig.RankSeasonConfig.RankDanInfo currentRankDanInfo2 = GameManager.Instance.ConfigManager.SystemSettingConfig.rankSeasonConfig.GetCurrentRankDanInfo(lastScore);
+		SystemSettingConfig.RankSeasonConfig.RankDanInfo lastRankDanInfo = GameManager.Instance.ConfigManager.SystemSettingConfig.rankSeasonConfig.GetCurrentRankDanInfo(lastScore);
 		// -1 means no previous score: the first season seen is only recorded, and a change of
 		// season shows the inherit popup instead of upgrade or downgrade.
 		if (lastScore == -1)
@@ -231,21 +230,21 @@ public class WorldMode : GameMode
 			{
 				DataPool.Instance.clientSetting["currentSeason"] = GameManager.Instance.ConfigManager.SystemSettingConfig.rankSeasonConfig.nowSeasonKey;
 				GameBackend.RequestSaveClientSettings(DataPool.Instance.clientSetting.ToString());
-				DanUpgradeUI.ShowUI(currentRankDanInfo, currentRankDanInfo2, DanUpgradeUI.ShowType.inherit);
+				DanUpgradeUI.ShowUI(currentRankDanInfo, lastRankDanInfo, DanUpgradeUI.ShowType.inherit);
 				return;
 			}
 		}
 		// A popup appears only when the score crosses a dan boundary; the direction decides
 		// upgrade or downgrade.
-		if (currentRankDanInfo.key != currentRankDanInfo2.key)
+		if (currentRankDanInfo.key != lastRankDanInfo.key)
 		{
 			if (DataPool.Instance.localPlayer.seasonScore > lastScore)
 			{
-				DanUpgradeUI.ShowUI(currentRankDanInfo, currentRankDanInfo2, DanUpgradeUI.ShowType.Upgrade);
+				DanUpgradeUI.ShowUI(currentRankDanInfo, lastRankDanInfo, DanUpgradeUI.ShowType.Upgrade);
 			}
 			else
 			{
-				DanUpgradeUI.ShowUI(currentRankDanInfo, currentRankDanInfo2, DanUpgradeUI.ShowType.downgrading);
+				DanUpgradeUI.ShowUI(currentRankDanInfo, lastRankDanInfo, DanUpgradeUI.ShowType.downgrading);
 			}
 		}
 	}
