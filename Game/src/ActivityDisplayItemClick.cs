@@ -12,11 +12,6 @@ public class ActivityDisplayItemClick : MonoBehaviour
     public int key;
     public SystemSettingConfig.ActivityConfig.SalesCampaign salesCampaign;
 
-    public ActivityDisplayItemClick()
-    {
-
-    }
-
     void Awake()
     {
         Img_IconBox = transform.Find("Img_IconBox");

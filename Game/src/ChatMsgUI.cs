@@ -45,12 +45,10 @@ public class ChatMsgUI : ChatUIBase
 
 	void UpdateUI()
 	{
-		int count = 0;
 		// Replays messages not yet seen; chatIndex counts every System/Room message seen, text or
 		// not, so it is the position in roomChatInfoList to go on from.
 		for (int i = chatIndex; i < ChatMode.roomChatInfoList.Count; i++)
 		{
-			count++;
 			OnReceiveWorldMsg(ChatMode.roomChatInfoList[i]);
 		}
 	}

@@ -278,14 +278,14 @@ public class CityConfig {
         for (int i = 0; i < node.Count; i++) {
             JSONNode provinceNode = node[i];
             Province p = new Province();
-            p.name = (string)provinceNode["name"];
+            p.name = provinceNode["name"];
             for (int j = 0; j < provinceNode["city"].Count; j++) {
                 JSONNode cityNode = provinceNode["city"][j];
                 City ct = new City();
-                ct.name = (string)cityNode["name"];
+                ct.name = cityNode["name"];
                 // The JSON key "area" fills the county list.
                 for (int k = 0; k < cityNode["area"].Count; k++) {
-                    ct.county.Add((string)cityNode["area"][k]);
+                    ct.county.Add(cityNode["area"][k]);
                 }
                 p.citys.Add(ct);
             }

@@ -193,8 +193,7 @@ public class CustomizableCharacter : MonoBehaviour {
             if (!string.IsNullOrEmpty(materialName)) {
                 if(!img.material.name.Equals(materialName))
                 {
-                    Material mtl = new Material(Shader.Find(materialName));
-                    img.material = mtl;
+                    img.material = new Material(Shader.Find(materialName));
                 }
             }
             else {
@@ -267,8 +266,7 @@ public class CustomizableCharacter : MonoBehaviour {
     }
 
     public static CustomizableCharacter CreateEquips(Transform self) {
-        var customizableCharacter = self.GetOrAdd<CustomizableCharacter>();
-        return customizableCharacter;
+        return self.GetOrAdd<CustomizableCharacter>();
     }
 
 	public void ChangeElement(CharacterElement element) {

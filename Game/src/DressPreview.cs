@@ -68,8 +68,7 @@ public class DressPreview : MonoBehaviour
     /// </summary>
     public GameObject InstantiatePrefab(string bindSocket, GameObject prefab)
     {
-        GameObject go;
-        go = GameObject.Instantiate<GameObject>(prefab);
+        GameObject go = GameObject.Instantiate<GameObject>(prefab);
         // Drops the "(Clone)" suffix so RemovePrefab can find this instance by prefab name.
         go.name = prefab.name;
         // The prefab's position becomes the offset from the bone. If the bone is missing,

@@ -208,8 +208,7 @@ public class EntityawardUI : UIBase
         // "12.34", but ".345" is left as it is.
         if (str.IndexOf('.') > 0 && str.ToCharArray().Length > str.IndexOf('.') + 3)
         {
-            string value = str.Substring(0, str.IndexOf('.') + 3);
-            Input_money.text = value;
+            Input_money.text = str.Substring(0, str.IndexOf('.') + 3);
         }
 
     }
@@ -282,8 +281,7 @@ public class EntityawardUI : UIBase
     {
         // Yuan to cents. Convert.ToInt32 rounds, so 12.34 turns into 1234 even if the float
         // product is 1233.9999.
-        float ys = float.Parse(Input_money.text) * 100;
-        int cent = System.Convert.ToInt32(ys);
+        int cent = System.Convert.ToInt32(float.Parse(Input_money.text) * 100);
         GameBackend.PlayerWithdrawDepositRequst(cent, Input_name.text, Input_zhifubao.text);
         LoadingIndicator.Show();
     }

@@ -36,7 +36,7 @@ public class FirstRechargeUI : UIBase
         {
             // Sex is checked on the item looked up by Value.code, but the icon uses the item
             // looked up by Key. The two lookups can return different items.
-            if (GameManager.Instance.ConfigManager.ItemConfig.GetItemInfo(item.Value.code).needSex == (int)DataPool.Instance.localPlayer.sex
+            if (GameManager.Instance.ConfigManager.ItemConfig.GetItemInfo(item.Value.code).needSex == DataPool.Instance.localPlayer.sex
                || GameManager.Instance.ConfigManager.ItemConfig.GetItemInfo(item.Value.code).needSex == -1)
             {
                 var go = StaticFuntion.CreatePrefabSetZero(Comp_item.gameObject, grid);

@@ -29,7 +29,7 @@ public class LoadingUIManager : MonoBehaviour
         if (curUI == null)
         {
             GameObject originalLoadingPrefab = Resources.Load<GameObject>("prefabs/LoadingUI");
-            curUI = Instantiate(originalLoadingPrefab) as GameObject;
+            curUI = Instantiate(originalLoadingPrefab);
             DontDestroyOnLoad(curUI);
         }
         curUI.SetActive(true);
@@ -42,7 +42,7 @@ public class LoadingUIManager : MonoBehaviour
         if (curChildUI == null)
         {
             GameObject originalLoadingPrefab = Resources.Load<GameObject>("prefabs/LoadingUIChild");
-            curChildUI = Instantiate(originalLoadingPrefab) as GameObject;
+            curChildUI = Instantiate(originalLoadingPrefab);
             DontDestroyOnLoad(curChildUI);
         }
         // Reparents the child spinner into the target and stretches it to that rect's size.
@@ -61,7 +61,7 @@ public class LoadingUIManager : MonoBehaviour
         if (curChildUI == null)
         {
             GameObject originalLoadingPrefab = Resources.Load<GameObject>("prefabs/LoadingUIChild");
-            curChildUI = Instantiate(originalLoadingPrefab) as GameObject;
+            curChildUI = Instantiate(originalLoadingPrefab);
             DontDestroyOnLoad(curChildUI);
         }
         curChildUI.transform.SetParent(GameManager.Instance.GUIManager.GetTopUIObj().transform);
@@ -75,7 +75,7 @@ public class LoadingUIManager : MonoBehaviour
 
     public static void CloseChildLoading()
     {
-        if ((bool)curChildUI)
+        if (curChildUI)
         {
             curChildUI.SetActive(false);
         }
@@ -92,7 +92,7 @@ public class LoadingUIManager : MonoBehaviour
     /// </summary>
     public static void closeLoading(bool success, string failedString)
     {
-        if ((bool)curUI)
+        if (curUI)
         {
             curUI.SetActive(false);
         }

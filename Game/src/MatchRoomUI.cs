@@ -1,4 +1,3 @@
-using System;
 using EventSystems = UnityEngine.EventSystems;
 using protocol.v2;
 using UnityEngine;
@@ -31,8 +30,8 @@ public class MatchRoomUI : UIBase
 
     protected override void InitUI()
     {
-        Btn_back.GetOrAdd<uEventListener>().PointerClicked += new Action<EventSystems.PointerEventData>(OnBtn_backClick);
-        mask.GetOrAdd<uEventListener>().PointerClicked += new Action<EventSystems.PointerEventData>(OnBtn_backClick);
+        Btn_back.GetOrAdd<uEventListener>().PointerClicked += OnBtn_backClick;
+        mask.GetOrAdd<uEventListener>().PointerClicked += OnBtn_backClick;
     }
     #endregion
 

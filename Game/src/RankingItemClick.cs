@@ -161,7 +161,7 @@ public class RankingItemClick : MonoBehaviour
                 {
                     AssetBundle ab = (AssetBundle)asset.Asset;
                     GameObject img = ab.LoadAsset<GameObject>(iconArray[1]);
-                    GameObject go = StaticFuntion.CreatePrefabSetZero(img, Img_miniDanIcon);
+                    StaticFuntion.CreatePrefabSetZero(img, Img_miniDanIcon);
                 }
             }, null);
         }

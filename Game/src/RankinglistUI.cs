@@ -255,12 +255,12 @@ public class RankinglistUI : UIBase
         // are read here.
         if (rankType == RankType.RankFriend || rankType == RankType.RankDan)
         {
-            Btn_award.SetActive(childCompetitionData == null ? false : true);
+            Btn_award.SetActive(childCompetitionData != null);
             Comp_highDistribution.SetActive(true);
         }
         else
         {
-            Btn_award.SetActive(childCompetitionData.awards.Count == 0 ? false : true);
+            Btn_award.SetActive(childCompetitionData.awards.Count != 0);
             Comp_tournament.SetActive(true);
             Lbl_childTitle.SetText(childCompetitionData.name + L10N.Localize("排行榜"));
         }
@@ -314,11 +314,7 @@ public class RankinglistUI : UIBase
         Lbl_noFriendTip.SetActive(false);
         // Once friendRankList is filled it is reused unchanged, so changes to the friend list do
         // not appear while this screen exists.
-        if (friendRankList.Count > 0)
-        {
-
-        }
-        else
+        if (friendRankList.Count == 0)
         {
             for (int i = 0; i < DataPool.Instance.FriendDataList().Count; i++)
             {

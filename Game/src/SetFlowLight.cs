@@ -26,7 +26,7 @@ public class SetFlowLight : MonoBehaviour
 			x = -0.1f;
 			material.SetTextureOffset("_FlowlightTex", new Vector2(x, 0f));
 		}
-		else if ((double)x < -1.1)
+		else if (x < -1.1)
 		{
 			material.SetFloat("_Power", 0f);
 		}

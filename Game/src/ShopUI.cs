@@ -297,12 +297,12 @@ public class ShopUI : UIBase
 
     private void OnItemUpdate(GameObject item, object data)
     {
-        item.GetOrAdd<ShopItemClick>().SetData((StoreConfigData)data, this, currentStoreConfigData == null ? true : false);
+        item.GetOrAdd<ShopItemClick>().SetData((StoreConfigData)data, this, currentStoreConfigData == null);
     }
 
     private void OnBackpackItemUpdate(GameObject item, object data)
     {
-        item.GetOrAdd<ShopItemClick>().SetData((Item)data, this, currentStoreConfigData == null ? true : false);
+        item.GetOrAdd<ShopItemClick>().SetData((Item)data, this, currentStoreConfigData == null);
     }
 
 
@@ -1155,7 +1155,6 @@ public class ShopUI : UIBase
             {
                 item.transform.SetParent(null, false);
                 UnityEngine.Object.Destroy(item.gameObject);
-                item = null;
             }
 
             return;

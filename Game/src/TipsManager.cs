@@ -68,7 +68,7 @@ public class TipsManager : MonoBehaviour
     protected void SetTipCount(int count)
     {
         // The dot is hidden at zero or below but the text is still updated.
-        Img_redPoint.SetActive(count > 0 ? true : false);
+        Img_redPoint.SetActive(count > 0);
         if (tipsNum == null) return;
         // Counts above 99 are shown as "99+" to fit the badge.
         if (count > 99)

@@ -147,7 +147,7 @@ public class UpdateAssetBundleUI : MonoBehaviour
                     yield return null;
                     // With progress 0.5, an entry of 2000 bytes and 3000 already done, the bar
                     // reads 4000.
-                    int currentBytes = Mathf.RoundToInt(www.progress * entry.bytes) + lastBytes; ;
+                    int currentBytes = Mathf.RoundToInt(www.progress * entry.bytes) + lastBytes;
                     slider.value = currentBytes;
 
                     totalBytes = currentBytes;

@@ -213,7 +213,7 @@ public class VipUI : UIBase
             if (sure)
             {
                 OnGoldClick(storeConfigData);
-            };
+            }
         });
     }
     void OnGoldClick(StoreConfigData storeConfigData)
@@ -248,10 +248,9 @@ public class VipUI : UIBase
 
     void OnDiamondClick(PointerEventData obj)
     {
-        StoreConfigData _storeConfigData = (StoreConfigData)obj.pointerPress.GetComponent<uEventListener>().parameter;
         // Kept in a field because the WeChat and Alipay buttons act later, on whichever pack was
         // clicked last.
-        storeConfigData = _storeConfigData;
+        storeConfigData = (StoreConfigData)obj.pointerPress.GetComponent<uEventListener>().parameter;
 
         // Only the Normal platform opens the pay-choice panel; every other platform pays at once
         // through its own channel, and unknown platforms fall back to the test channel.

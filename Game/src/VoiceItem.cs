@@ -11,12 +11,11 @@ public class VoiceItem : MonoBehaviour
 	public void SetChatVoiceItemData(Transform item, ChatInformation chatInfo, ChatUIBase _chatPanel)
 	{
 		chatPanel = _chatPanel;
-		item.Find("Img_laba").SetActive((chatInfo.chatExpand.chatChannel == ChatChannel.WorldTrumpet) ? true : false);
+		item.Find("Img_laba").SetActive(chatInfo.chatExpand.chatChannel == ChatChannel.WorldTrumpet);
 		Transform voicePart = item.Find("chatItemVoice");
 		voicePart.SetActive(true);
 		item.Find("chatItemText").SetActive(false);
-		string text = chatPanel.ChatVoicePrefix(chatInfo);
-		voicePart.Find("Lbl_prefix").SetText(text);
+		voicePart.Find("Lbl_prefix").SetText(chatPanel.ChatVoicePrefix(chatInfo));
 		voicePart.Find("Lbl_prefix/VoiceButton/Text").SetText(chatInfo.voiceDuration + "''");
 		voicePart.Find("Lbl_prefix/VoiceButton/hongdian").SetActive(!chatInfo.isRead);
 		uEventListener listener = voicePart.Find("Lbl_prefix/VoiceButton").GetOrAdd<uEventListener>();
@@ -64,11 +63,11 @@ public class VoiceItem : MonoBehaviour
 	{
 		yield return new WaitForSeconds(time);
 		// The bool checks skip the icons if the item was destroyed while the audio played.
-		if ((bool)StaticYuyin)
+		if (StaticYuyin)
 		{
 			StaticYuyin.SetActive(true);
 		}
-		if ((bool)AnimatorYuyin)
+		if (AnimatorYuyin)
 		{
 			AnimatorYuyin.transform.SetActive(false);
 		}

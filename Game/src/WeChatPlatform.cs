@@ -121,9 +121,8 @@ public class WeChatPlatform : UYi.IPlatform
 		loginCallBack = callback;
 		// GetString returns an empty string when the key is missing, which sends the player to the
 		// WeChat SDK login below.
-		string refreshTo = PlayerPrefs.GetString(refreshTokenKey);
-		refreshToken = refreshTo;
-		if (!string.IsNullOrEmpty(refreshTo))
+		refreshToken = PlayerPrefs.GetString(refreshTokenKey);
+		if (!string.IsNullOrEmpty(refreshToken))
 		{
 			// A stored refresh token alone marks the player as logged in, with no token, and the
 			// callback fires at once.
@@ -136,8 +135,7 @@ public class WeChatPlatform : UYi.IPlatform
 		else
 		{
 			//向微信请求登陆
-			WeChat wxChat = WeChat.GetWeChatInstance();
-			wxChat.WeChatSdkLogin();
+			WeChat.GetWeChatInstance().WeChatSdkLogin();
 		}
 	}
 
