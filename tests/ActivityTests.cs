@@ -39,7 +39,7 @@ public class ActivityTests : IDisposable
         Host.Frames(2);
     }
 
-    // J21: a banner and a dot per campaign, the dot following the banner that a drag settles on; "enter" follows
+    // A banner and a dot per campaign, the dot following the banner that a drag settles on; "enter" follows
     // the centred campaign's goToUIType to its screen, or shows its tip, and closes the carousel.
     [Fact]
     public void EnterFollowsEachCampaignAndTheDotFollowsTheCentredBanner()
@@ -73,7 +73,7 @@ public class ActivityTests : IDisposable
         Assert.Equal("首次充值即送豪华礼包", game.Text("Canvas/Prompt/Lbl_Content"));
     }
 
-    // J21: the carousel opens neither without campaigns nor in a room.
+    // The carousel opens neither without campaigns nor in a room.
     [Fact]
     public void CarouselOpensNeitherWithoutCampaignsNorInARoom()
     {
@@ -115,7 +115,7 @@ public class ActivityTests : IDisposable
         Assert.True(game.RunUntil(() => DataPool.Instance.myItems.Single(i => i.Info.code == "horn").Count == 1));
     }
 
-    // J22: the item card stands above the spot and is pushed back inside a 30-unit margin from the left, the
+    // The item card stands above the spot and is pushed back inside a 30-unit margin from the left, the
     // bottom, the right and the top (offsetMin.x -360 moves 15 right, as the comment says); a release closes it.
     [Fact]
     public void ItemCardIsPushedInsideTheScreenAndAReleaseClosesIt()

@@ -29,7 +29,7 @@ public class BackgroundTests : IDisposable
     float[] Xs() => new[] { "grid", "Comp_root/Comp_fourTier", "Comp_root/Comp_threeTier", "Comp_root/Comp_secondTier", "Comp_root/Comp_firstTier" }
         .Select(p => (float)Math.Round(game.Find(bg + p).GetComponent<RectTransform>().anchoredPosition.x, 3)).ToArray();
 
-    // J10: the tiers follow the grid (the third at 0.9, the first at 1.1 of its shift); an arrow hides once the
+    // The tiers follow the grid (the third at 0.9, the first at 1.1 of its shift); an arrow hides once the
     // grid reaches the edge it points to, and stays hidden.
     [Fact]
     public void TiersFollowGridAtTheirFactorsAndArrowHidesAtItsEdge()

@@ -12,7 +12,7 @@ public class BadgeTests : IDisposable
     string Badge(string button) =>
         game.Find($"Canvas/MainUI/{button}/Img_redPoint") == null ? null : game.Text($"Canvas/MainUI/{button}/Img_redPoint/Text");
 
-    // J11: the hall's badges show the login's counts and follow the server's notices: over 99 reads "99+", 0
+    // The hall's badges show the login's counts and follow the server's notices: over 99 reads "99+", 0
     // hides the dot; the friend badge counts applications and the task badge quests, not message counts.
     [Fact]
     public void HallBadgesFollowCounts()
@@ -36,7 +36,7 @@ public class BadgeTests : IDisposable
         Assert.True(game.RunUntil(() => Badge("Btn_friend") == "2"));
     }
 
-    // J11: the task badge sums the quests that can be finished over all types, or counts one type (hidden at 0).
+    // The task badge sums the quests that can be finished over all types, or counts one type (hidden at 0).
     [Fact]
     public void TaskBadgeSumsTypesOrReadsOne()
     {

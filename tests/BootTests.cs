@@ -15,7 +15,7 @@ public class BootTests : IDisposable
     static readonly string webAssets = Path.Combine(Host.AssetsPath, "WebAssets");
     static readonly string[] forced = { "font", "atlas/background1", "atlas/common" };
 
-    // J2: the first start asks, downloads and caches the forced files; the second asks nothing and fetches nothing.
+    // The first start asks, downloads and caches the forced files; the second asks nothing and fetches nothing.
     [Fact]
     public void FirstStartDownloadsAndCachesSecondFetchesNothing()
     {
@@ -35,7 +35,7 @@ public class BootTests : IDisposable
             Assert.Equal(old, File.GetLastWriteTime(game.Cached(f)));
     }
 
-    // J2: a forced file that fails to download is neither cached nor counted in the progress; the boot goes on.
+    // A forced file that fails to download is neither cached nor counted in the progress; the boot goes on.
     [Fact]
     public void FailedFileIsNeitherCachedNorCounted()
     {
@@ -87,7 +87,7 @@ public class BootTests : IDisposable
         }
     }
 
-    // J4: a failed request hides the overlay and alerts the given text, else the network-failure text; a child
+    // A failed request hides the overlay and alerts the given text, else the network-failure text; a child
     // spinner shown before leaves the full overlay its own prefab and place.
     [Fact]
     public void FailedLoadingAlertsGivenOrNetworkFailureText()

@@ -9,7 +9,7 @@ public class ConfigTests : IDisposable
     readonly GameFixture game = new GameFixture();
     public void Dispose() => game.Dispose();
 
-    // J3: the configs of the downloaded bundle: items, store entries and lists, default dress, elements, cities.
+    // The configs of the downloaded bundle: items, store entries and lists, default dress, elements, cities.
     [Fact]
     public void BundleConfigsLookUp()
     {
@@ -50,7 +50,7 @@ public class ConfigTests : IDisposable
         Assert.Equal(new[] { "天河区", "越秀区" }, provinces[1].citys[0].county);
     }
 
-    // J3: every field an element reads, defaults of missing ones, and a repeated id (the later wins the lookup).
+    // Every field an element reads, defaults of missing ones, and a repeated id (the later wins the lookup).
     [Fact]
     public void ElementDatabaseFieldsAndDuplicateIds()
     {

@@ -22,7 +22,7 @@ public class DressTests : IDisposable
     static string[] Layers(Transform t, bool activeOnly) =>
         Enumerable.Range(0, t.childCount).Select(t.GetChild).Where(c => !activeOnly || c.gameObject.activeSelf).Select(c => c.name).ToArray();
 
-    // J5: an equip map dresses the character: "0" and listed categories the map lacks are cleared, others stay;
+    // An equip map dresses the character: "0" and listed categories the map lacks are cleared, others stay;
     // a cover hides the hair ornaments; layers stack by categoryDepth; a released element frees its assets at zero.
     [Fact]
     public void ChangeDressLayersHidesAndReleases()
@@ -88,7 +88,7 @@ public class DressTests : IDisposable
         Assert.Null(oldHair.objects);
     }
 
-    // J6: a part set on a bone, at the prefab's offset from it, replaces the one there before; null only removes it;
+    // A part set on a bone, at the prefab's offset from it, replaces the one there before; null only removes it;
     // other bones keep theirs.
     [Fact]
     public void PartOnBoneReplacesPrevious()
@@ -119,7 +119,7 @@ public class DressTests : IDisposable
         Assert.Equal(new[] { "Badge" }, Layers(spine.transform, false));
     }
 
-    // J7: the sweep scrolls left, switches the glow off past -1.1 and restarts (glow on, back at -0.1) past -3.
+    // The sweep scrolls left, switches the glow off past -1.1 and restarts (glow on, back at -0.1) past -3.
     [Fact]
     public void FlowLightSweep()
     {

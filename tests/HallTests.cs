@@ -12,7 +12,7 @@ public class HallTests : IDisposable
     int Boxes() => game.Find("Canvas").GetComponentsInChildren<MessageBox>().Length;
     bool MusicOn => GameMode.currentBackgroundMusic && GameMode.currentBackgroundMusic.isPlaying;
 
-    // J9: in the hall, an invite from a friend asks and enters the room (one from a stranger is ignored); the
+    // In the hall, an invite from a friend asks and enters the room (one from a stranger is ignored); the
     // room stops the music, its exit returns to the hall.
     [Fact]
     public void FriendsInviteAsksEntersRoomAndExitReturnsToHall()
@@ -41,7 +41,7 @@ public class HallTests : IDisposable
         Assert.True(MusicOn);
     }
 
-    // J9: a live seat in a running match enters it at once; there a friend's invite is ignored and a config
+    // A live seat in a running match enters it at once; there a friend's invite is ignored and a config
     // update waits until the hall, where it asks (no cancel) and boots the game again.
     [Fact]
     public void LiveSeatRejoinsAtOnceAndRunningMatchHoldsBackInviteAndConfigUpdate()
@@ -71,7 +71,7 @@ public class HallTests : IDisposable
         Assert.False(old);
     }
 
-    // J9: a dead seat in a running match asks before entering it.
+    // A dead seat in a running match asks before entering it.
     [Fact]
     public void DeadSeatAsksBeforeRejoining()
     {
@@ -85,7 +85,7 @@ public class HallTests : IDisposable
         Assert.Equal("房间号：2001", game.Text("Canvas/RoomUI/Lbl_roomId"));
     }
 
-    // J9: the first score of the first season seen only records the season; later a crossed dan boundary shows
+    // The first score of the first season seen only records the season; later a crossed dan boundary shows
     // the popup up or down, a change within a dan none.
     [Fact]
     public void DanPopupOnCrossingBoundaryAndFirstSeasonRecorded()
@@ -114,7 +114,7 @@ public class HallTests : IDisposable
         return shown;
     }
 
-    // J9: a mode locked by its condition prompts its unlock text and refuses; an open or unlocked one passes.
+    // A mode locked by its condition prompts its unlock text and refuses; an open or unlocked one passes.
     [Fact]
     public void EnterOrCreateRoomWithLockedModePromptsAndReturnsFalse()
     {

@@ -10,7 +10,7 @@ public class LoginTests : IDisposable
 
     string[] Logins() => game.ServerLog().Where(l => l.StartsWith("login")).ToArray();
 
-    // J8: the first start logs in through WeChat and stores the server's token; a restart logs in with that token.
+    // The first start logs in through WeChat and stores the server's token; a restart logs in with that token.
     [Fact]
     public void WeChatThenStoredTokenLoginsReachTheHall()
     {
@@ -30,7 +30,7 @@ public class LoginTests : IDisposable
         Assert.NotEqual(token, PlayerPrefs.GetString(WeChatPlatform.refreshTokenKey));
     }
 
-    // J8: a stored token that the server does not know, and no WeChat code, is refused: the player is told, the
+    // A stored token that the server does not know, and no WeChat code, is refused: the player is told, the
     // token is dropped and the next start asks WeChat again.
     [Fact]
     public void UnknownTokenWithoutCodeIsRefused()

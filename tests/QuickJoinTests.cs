@@ -54,7 +54,7 @@ public class QuickJoinTests : IDisposable
     object Call(ChatMsgUI ui, string method, params object[] args) =>
         typeof(ChatUIBase).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ui, args);
 
-    // J17: the recommended kind gets its badge; a locked kind prompts and asks nothing; state 6 opens the
+    // The recommended kind gets its badge; a locked kind prompts and asks nothing; state 6 opens the
     // matching screen, state 0 (an open room of the kind) does not; the answer's handler goes either way.
     [Fact]
     public void QuickJoinBadgesRecommendedAndOpensMatchingOnlyWhileMatching()
@@ -84,7 +84,7 @@ public class QuickJoinTests : IDisposable
         Assert.Equal(2, Requests());
     }
 
-    // J18: the count goes up each second; every interval (3 s) asks to match again; the last
+    // The count goes up each second; every interval (3 s) asks to match again; the last
     // seconds count down to creating, whose request makes a new room that opens.
     [Fact]
     public void MatchingCountsUpAsksAgainThenCreatesRoom()
@@ -120,7 +120,7 @@ public class QuickJoinTests : IDisposable
         Assert.Null(game.Find("Canvas/MainUI/QuickJoinUI"));
     }
 
-    // J19: the room's chat shows the system's greeting and what a player says at the server's console,
+    // The room's chat shows the system's greeting and what a player says at the server's console,
     // images included; back hides it and reopening shows what came meanwhile, once (a voice message before).
     [Fact]
     public void RoomChatShowsSystemAndConsoleMessagesAndCatchesUpWhenReopened()
@@ -146,7 +146,7 @@ public class QuickJoinTests : IDisposable
         Assert.Equal("在吗", Item(2));
     }
 
-    // J19: only the room's and the system's text shows; CleanMsg starts the replay over; past thirty items the
+    // Only the room's and the system's text shows; CleanMsg starts the replay over; past thirty items the
     // oldest goes; a "::NN" token with an image is that image, which raises ImageButtonEvent when tapped.
     [Fact]
     public void ChatMsgUIShowsRoomTextStartsOverDropsOldestAndShowsImages()
@@ -181,7 +181,7 @@ public class QuickJoinTests : IDisposable
         Assert.Same(info.chatExpand.chatImageClickInfo, tapped);
     }
 
-    // J19: each channel's prefix and game tag; ShowChatHistory fills the items that are there (a voice one turned
+    // Each channel's prefix and game tag; ShowChatHistory fills the items that are there (a voice one turned
     // back to text) and hides the rest.
     [Fact]
     public void ChatUIBasePrefixesPerChannelAndShowChatHistoryReusesItems()
@@ -211,7 +211,7 @@ public class QuickJoinTests : IDisposable
         Assert.Equal(new[] { true, false, false, false }, Enumerable.Range(0, 4).Select(i => Grid().GetChild(i).gameObject.activeSelf));
     }
 
-    // J20: playing a voice message marks it read in its channel's list and in the list of all, mutes the game
+    // Playing a voice message marks it read in its channel's list and in the list of all, mutes the game
     // while it plays and turns the sound back on after.
     [Fact]
     public void VoiceItemMarksReadMutesWhilePlayingAndRestoresVolume()

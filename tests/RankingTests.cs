@@ -21,7 +21,7 @@ public class RankingTests : IDisposable
 
     int RankRequests() => game.ServerLog().Count(l => l == "< GetRankByPageRequest");
 
-    // J15: the hall's tournaments open a competition's leaderboard, twenty rows, twenty more (here four) after a
+    // The hall's tournaments open a competition's leaderboard, twenty rows, twenty more (here four) after a
     // drag (once for two drags before the answer), asked with page 1's list id, and none past maxSize; the own
     // row without a rank shows "--"; its awards show; a tapped row opens that player's profile with the name
     // from the server.
@@ -56,7 +56,7 @@ public class RankingTests : IDisposable
         Assert.Equal("VIP0", game.Text("Canvas/TournamentUI/PersionalInfoUI/Lbl_vipLevel"));
     }
 
-    // J15: a ranking opened again within two hours of its server time comes from the cache; after, it is asked anew.
+    // A ranking opened again within two hours of its server time comes from the cache; after, it is asked anew.
     [Fact]
     public void CachedRankingServesForTwoHoursThenAsksAgain()
     {
@@ -77,7 +77,7 @@ public class RankingTests : IDisposable
         Assert.True(game.RunUntil(() => RankRequests() == 2));
     }
 
-    // J15: the friends tab ranks the friends and the player by season score, the player second (980 between
+    // The friends tab ranks the friends and the player by season score, the player second (980 between
     // 1350 and 760).
     [Fact]
     public void FriendRankingOrdersByScoreWithOwnRank()
@@ -92,7 +92,7 @@ public class RankingTests : IDisposable
         Assert.Equal("paiwei2", Sprite(dan + "Comp_myRank/Comp_item/Img_num"));
     }
 
-    // J15: a dan row shows the progress in its tier (1350 in 1200..1500: "150/300"); the first three rows medals,
+    // A dan row shows the progress in its tier (1350 in 1200..1500: "150/300"); the first three rows medals,
     // the fourth its number.
     [Fact]
     public void DanRowsShowTierProgressAndMedalsForFirstThree()

@@ -27,7 +27,7 @@ public class RechargeTests : IDisposable
             .Select(c => c.Find(label).GetText()).ToArray();
     }
 
-    // J13: a gold pack is exchanged for gold water after a confirmation; the digits show the gold it gives.
+    // A gold pack is exchanged for gold water after a confirmation; the digits show the gold it gives.
     // A diamond pack's price reads "¥ 1,234" beside ten times it in digits, and paying for it through WeChat
     // ends unpaid. The VIP awards list each level above 0: equipment for ever or for days, the rest by count,
     // the other sex's items left out.
@@ -73,7 +73,7 @@ public class RechargeTests : IDisposable
     static string[] Awards(Transform row) => Enumerable.Range(1, row.childCount - 1).Select(i => row.GetChild(i))
         .Select(a => a.Find("Lbl_name").GetText() + " " + a.Find("Lbl_timeLimit").GetText() + a.Find("Lbl_num").GetText()).ToArray();
 
-    // J13: with too little gold water the exchange is refused before any request goes out.
+    // With too little gold water the exchange is refused before any request goes out.
     [Fact]
     public void ExchangeWithTooLittleGoldWaterSendsNothing()
     {
@@ -87,7 +87,7 @@ public class RechargeTests : IDisposable
         Assert.Equal("5", game.Text(vip + "Comp_topUI/Img_diamond/Lbl_diamondNum"));
     }
 
-    // J14: the first-recharge popup lists the items for the player's sex, with counts above 1; confirming opens
+    // The first-recharge popup lists the items for the player's sex, with counts above 1; confirming opens
     // the recharge screen and closes the popup.
     [Fact]
     public void FirstRechargeListsItemsForTheSexAndConfirmOpensRecharge()

@@ -30,7 +30,7 @@ public class RewardTests : IDisposable
         game.Click(form + "Btn_extractDeposit");
     }
 
-    // J16: the rewards screen shows the balance; a withdrawal without a name or below the minimum goes nowhere,
+    // The rewards screen shows the balance; a withdrawal without a name or below the minimum goes nowhere,
     // one past the balance is refused by the server, a good one confirmed takes it from the wallet.
     [Fact]
     public void WithdrawalChecksTheFormAndTakesTheAmountFromTheWallet()
@@ -55,7 +55,7 @@ public class RewardTests : IDisposable
         Assert.Equal(150, DataPool.Instance.localPlayer.wallet);
     }
 
-    // J16: the form's fields are checked in order (the first empty one is named, those before it cleared); an
+    // The form's fields are checked in order (the first empty one is named, those before it cleared); an
     // amount keeps two decimals at most.
     [Fact]
     public void FormChecksFieldsInOrderAndKeepsTwoDecimals()
@@ -73,7 +73,7 @@ public class RewardTests : IDisposable
         Assert.Equal("10.12", game.Text(ui + "Comp_Prompt/Comp_confirmInfo/Lbl_confirmDeposit"));
     }
 
-    // J16: the first claim asks for the address (saved), the confirmation shows it, the server marks the prize
+    // The first claim asks for the address (saved), the confirmation shows it, the server marks the prize
     // claimed (listed after the unclaimed); the next claim takes the saved address at once.
     [Fact]
     public void ClaimAsksAddressOnceAndTheServerMarksThePrizeClaimed()

@@ -56,7 +56,7 @@ public class ShopTests : IDisposable
         Assert.True(game.RunUntil(() => game.Find(shop + "ShoppingCarUI") == null));
     }
 
-    // J12: two pieces of two categories go on the character and into the cart; saving opens the cart, whose
+    // Two pieces of two categories go on the character and into the cart; saving opens the cart, whose
     // purchase takes their gold water and saves the outfit; in the backpack an expired piece is renewed for its
     // first duration; a cart beyond the balance is refused and leaves it as it was.
     [Fact]
