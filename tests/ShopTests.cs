@@ -13,12 +13,11 @@ public class ShopTests : IDisposable
 
     const string shop = "Canvas/ShopUI/";
     const string list = shop + "Comp_bottonUI/ListView/ListView/grid";
-    const string box = "Canvas/ShopUI/MessageBox/";
 
     ShopUI Shop => game.Find("Canvas/ShopUI").GetComponent<ShopUI>();
     string CartCount => game.Text(shop + "Comp_topUI/Btn_shoppingCart/Img_carItemNum/Lbl_carItemNum");
-    string Layer(string category) => ((Texture)game.Find(shop + "Comp_topUI/Comp_dressRoot/Comp_equipsVipBox/Comp_equipsBox/" + category)
-        ?.GetComponent<UnityEngine.UI.RawImage>()?.texture)?.name;
+    string Layer(string category) => game.Find(shop + "Comp_topUI/Comp_dressRoot/Comp_equipsVipBox/Comp_equipsBox/" + category)
+        ?.GetComponent<UnityEngine.UI.RawImage>()?.texture?.name;
     string LastPrompt => game.Find("Canvas").GetComponentsInChildren<MessageBox>().LastOrDefault(b => b.name == "Prompt")
         ?.transform.Find("Lbl_Content").GetText();
     static StoreConfigData Store(string code) => GameManager.Instance.ConfigManager.StoreConfig.GetStoreConfigDataByCode(code);

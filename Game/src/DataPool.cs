@@ -90,9 +90,9 @@ public class DataPool
             friends.Add(new FriendData { uid = f.uid, name = f.name, equips = f.equips, vipLevel = f.vipLevel, seasonScore = f.seasonScore });
         }
         applyFriends.Clear();
-        foreach (ApplyFriendInfo a in info.applyFriends)
+        foreach (ApplyFriendInfo applicant in info.applyFriends)
         {
-            AddApplyFriend(a);
+            AddApplyFriend(applicant);
         }
 
         QuestMgr.SetStates(info.quests, configs != null ? configs.QuestConfig : null);
@@ -130,11 +130,11 @@ public class DataPool
         return info;
     }
 
-    public void AddApplyFriend(ApplyFriendInfo a)
+    public void AddApplyFriend(ApplyFriendInfo applicant)
     {
-        if (a != null && !applyFriends.Exists(f => f.uid == a.uid))
+        if (applicant != null && !applyFriends.Exists(f => f.uid == applicant.uid))
         {
-            applyFriends.Add(new FriendData { uid = a.uid, name = a.name, equips = a.equips, vipLevel = a.vipLevel, seasonScore = a.seasonScore });
+            applyFriends.Add(new FriendData { uid = applicant.uid, name = applicant.name, equips = applicant.equips, vipLevel = applicant.vipLevel, seasonScore = applicant.seasonScore });
         }
     }
 }

@@ -25,7 +25,7 @@ public class QuestConfig {
 
     /// <summary>Null for an unknown id.</summary>
     public Quest GetQuestById(int id) {
-        Quest q = null;
+        Quest q;
         questById.TryGetValue(id, out q);
         return q;
     }

@@ -67,7 +67,7 @@ public class RankingItemClick : MonoBehaviour
             // With no next tier the label shows only the points above the current tier's floor;
             // otherwise it shows progress within the tier. Example: 1350 points, tier floor 1200,
             // next floor 1500, gives "150/300".
-            SystemSettingConfig.RankSeasonConfig.RankDanInfo nextRankDanInfo = GameManager.Instance.ConfigManager.SystemSettingConfig.rankSeasonConfig.GetLastRankDanInfo(remotePlayerInfo.rankingVal);
+            SystemSettingConfig.RankSeasonConfig.RankDanInfo nextRankDanInfo = GameManager.Instance.ConfigManager.SystemSettingConfig.rankSeasonConfig.GetNextRankDanInfo(remotePlayerInfo.rankingVal);
             if (nextRankDanInfo == null)
             {
                 int credits = remotePlayerInfo.rankingVal - rankDanInfo.rankScore;

@@ -160,12 +160,12 @@ public class SystemSettingConfig {
         public RankSeasonConfig(JSONNode node) {
             nowSeasonKey = node["nowSeasonKey"].Value;
             foreach (JSONNode n in node["rankDanList"]) {
-                RankDanInfo d = new RankDanInfo();
-                d.key = n["key"].AsInt;
-                d.name = n["name"].Value;
-                d.rankScore = n["rankScore"].AsInt;
-                d.iconMin = n["iconMin"].Value;
-                rankDanList.Add(d);
+                RankDanInfo dan = new RankDanInfo();
+                dan.key = n["key"].AsInt;
+                dan.name = n["name"].Value;
+                dan.rankScore = n["rankScore"].AsInt;
+                dan.iconMin = n["iconMin"].Value;
+                rankDanList.Add(dan);
             }
             rankDanList.Sort((a, b) => a.rankScore.CompareTo(b.rankScore));
         }
@@ -173,19 +173,19 @@ public class SystemSettingConfig {
         /// <summary>The highest tier whose floor the score reaches; the lowest tier for a score below all.</summary>
         public RankDanInfo GetCurrentRankDanInfo(int score) {
             RankDanInfo current = rankDanList.Count > 0 ? rankDanList[0] : null;
-            foreach (RankDanInfo d in rankDanList) {
-                if (d.rankScore <= score) {
-                    current = d;
+            foreach (RankDanInfo dan in rankDanList) {
+                if (dan.rankScore <= score) {
+                    current = dan;
                 }
             }
             return current;
         }
 
         /// <summary>The next tier above the score, null at the top tier.</summary>
-        public RankDanInfo GetLastRankDanInfo(int score) {
-            foreach (RankDanInfo d in rankDanList) {
-                if (d.rankScore > score) {
-                    return d;
+        public RankDanInfo GetNextRankDanInfo(int score) {
+            foreach (RankDanInfo dan in rankDanList) {
+                if (dan.rankScore > score) {
+                    return dan;
                 }
             }
             return null;

@@ -17,24 +17,24 @@ namespace GameServer
             string line;
             while ((line = Console.ReadLine()) != null)
             {
-                string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                if (w.Length == 0) continue;
-                if (w[0] == "quit") break;
+                string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0) continue;
+                if (words[0] == "quit") break;
                 long uid;
-                int a, b;
+                int roomId, score, count;
                 MsgType type;
-                if (w[0] == "invite" && w.Length == 4 && long.TryParse(w[1], out uid) && int.TryParse(w[2], out a))
-                    server.Invite(uid, a, w[3]);
-                else if (w[0] == "dan" && w.Length == 2 && int.TryParse(w[1], out a))
-                    server.SetDanScore(a);
-                else if (w[0] == "config")
-                    server.UpdateConfig(w.Length > 1 ? w[1] : DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
-                else if (w[0] == "msg" && w.Length == 3 && Enum.TryParse(w[1], out type) && int.TryParse(w[2], out b))
-                    server.SetMsgCount(type, b);
-                else if (w[0] == "apply" && w.Length == 2 && long.TryParse(w[1], out uid))
+                if (words[0] == "invite" && words.Length == 4 && long.TryParse(words[1], out uid) && int.TryParse(words[2], out roomId))
+                    server.Invite(uid, roomId, words[3]);
+                else if (words[0] == "dan" && words.Length == 2 && int.TryParse(words[1], out score))
+                    server.SetDanScore(score);
+                else if (words[0] == "config")
+                    server.UpdateConfig(words.Length > 1 ? words[1] : DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
+                else if (words[0] == "msg" && words.Length == 3 && Enum.TryParse(words[1], out type) && int.TryParse(words[2], out count))
+                    server.SetMsgCount(type, count);
+                else if (words[0] == "apply" && words.Length == 2 && long.TryParse(words[1], out uid))
                     Console.WriteLine(server.ApplyFriend(uid) ? "applied" : "no such other player, or already applied or a friend");
-                else if (w[0] == "say" && w.Length > 2 && long.TryParse(w[1], out uid))
-                    Console.WriteLine(server.RoomMessage(uid, string.Join(" ", w, 2, w.Length - 2)) ? "said" : "no such player");
+                else if (words[0] == "say" && words.Length > 2 && long.TryParse(words[1], out uid))
+                    Console.WriteLine(server.RoomMessage(uid, string.Join(" ", words, 2, words.Length - 2)) ? "said" : "no such player");
                 else
                     Console.WriteLine(Usage);
             }

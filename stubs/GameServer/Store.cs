@@ -31,9 +31,9 @@ namespace GameServer
         /// <summary>The Assets folder is found by walking up from the program, as the engine finds it.</summary>
         public static List<StoreEntry> Load()
         {
-            for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
             {
-                string assets = Path.Combine(d.FullName, "Assets");
+                string assets = Path.Combine(dir.FullName, "Assets");
                 if (!File.Exists(Path.Combine(assets, "Resources", "settings.json")))
                     continue;
                 string version = JsonNode.Parse(File.ReadAllText(Path.Combine(assets, "Resources", "settings.json")))["configVersion"].GetValue<string>();

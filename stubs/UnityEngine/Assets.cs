@@ -166,9 +166,9 @@ namespace UnityEngine
         static GameObject Line(string line)
         {
             string text = null;
-            int ti = line.IndexOf(" text=", StringComparison.Ordinal);
-            if (line.StartsWith("text=")) ti = -1;
-            if (ti >= 0) { text = line.Substring(ti + 6); line = line.Substring(0, ti); }
+            int textAt = line.IndexOf(" text=", StringComparison.Ordinal);
+            if (line.StartsWith("text=")) textAt = -1;
+            if (textAt >= 0) { text = line.Substring(textAt + 6); line = line.Substring(0, textAt); }
             bool inactive = line.StartsWith("-");
             if (inactive) line = line.Substring(1);
             var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).ToList();
@@ -233,7 +233,7 @@ namespace UnityEngine
             if (binary == null) return null;
             var text = Encoding.UTF8.GetString(binary).TrimStart('\uFEFF');
             if (!text.StartsWith("@@")) return null;
-            var b = new AssetBundle { name = name };
+            var bundle = new AssetBundle { name = name };
             var lines = text.Split('\n').Select(l => l.TrimEnd('\r')).ToList();
             for (int i = 0; i < lines.Count;)
             {
@@ -255,9 +255,9 @@ namespace UnityEngine
                 if (o == null) { Debug.LogWarning($"Bundle {name}: unknown section @@{kind}"); continue; }
                 o.name = id;
                 o.asset = true;
-                b.assets.Add(o);
+                bundle.assets.Add(o);
             }
-            return b;
+            return bundle;
         }
 
         IEnumerable<Object> Live => assets.Where(a => !a.destroyed);

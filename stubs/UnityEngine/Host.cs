@@ -23,9 +23,9 @@ namespace UnityEngine
             get
             {
                 if (assetsPath != null) return assetsPath;
-                for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-                    if (Directory.Exists(Path.Combine(d.FullName, "Assets", "Resources")))
-                        return assetsPath = Path.Combine(d.FullName, "Assets");
+                for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+                    if (Directory.Exists(Path.Combine(dir.FullName, "Assets", "Resources")))
+                        return assetsPath = Path.Combine(dir.FullName, "Assets");
                 return null;
             }
         }

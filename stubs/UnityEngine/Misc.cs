@@ -39,7 +39,7 @@ namespace UnityEngine
         static string loadedFrom;
         static readonly object gate = new object();
         static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
-        static Dictionary<string, string[]> D
+        static Dictionary<string, string[]> Entries
         {
             get
             {
@@ -50,11 +50,11 @@ namespace UnityEngine
             }
         }
         internal static void Reload() { lock (gate) data = null; }
-        static void Set(string key, string type, string value) { lock (gate) { D[key] = new[] { type, value }; Save(); } }
-        static string Get(string key, string type) { lock (gate) return D.TryGetValue(key, out var v) && v[0] == type ? v[1] : null; }
+        static void Set(string key, string type, string value) { lock (gate) { Entries[key] = new[] { type, value }; Save(); } }
+        static string Get(string key, string type) { lock (gate) return Entries.TryGetValue(key, out var v) && v[0] == type ? v[1] : null; }
         public static void SetString(string key, string value) => Set(key, "s", value ?? "");
         public static string GetString(string key, string defaultValue = "") => Get(key, "s") ?? defaultValue;
-        public static void Save() { lock (gate) File.WriteAllText(FilePath, JsonSerializer.Serialize(D)); }
+        public static void Save() { lock (gate) File.WriteAllText(FilePath, JsonSerializer.Serialize(Entries)); }
     }
 
     public static class Time
